@@ -1,0 +1,20 @@
+using System;
+using System.Windows;
+
+using Selvinex.Common;
+using Selvinex.IO;
+using Selvinex.SMP;
+
+namespace FirmwareUpdater
+{
+    public abstract class WizardPageTask : TaskThread
+    {
+        public String TerminationWarning
+        {
+            get;
+            protected set;
+        }
+
+        public WizardPageTask(WizardPage page) : base(page) { }
+    }
+}

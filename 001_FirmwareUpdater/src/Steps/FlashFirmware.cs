@@ -1,0 +1,37 @@
+namespace FirmwareUpdater.Steps
+{
+    enum FlashFirmwareStrings
+    {
+        StepTitle,
+        StepInfo1,
+        StepInfo2,
+        TextBoxCaption,
+        ButtonCaption,
+        ExecutionWarning,
+        TerminationWarning,
+        FlashFailed,
+        MessageInitializingConnection,
+        MessageCheckingDfuMode,
+        MessageDriverNotInstalled,
+        MessageInstallDriver,
+        MessageDfuModeFailed,
+        MessageErasingConfiguration,
+        MessageSwitchingFlashMode,
+        MessageFlashModeFailed,
+        MessageNoFirmwareSettings,
+        MessageUnsuitableProcessor,
+        MessageErasingFlashC2000,
+        MessageNoEraseAcknowledge,
+        MessageEraseFlashC2000Failed,
+        MessageFlashModeLeft,
+        MessageWritingFlashC2000,
+        MessageModuleNotOperational,
+        MessageCallSupport,
+        MessageWriteFlashC2000Failed,
+        MessageNoWriteAcknowledge,
+        MessageEnablingDfuModu,
+        MessageFlashingArm,
+        MessageFlashArmFailed,
+        MessageFlashSuccessful
+    }
+}

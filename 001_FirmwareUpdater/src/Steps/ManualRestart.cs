@@ -1,0 +1,14 @@
+namespace FirmwareUpdater.Steps
+{
+    enum ManualRestartStrings
+    {
+        StepTitle,
+        StepInfo1,
+        StepInfo2,
+        ButtonCaption,
+        MessageExpectingRestart,
+        MessageRestartSuccessful,
+        MessageNoResponse,
+        MessageCommunicationFailed
+    }
+}

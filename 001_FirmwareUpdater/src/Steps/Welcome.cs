@@ -1,0 +1,9 @@
+namespace FirmwareUpdater.Steps
+{
+    enum WelcomeStrings
+    {
+        StepTitle,
+        StepInfo1,
+        StepInfo2
+    }
+}

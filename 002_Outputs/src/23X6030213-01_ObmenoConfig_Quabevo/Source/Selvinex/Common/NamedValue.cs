@@ -1,0 +1,77 @@
+using System;
+using System.Windows.Forms;
+
+namespace Selvinex.Common
+{
+	public class NamedValue<T>
+	{
+		/// <summary>
+		/// Holds the associated value.
+		/// </summary>
+		public T Value
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// Holds the nickname.
+		/// </summary>
+		public String Nickname
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// Holds the english name.
+		/// </summary>
+		public String English
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// Holds the german name.
+		/// </summary>
+		public String German
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// Holds the category.
+		/// </summary>
+		public String Group
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// May be called by the combobox display
+		/// </summary>
+		public String Name
+		{
+			get
+			{
+				var name = (Localizer.IsGerman ? German : English);
+				if (!string.IsNullOrWhiteSpace(name))
+					return name;
+
+				// as a fallback
+				return Nickname;
+			}
+		}
+
+		/// <summary>
+		/// This method is called by the combobox display.
+		/// </summary>
+		public override string ToString()
+		{
+			return Name;
+		}
+	}
+}

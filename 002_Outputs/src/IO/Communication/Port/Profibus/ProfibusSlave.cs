@@ -1,0 +1,61 @@
+using Diagnostics = System.Diagnostics;
+using Text = System.Text;
+using Windows = System.Windows;
+using Common = Selvinex.Common;
+
+namespace Selvinex.IO
+{
+    internal class ProfibusSlave
+    {
+        /// <summary>
+        /// Instanzvariablen
+        /// </summary>
+        byte address, outputLength, inputLength;
+        ushort unique;
+
+        /// <summary>
+        /// Adresse
+        /// </summary>
+        public byte Address
+        {
+            get { return address; }
+            private set { address = value; }
+        }
+
+        /// <summary>
+        /// Eindeutiger Identifizier
+        /// </summary>
+        public ushort Unique
+        {
+            get { return unique; }
+            private set { unique = value; }
+        }
+
+        /// <summary>
+        /// Ausgangslänge
+        /// </summary>
+        public byte OutputLength
+        {
+            get { return outputLength; }
+            private set { outputLength = value; }
+        }
+
+        /// <summary>
+        /// Eingangslänge
+        /// </summary>
+        public byte InputLength
+        {
+            get { return inputLength; }
+            private set { inputLength = value; }
+        }
+
+        /// <summary>
+        /// Text
+        /// </summary>
+        /// <returns>Zeichenkette</returns>
+        public override string ToString()
+        {
+            return Common.Strings.WordSequence(Address, Unique.ToString("X4"), OutputLength, InputLength);
+        }
+    }
+}

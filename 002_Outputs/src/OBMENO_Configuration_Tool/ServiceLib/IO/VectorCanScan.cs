@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+using Selvinex.Common;
+using Selvinex.Wrapping;
+
+namespace Selvinex.IO {
+  internal class VectorCanScan : TaskThread {
+    public byte[] Result = new byte[0];
+
+    public VectorCanScan() {
+    }
+
+    protected override void ExecuteTask() {
+      List<byte> result = new List<byte>();
+
+      if((int)Vxlapi.xlOpenDriver() == 0) {
+        VxlapiDriverConfiguration configuration = new VxlapiDriverConfiguration();
+        if((int)Vxlapi.xlGetDriverConfig(ref configuration) == 0) {
+          foreach(VxlapiChannelInfo channel in configuration.Channels) {
+            if(channel.BusOptions.Bus == VxlapiBusType.Can && channel.ChannelType != VxlapiHardwareType.Virtual) {
+              result.Add(channel.ChannelIndex);
+            }
+          }
+        }
+        Vxlapi.xlCloseDriver();
+      }
+
+      Result = result.ToArray();
+    }
+  }
+}

@@ -1,0 +1,11 @@
+namespace Selvinex.GUI
+{
+    internal enum SelvinexDialogPicture
+    {
+        None,
+        Info,
+        Question,
+        Warning,
+        Error
+    }
+}

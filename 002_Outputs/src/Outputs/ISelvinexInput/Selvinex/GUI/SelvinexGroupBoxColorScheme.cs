@@ -1,0 +1,14 @@
+namespace Selvinex.GUI
+{
+    internal enum SelvinexGroupBoxColorScheme
+    {
+        Blue = 15722,
+        Cyan = 40672,
+        Gray = 4144959,
+        Green = 37475,
+        Red = 10551296,
+        Orange = 13526016,
+        Brown = 5182208,
+        Purple = 7667815,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Selvinex.GUI
+{
+    internal enum SelvinexInlayOpacityType
+    {
+        TopToBottom,
+        LeftToRight,
+        BottomToTop,
+        RightToLeft,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Selvinex.GUI
+{
+    internal enum SelvinexLabelFontProfile
+    {
+        Standard,
+        Bold,
+        Medium,
+        Large
+    }
+}

@@ -1,0 +1,10 @@
+namespace Selvinex.IO
+{
+    internal enum CanPortBusState
+    {
+        Active,
+        Warning,
+        Passive,
+        Off
+    }
+}

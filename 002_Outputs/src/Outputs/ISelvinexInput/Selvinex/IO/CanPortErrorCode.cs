@@ -1,0 +1,9 @@
+namespace Selvinex.IO
+{
+    internal enum CanPortErrorCode
+    {
+        SendFailed,
+        ReceiveFailed,
+        AcceptFailed
+    }
+}

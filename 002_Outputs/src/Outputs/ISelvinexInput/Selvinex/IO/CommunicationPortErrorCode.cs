@@ -1,0 +1,9 @@
+namespace Selvinex.IO
+{
+    internal enum CommunicationPortErrorCode
+    {
+        OpenFailed,
+        CloseFailed,
+        FlushFailed
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selvinex.IO
+{
+    internal enum CommunicationPortInterfaceType
+    {
+        Serial,
+        CAN,
+        Profibus,
+        USB,
+        TCP
+    }
+}

@@ -1,0 +1,12 @@
+namespace Selvinex.IO
+{
+    internal enum IcamSocketErrorCode
+    {
+        InitializeFailed,
+        DeinitializeFailed,
+        ResetFailed,
+        SendFailed,
+        ReceiveFailed,
+        QueryFailed
+    }
+}

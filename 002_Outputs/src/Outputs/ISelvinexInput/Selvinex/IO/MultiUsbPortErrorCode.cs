@@ -1,0 +1,8 @@
+namespace Selvinex.IO
+{
+    internal enum MultiUsbPortErrorCode
+    {
+        SendFailed,
+        ReceiveFailed
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selvinex.IO
+{
+    internal enum MultiUsbPortInterfaceChannel
+    {
+        SELVINEX = 0,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selvinex.IO
+{
+    internal enum TcpPortErrorCode
+    {
+        CheckFailed
+    }
+}

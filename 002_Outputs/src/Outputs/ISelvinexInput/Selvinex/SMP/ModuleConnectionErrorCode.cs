@@ -1,0 +1,12 @@
+namespace Selvinex.SMP
+{
+    internal enum ModuleConnectionErrorCode
+    {
+        NoResponse,
+        ErrorResponse,
+        WrongLength,
+        WrongCode,
+        WrongUser,
+        WrongPassword
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selvinex.SMP
+{
+    public enum ModuleParameterValidity
+    {
+        Ok,
+        NoData,
+        WrongLength,
+        InvalidValue,
+        OutOfRange
+    }
+}

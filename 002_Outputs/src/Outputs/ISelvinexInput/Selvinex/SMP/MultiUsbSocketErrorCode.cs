@@ -1,0 +1,7 @@
+namespace Selvinex.SMP
+{
+    internal enum MultiUsbSocketErrorCode
+    {
+        UnknownMember
+    }
+}

@@ -1,0 +1,9 @@
+namespace Selvinex.SMP
+{
+    internal enum ProfibusSocketErrorCode
+    {
+        NoSlaves,
+        UnknownSlave,
+        NoAcknowledge
+    }
+}

@@ -1,0 +1,10 @@
+namespace Selvinex.SMP
+{
+    internal enum ProtocolPipeErrorCode
+    {
+        NoMessageExchange,
+        NoResponse,
+        QueryDropped,
+        ErrorResponse
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selvinex.SMP
+{
+    internal enum ProtocolPipeQueryState
+    {
+        Ready,
+        Pending,
+        Timeout,
+        Skip,
+        Success
+    }
+}

@@ -1,0 +1,12 @@
+namespace Selvinex.SMP
+{
+    internal enum ProtocolSocketErrorCode
+    {
+        InitializeFailed,
+        DeinitializeFailed,
+        ResetFailed,
+        SendFailed,
+        ReceiveFailed,
+        QueryFailed
+    }
+}

@@ -1,0 +1,8 @@
+namespace Selvinex.SMP
+{
+    internal struct PtaConfigurationGearSettings
+    {
+        public float Ratio;
+        public float Ratio1;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Selvinex.SMP
+{
+    internal enum SingleUsbSocketErrorCode
+    {
+        WrongIdentifier,
+        UnknownIdentifier
+    }
+}

@@ -1,0 +1,40 @@
+using Selvinex.IO;
+using Selvinex.Common;
+using System;
+
+namespace Selvinex.Flash
+{
+    class CanFlash : FlashProtocol
+    {
+        /// <summary>
+        /// Gets the CAN identifier of the messages the device sends.
+        /// </summary>
+        public uint Outgoing { get; private set; }
+
+        /// <summary>
+        /// Gets the CAN identifier of the messages the device receives.
+        /// </summary>
+        public uint Incoming { get; private set; }
+
+        protected override void SendData(byte[] data)
+        {
+            int bytes = data.Length;
+            do
+            {
+                int count = Math.Min(bytes, 8);
+                (Port as CanPort).Send(new CanFrame(Outgoing, data, data.Length - bytes, count));
+                bytes -= count;
+            }
+            while (bytes > 0);
+        }
+
+        protected override bool ReceiveData(out byte[] data)
+        {
+            data = null; CanFrame frame;
+            while ((Port as CanPort).Receive(out frame))
+                if (frame.Identifier == Incoming)
+                    data = Bytes.Combine(data, frame.Data);
+            return data != null;
+        }
+    }
+}

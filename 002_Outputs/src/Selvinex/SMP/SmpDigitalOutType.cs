@@ -1,0 +1,12 @@
+namespace Selvinex.SMP
+{
+    internal enum SmpDigitalOutType
+    {
+        DIGITAL_OUT_NORMAL,
+        DIGITAL_OUT_STATE_OUT2_MOVING,
+        DIGITAL_OUT_STATE_OUT2_POS_REACHED,
+        DIGITAL_OUT_STATE_OUT2_BRAKE,
+        DIGITAL_OUT_STATE_OUT2_WARNING,
+        DIGITAL_OUT_STATE_OUT2_PHRASE_MODE
+    }
+}

@@ -1,0 +1,12 @@
+using Selvinex.Common;
+using Selvinex.SMP;
+
+namespace SolvoBex
+{
+    class MainTask : TaskThread
+    {
+        protected override void ExecuteTask()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Selvinex.Common;
+
+namespace Selvinex.WPF
+{
+    class WpfSliderValueChanged : TimeEvent
+    {
+        public  double Value { get; private set; }
+        
+        public override string ToString()
+        {
+             return Strings.WordSequence(base.ToString(), Value);
+        }
+    }
+}

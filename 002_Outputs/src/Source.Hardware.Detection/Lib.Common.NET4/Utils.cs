@@ -1,0 +1,15 @@
+using System;
+
+namespace Selvinex.Common
+{
+    public class TimeEvent : EventArgs
+    {
+        public object Sender  { get; private set; }
+        public DateTime Time { get; private set; }
+
+        public override string ToString()
+        {
+            return this.GetType().Name;
+        }
+    }
+}

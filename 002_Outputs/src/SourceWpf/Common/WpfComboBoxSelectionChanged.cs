@@ -1,0 +1,24 @@
+using System;
+
+namespace Selvinex.WPF
+{
+	internal class WpfComboBoxSelectionChanged : Common.TimeEvent
+	{
+		public int Index
+		{
+			get;
+			private set;
+		}
+
+		public object Item
+		{
+			get;
+			private set;
+		}
+
+		public override string ToString()
+		{
+			return Common.Strings.WordSequence(base.ToString(), Index, Item);
+		}
+	}
+}

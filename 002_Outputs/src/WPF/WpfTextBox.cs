@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using Selvinex.Common;
+
+namespace Selvinex.WPF
+{
+    internal class WpfTextBoxTextChanged : TimeEvent
+    {
+        public string Text { get; private set; }
+
+        public override string ToString()
+        {
+            return Strings.WordSequence(base.ToString(), Text);
+        }
+    }
+}

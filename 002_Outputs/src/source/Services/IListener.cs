@@ -1,0 +1,7 @@
+namespace Selvinex.Common
+{
+	internal interface IListener
+	{
+		void OnEvent(TimeEvent e);
+	}
+}

@@ -1,0 +1,49 @@
+namespace Selvinex.Common
+{
+	//****************************************************************************************
+	// Common captions used across all tools.
+	//****************************************************************************************
+	internal enum LocalizerCaption
+	{
+		ButtonOk,
+		ButtonCancel,
+		ButtonYes,
+		ButtonNo,
+		ButtonAccept,
+		ButtonStart,
+		ButtonStop,
+		ButtonUpdate,
+		ButtonExecute,
+		ButtonConnect,
+		ButtonDisconnect,
+		ButtonLoad,
+		ButtonSave,
+		ButtonEdit,
+		ButtonRestore,
+		ButtonBack,
+		ButtonNext,
+		ButtonClose,
+		ButtonRestart,
+		ButtonError,
+		LabelPassword,
+		LabelPleaseWait,
+		LabelStepX,
+		LabelStepOf,
+		LabelCommunicationInterface,
+		LabelBaudRate,
+		LabelBaudX,
+		LabelKBitX,
+		ToolTipAcceptInput,
+		ToolTipCancelInput,
+		ToolTipExecuteTask,
+		ToolTipCancelTask,
+		HintEmpty,
+		HintUnselected,
+		HintSearching,
+		HintNoneFound,
+		WordYes,
+		WordNo,
+		WordWarning,
+		WordDefault
+	}
+}

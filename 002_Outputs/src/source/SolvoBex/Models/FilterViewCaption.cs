@@ -1,0 +1,7 @@
+namespace SolvoBex
+{
+	internal enum FilterViewCaption
+	{
+		ListHeader,
+	}
+}
