@@ -1,6 +1,5 @@
 using System;
 using Selvinex.Common;
-using g = global::Selvinex.SMP.g0;
 
 namespace Selvinex.SMP
 {

@@ -7,6 +7,12 @@ namespace Selvinex.SMP {
 	/// outgoing smp message
 	/// </summary>
 	class RequestMessage : ProtocolMessage {
+		public RequestMessage(byte address, SmpCmdCode command, byte[] data, int offset, int length) : base(address, command, data, offset, length) { }
+
+		public RequestMessage(byte address, SmpCmdCode command, byte[] data) : this(address, command, data, 0, data.Length) { }
+
+		public RequestMessage(byte address, SmpCmdCode command) : this(address, command, new byte[0]) { }
+
 		/// <summary>
 		/// Returns the expected processing time of this action in milliseconds.
 		/// </summary>

@@ -10,6 +10,13 @@ namespace SolvoBex
 {
     class OptionItem
     {
+        public OptionItem(Enum name, Enum group, bool enabled)
+        {
+            Name = name;
+            Group = group;
+            Enabled = enabled;
+        }
+
         public Enum Name { get; private set; }
         public Enum Group { get; private set; }
         public bool Enabled { get; set; }

@@ -62,7 +62,7 @@ namespace Selvinex.GUI
 			Size clientSize = base.ClientSize;
 			Size clientSize2 = base.ClientSize;
 			Rectangle bounds = new Rectangle(location, new Size(clientSize.Width - point.X - 12, clientSize2.Height - point.Y - buttons[0].Height - 24));
-			selvinexGraphics.DrawText(text, SelvinexColor.TextColor(isBackLight: true, isPositive: false), ContentAlignment.MiddleLeft, bounds, darken: true);
+			selvinexGraphics.DrawText(text, SelvinexColor.TextColor(true, false), ContentAlignment.MiddleLeft, bounds, wrap: true);
 			e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 			Rectangle rect = new Rectangle(12, 12 + (bounds.Height - 48) / 2, 48, 48);
 			if (picture == SelvinexDialogPicture.Info)
@@ -80,7 +80,7 @@ namespace Selvinex.GUI
 						brush.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor2 = SelvinexColor.TextColor(isBackLight: true, isPositive: true);
+				SelvinexColor selvinexColor2 = SelvinexColor.TextColor(true, true);
 				Pen pen = new Pen(selvinexColor2.Color, 8f);
 				try
 				{
@@ -120,7 +120,7 @@ namespace Selvinex.GUI
 						brush2.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor4 = SelvinexColor.TextColor(isBackLight: true, isPositive: true);
+				SelvinexColor selvinexColor4 = SelvinexColor.TextColor(true, true);
 				Pen pen3 = new Pen(selvinexColor4.Color, 8f);
 				try
 				{
@@ -160,7 +160,7 @@ namespace Selvinex.GUI
 						brush3.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor6 = SelvinexColor.TextColor(isBackLight: true, isPositive: true);
+				SelvinexColor selvinexColor6 = SelvinexColor.TextColor(true, true);
 				Pen pen5 = new Pen(selvinexColor6.Color, 8f);
 				try
 				{
@@ -200,7 +200,7 @@ namespace Selvinex.GUI
 						brush4.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor8 = SelvinexColor.TextColor(isBackLight: true, isPositive: true);
+				SelvinexColor selvinexColor8 = SelvinexColor.TextColor(true, true);
 				Pen pen7 = new Pen(selvinexColor8.Color, 8f);
 				try
 				{
@@ -323,6 +323,11 @@ namespace Selvinex.GUI
 		public static DialogResult ShowOkCancelWarning(string text, string caption, Control control, byte button)
 		{
 			return ShowOkCancel(text, caption, control, button, SelvinexDialogPicture.Warning);
+		}
+
+		public static DialogResult ShowOkCancelWarning(string text, string caption, Control control)
+		{
+			return ShowOkCancelWarning(text, caption, control, 0);
 		}
 
 		private static SelvinexDialog CreateYesNo(string text, string caption, Control control, byte button, SelvinexDialogPicture picture)

@@ -14,6 +14,14 @@ namespace Selvinex.SMP
         /// </summary>
         public SmpAdiParamCode Subject { get; private set; }
 
+        /// <param name="reference">The parameter whose value is compared.</param>
+        /// <param name="subject">The parameter to which the condition applies.</param>
+        public ConfigurationSpecificationCondition(SmpAdiParamCode reference, SmpAdiParamCode subject, NumericalConditionComparisonType comparison, double[] values)
+            : base(reference, comparison, values)
+        {
+            Subject = subject;
+        }
+
         public override string ToString()
         {
             return Strings.WordSequence(Subject, base.ToString());

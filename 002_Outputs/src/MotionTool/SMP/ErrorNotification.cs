@@ -7,6 +7,11 @@ namespace Selvinex.SMP
     /// </summary>
     internal class ErrorNotification : ResponseMessage
     {
+        public ErrorNotification(byte address, SmpCmdCode command, byte[] data, int offset, int length)
+            : base(address, command, data, offset, length)
+        {
+        }
+
         public SmpErrorCode Error
         {
             get

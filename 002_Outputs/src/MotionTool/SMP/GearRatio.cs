@@ -11,6 +11,11 @@ namespace Selvinex.SMP
 
         public const SmpAdiParamCode PARAMETER_CODE_RATIO_2 = SmpAdiParamCode.Ratio1;
 
+        public GearRatio(ParameterDescriptor descriptor, ModuleConfiguration configuration)
+            : base(descriptor, configuration)
+        {
+        }
+
         protected override void SetNumericValue(double value)
         {
             if (IsValid && NumericValue > 0f && value > 0f && NumericValue != value && !IsIrrelevant)

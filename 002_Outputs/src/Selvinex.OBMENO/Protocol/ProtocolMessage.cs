@@ -7,6 +7,13 @@ namespace Selvinex.SMP
     {
         public const byte MAX_LENGTH = 254;
 
+        public ProtocolMessage(byte address, SmpCmdCode command, byte[] data, int offset, int length)
+        {
+            Address = address;
+            Command = command;
+            Data = Bytes.Extract(data, offset, length);
+        }
+
         public byte Address { get; private set; }
 
         public SmpCmdCode Command { get; private set; }

@@ -156,7 +156,7 @@ namespace Selvinex.Common
         /// <param name="assembly">The assembly to search in.</param>
         /// <param name="search">A search term for the path of the resource.</param>
         /// <returns>The resources or an empty array if nothing was found.</returns>
-        public static Stream[] FindResources(Assembly assembly, string search)
+        public static Stream[] FindResources(this Assembly assembly, string search)
         {
             var resources = new List<Stream>();
             foreach (string path in assembly.GetManifestResourceNames())
@@ -290,7 +290,7 @@ namespace Selvinex.Common
         /// <param name="min">The smallest value allowed.</param>
         /// <param name="max">The biggest value allowed.</param>
         /// <returns>The adjusted value.</returns>
-        public static double AdjustToRange(double value, double min, double max)
+        public static double AdjustToRange(this double value, double min, double max)
         {
             return Math.Min(Math.Max(value, min), max);
         }
@@ -430,7 +430,7 @@ namespace Selvinex.Common
             }
         }
 
-        public static Exception GetExceptionOrigin(Exception exception)
+        public static Exception GetExceptionOrigin(this Exception exception)
         {
             while (exception.InnerException != null)
                 exception = exception.InnerException;

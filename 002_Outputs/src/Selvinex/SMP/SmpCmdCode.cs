@@ -1,4 +1,3 @@
-using Selvinex.BAL;
 
 
 namespace Selvinex.SMP

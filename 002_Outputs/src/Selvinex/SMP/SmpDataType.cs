@@ -5,7 +5,7 @@ namespace Selvinex.SMP
     /// </summary>
     public enum SmpDataType
     {
-        DT_UNKNOWN,
+        DT_NONE,
         DT_UINT8,
         DT_INT8,
         DT_UINT16,

@@ -12,6 +12,11 @@ namespace Selvinex.Common
             this.Identifier = counter++;
         }
 
+        public DebugLogger(object owner)
+            : this(owner.GetType().Name)
+        {
+        }
+
         public ulong Identifier
         {
             get;

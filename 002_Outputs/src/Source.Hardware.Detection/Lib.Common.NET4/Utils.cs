@@ -7,6 +7,12 @@ namespace Selvinex.Common
         public object Sender  { get; private set; }
         public DateTime Time { get; private set; }
 
+        public TimeEvent(object sender)
+        {
+            Sender = sender;
+            Time = DateTime.Now;
+        }
+
         public override string ToString()
         {
             return this.GetType().Name;

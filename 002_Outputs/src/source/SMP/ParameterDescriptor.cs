@@ -4,6 +4,37 @@ namespace Selvinex.SMP
 {
     public class ParameterDescriptor
     {
+        public ParameterDescriptor(SmpAdiParamCode code, string nickname, string description, string summary, SmpDataType type, SmpUserType read, SmpUserType write, SmpParamGroup group, double lowerBoundary, double upperBoundary, SmpParamDisplayFormat format, SmpParamRuntimeType runtime, SmpParamUnitFormat lowerUnit, SmpParamUnitFormat upperUnit, bool isAssignable, SmpParamBlacklist hiding, bool isReset, bool isReadOnlyFlash, bool isReadOnlyOtp, bool isExternal, Selvinex.Common.NamedValue<double>[] values, Selvinex.Common.NumericalCondition[] irrelevancies)
+        {
+            Code = code;
+            Nickname = nickname;
+            English = description;
+            German = summary;
+            Type = type;
+            Read = read;
+            Write = write;
+            Group = group;
+            Minimum = lowerBoundary;
+            Maximum = upperBoundary;
+            Format = format;
+            Runtime = runtime;
+            Floating = lowerUnit;
+            Integer = upperUnit;
+            Gear = isAssignable;
+            Blacklist = hiding;
+            Reboot = isReset;
+            Powerless = isReadOnlyFlash;
+            Profibus = isReadOnlyOtp;
+            Common = isExternal;
+            Enumeration = values;
+            Irrelevance = irrelevancies;
+        }
+
+        public ParameterDescriptor(SmpAdiParamCode code, SmpDataType type)
+            : this(code, code.ToString(), string.Empty, string.Empty, type, SmpUserType.USER_DEFAULT, SmpUserType.USER_DEFAULT, default(SmpParamGroup), double.MinValue, double.MaxValue, default(SmpParamDisplayFormat), default(SmpParamRuntimeType), SmpParamUnitFormat.None, SmpParamUnitFormat.None, false, default(SmpParamBlacklist), false, false, false, false, new Selvinex.Common.NamedValue<double>[0], new Selvinex.Common.NumericalCondition[0])
+        {
+        }
+
         public SmpAdiParamCode Code { get; private set; }
         public string Nickname { get; private set; }
         public string English { get; private set; }

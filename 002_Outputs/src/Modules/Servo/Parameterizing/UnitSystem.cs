@@ -21,6 +21,13 @@ namespace Selvinex.SMP
         public const SmpAdiParamCode PARAMETER_CODE = SmpAdiParamCode.UnitSystem;
         #endregion
 
+        #region Constructor
+        public UnitSystem(ParameterDescriptor descriptor, ModuleConfiguration configuration)
+            : base(descriptor, configuration)
+        {
+        }
+        #endregion
+
         #region Properties
 
         /// <summary>

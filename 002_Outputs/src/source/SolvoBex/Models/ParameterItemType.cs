@@ -4,6 +4,7 @@ namespace SolvoBex
 	{
 		Hidden     = 0,
 		Visible    = 1,
+		ReadOnly   = Visible,
 		Selectable = 2,
 		Editable   = 3
 	}

@@ -4,7 +4,7 @@ using System.Drawing.Text;
 using System.IO;
 using System.Windows.Forms;
 using Selvinex.Common;
-using g;
+using S = g.S;
 using static Selvinex.Wrapping.Gdi32;
 
 namespace Selvinex.GUI
@@ -83,6 +83,14 @@ namespace Selvinex.GUI
         {
             DrawFrame(rectangle, border, dash, radius, radius, radius, radius);
         }
+        public void DrawFrame(RectangleF rectangle, SelvinexColor border, System.Drawing.Drawing2D.DashStyle dash)
+        {
+            DrawFrame(rectangle, border, dash, 0f);
+        }
+        public void DrawFrame(RectangleF rectangle, SelvinexColor border)
+        {
+            DrawFrame(rectangle, border, System.Drawing.Drawing2D.DashStyle.Solid);
+        }
         public void FillFrame(RectangleF rectangle, SelvinexColor background, float radius1, float radius2, float radius3, float radius4)
         {
             using (System.Drawing.Drawing2D.GraphicsPath path = CreateBox(rectangle, radius1, radius2, radius3, radius4))
@@ -94,6 +102,10 @@ namespace Selvinex.GUI
         public void FillFrame(RectangleF rectangle, SelvinexColor background, float radius)
         {
             FillFrame(rectangle, background, radius, radius, radius, radius);
+        }
+        public void FillFrame(RectangleF rectangle, SelvinexColor background)
+        {
+            FillFrame(rectangle, background, 0f);
         }
         public void DrawText(string text, SelvinexColor color, ContentAlignment alignment, PointF point)
         {
@@ -135,6 +147,10 @@ namespace Selvinex.GUI
                 color.Color,
                 TextFormatFlags.NoPrefix
             );
+        }
+        public void DrawText(string text, SelvinexColor color, ContentAlignment alignment, RectangleF rectangle)
+        {
+            DrawText(text, color, alignment, rectangle, false);
         }
         public void DrawText(string text, SelvinexColor color, ContentAlignment alignment, RectangleF rectangle, Boolean wrap)
         {
@@ -178,7 +194,8 @@ namespace Selvinex.GUI
             AddFontMemResourceEx(fontData, (uint)fontBytes.Length, IntPtr.Zero, ref numFonts);
             pfc.AddMemoryFont(fontData, fontBytes.Length);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(fontData);
-            return pfc.Families[0];
+            // Mono's libgdiplus cannot measure fonts added from memory: there the installed family of the same name is used
+            return Type.GetType("Mono.Runtime") == null ? pfc.Families[0] : new FontFamily(pfc.Families[0].Name);
         }
     }
 }

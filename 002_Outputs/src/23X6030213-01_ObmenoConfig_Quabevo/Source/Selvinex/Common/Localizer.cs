@@ -76,7 +76,7 @@ namespace Selvinex.Common
 		/// </summary>
 		/// <param name="entry">The enumeration entry</param>
 		/// <param name="args">Optional arguments</param>
-		public static string GetString(Enum entry, params object[] args)
+		public static string GetString(this Enum entry, params object[] args)
 		{
 			return GetString(Culture, entry, args);
 		}

@@ -5,6 +5,15 @@ namespace Selvinex.Common
 {
 	public class NamedValue<T>
 	{
+		public NamedValue(T value, String nickname, String english, String german, String group)
+		{
+			Value = value;
+			Nickname = nickname;
+			English = english;
+			German = german;
+			Group = group;
+		}
+
 		/// <summary>
 		/// Holds the associated value.
 		/// </summary>

@@ -5,6 +5,13 @@ namespace Selvinex.Common
 {
 	public class NumericalCondition
 	{
+		public NumericalCondition(Object reference, NumericalConditionComparisonType comparison, double[] values)
+		{
+			Reference = reference;
+			Comparison = comparison;
+			Values = values;
+		}
+
 		/// <summary>
 		/// Holds the reference.
 		/// </summary>

@@ -32,7 +32,7 @@ namespace Selvinex.Common
 		/// Gets all words of the string.
 		/// </summary>
 		/// <param name="s">String to be examined</param>
-		public static String[] GetWords(string s)
+		public static String[] GetWords(this string s)
 		{
 			return GetWords(s, " ");
 		}

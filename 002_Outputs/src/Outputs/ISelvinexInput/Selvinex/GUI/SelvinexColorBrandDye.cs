@@ -21,5 +21,8 @@ namespace Selvinex.GUI
         SecondaryGold = 14203426,
         SecondaryGray = 10066329,
         SecondaryDarkBrown = 5182208,
+        LayoutBackground = 16777215,
+        DarkGray10Percent = 15132390,
+        BrightGray30Percent = 11776947,
     }
 }
