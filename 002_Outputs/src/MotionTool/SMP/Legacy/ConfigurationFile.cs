@@ -93,7 +93,7 @@ namespace Selvinex.SMP.Legacy
                                 if (segments.Length > 2 && segments[2].IndexOf(".Valid", System.StringComparison.InvariantCultureIgnoreCase) >= 0 &&
                                     byte.TryParse(segments[2].Substring(segments[2].IndexOf("Bit.") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out number))
                                     parameter.Tag = ((SmpErrorCode)number).ToString();
-                                else if (parameter.Validity != SmpServiceType.None)
+                                else if (parameter.Validity != ConfigurationParameterDataValidity.Ok)
                                     parameter.Tag = segments[1].Trim();
                             }
                         }

@@ -182,6 +182,7 @@ namespace Selvinex.SMP
         SoftHighTmp = 32216,
         SoftLowTmp = 32217,
         User = 32218,
+        OtpUserLevel = 32219,
         OtpYearWeek = 32220,
         OtpBoardVersion = 32221,
         OtpWriteDate = 32222,

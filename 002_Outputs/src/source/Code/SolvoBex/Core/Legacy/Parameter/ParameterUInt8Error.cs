@@ -18,7 +18,7 @@ namespace Selvinex.SMP.Legacy
 		/// <param name="write">ADI-Schreib-Zugriff.</param>
 		/// <param name="group">Gruppenzugehörigkeit in der Listbox.</param>
 		public ParameterUInt8Error(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group)
-			: base(SmpDataType.DT_UINT8, code, read, write, group)
+			: base(SmpDataType.DT_UINT8, code, read, write, group, new Enum[0])
 		{
 			var tmp = new List<KeyParameterValueKey>();
 			foreach (SmpErrorCode c in Enum.GetValues(typeof(SmpErrorCode)))
