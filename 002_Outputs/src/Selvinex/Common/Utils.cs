@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using Microsoft.Win32;
 using Selvinex.Wrapping;
 using System.Globalization;
@@ -154,13 +155,13 @@ namespace Selvinex.Common
         /// Searches for resources in an assembly.
         /// </summary>
         /// <param name="assembly">The assembly to search in.</param>
-        /// <param name="search">A search term for the path of the resource.</param>
+        /// <param name="search">A search term for the path of the resource (with '*' a pattern of the whole path, '*' standing for any text without '_').</param>
         /// <returns>The resources or an empty array if nothing was found.</returns>
         public static Stream[] FindResources(this Assembly assembly, string search)
         {
             var resources = new List<Stream>();
             foreach (string path in assembly.GetManifestResourceNames())
-                if (path.ToLower().Contains(search.ToLower()))
+                if (search.Contains("*") ? Regex.IsMatch(path, "^" + Regex.Escape(search).Replace(@"\*", "[^_]*") + "$", RegexOptions.IgnoreCase) : path.ToLower().Contains(search.ToLower()))
                     resources.Add(assembly.GetManifestResourceStream(path));
             return resources.ToArray();
         }
