@@ -454,7 +454,7 @@ namespace Selvinex.SMP
 				// Generate separate header for encrypted block.
 				encrypted = Bytes.Combine(
 					encrypted,
-					Encoding.ASCII.GetBytes(String.Format("A{0}EMCM", ((ushort)32218).ToString("X4"))),
+					Encoding.ASCII.GetBytes(String.Format("0x{0}=MCM", ((ushort)32218).ToString("X4"))),
 					(new Aes16(paddingBlock)).Encrypt(paddingBytes),
 					BitConverter.GetBytes(encTag));
 			}
@@ -475,6 +475,10 @@ namespace Selvinex.SMP
 					{
 						value = (parameter.NumericValue != 0).ToString().ToLower();
 					}
+					else if (parameter.Descriptor.Type == SmpDataType.DT_UINT64 || parameter.Descriptor.Type == SmpDataType.DT_INT64)
+					{
+						value = "0x" + BitConverter.ToUInt64(parameter.Data, 0).ToString("X");
+					}
 					else if (parameter.IsNumeric)
 					{
 						value = parameter.NumericValue.ToString("R", CultureInfo.InvariantCulture);
@@ -490,7 +494,7 @@ namespace Selvinex.SMP
 
 					encrypted = Bytes.Combine(
 						encrypted,
-						Encoding.ASCII.GetBytes(String.Format("A{0}E{1} ; {2}", ((ushort)parameter.Descriptor.Code).ToString("X4"), value, parameter.Descriptor.Nickname)),
+						Encoding.ASCII.GetBytes(String.Format("0x{0}={1} ; {2}", ((ushort)parameter.Descriptor.Code).ToString("X4"), value, parameter.Descriptor.Nickname)),
 						BitConverter.GetBytes(encTag));
 				}
 			}
