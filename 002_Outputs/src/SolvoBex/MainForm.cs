@@ -472,7 +472,7 @@ namespace SolvoBex
 								SmpErrorCode error = (SmpErrorCode)value;
 								reason = error.ToString();
 							}
-							else if (data[2].IndexOf("[", StringComparison.InvariantCultureIgnoreCase) >= 0 && Byte.TryParse(data[2].Substring(data[2].IndexOf("0x") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
+							else if (data.Length > 2 && data[2].IndexOf("[", StringComparison.InvariantCultureIgnoreCase) >= 0 && Byte.TryParse(data[2].Substring(data[2].IndexOf("0x") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
 							{
 								SmpErrorCode error = (SmpErrorCode)value;
 								reason = error.ToString();

@@ -309,7 +309,7 @@ namespace SolvoBex {
         {
             ParameterItem item = e.Item.Tag as ParameterItem;
 
-            if (item.Type >= ParameterItemType.Editable
+            if (item.Type >= ParameterItemType.Selectable
                 &&
                 item.Selected != e.Item.Checked) 
             {
@@ -338,7 +338,7 @@ namespace SolvoBex {
                 ListViewItem listViewItem = new ListViewItem();
                 listViewItem.Group = list.GetGroup(Localizer.GetString(item.Parameter.Descriptor.Group), true);
 
-                if (item.Type >= ParameterItemType.Editable) {
+                if (item.Type >= ParameterItemType.Selectable) {
                     listViewItem.Checked = item.Selected;
                 }
                 listViewItem.Tag = item;
