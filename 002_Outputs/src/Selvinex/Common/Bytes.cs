@@ -180,6 +180,8 @@ namespace Selvinex.Common
 		/// </summary>
 		public static object ToStructure(byte[] data, int offset, Type type)
 		{
+			if (offset + Marshal.SizeOf(type) > data.Length)
+				throw new ArgumentException("The data is shorter than the structure.", "data");
 			var handle = GCHandle.Alloc(data, GCHandleType.Pinned);
 			try
 			{
