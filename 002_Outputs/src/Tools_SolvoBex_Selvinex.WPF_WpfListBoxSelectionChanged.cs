@@ -17,6 +17,12 @@ namespace Selvinex.WPF
       private set;
       }
 
+    public WpfListBoxSelectionChanged (object sender, int index, object item) : base(sender)
+      {
+      Index = index;
+      Item = item;
+      }
+
     public override string ToString ()
       {
       return

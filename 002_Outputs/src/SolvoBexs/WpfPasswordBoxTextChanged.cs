@@ -15,6 +15,12 @@ namespace Selvinex.WPF
 		}
 		
 		
+		public WpfPasswordBoxTextChanged(object sender, string password) : base(sender)
+		{
+			Password = password;
+		}
+		
+		
 		public override string ToString()
 		{
 			return Strings.WordSequence(base.ToString(), Password);

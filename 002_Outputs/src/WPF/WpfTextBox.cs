@@ -8,6 +8,8 @@ namespace Selvinex.WPF
     {
         public string Text { get; private set; }
 
+        public WpfTextBoxTextChanged(object sender, string text) : base(sender) { Text = text; }
+
         public override string ToString()
         {
             return Strings.WordSequence(base.ToString(), Text);

@@ -8,6 +8,8 @@ namespace Selvinex.WPF
 
         public bool Check { get; private set; }
 
+        public WpfRadioButtonStateChanged(object sender, bool check) : base(sender) { Check = check; }
+
         #endregion
 
         #region IMessage

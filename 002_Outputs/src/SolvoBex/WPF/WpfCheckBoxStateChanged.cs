@@ -19,6 +19,11 @@ namespace Selvinex.WPF
 
         #region public functions
 
+        public WpfCheckBoxStateChanged(Object sender, Boolean check) : base(sender)
+        {
+          this.Check = check;
+        }
+
         public override String ToString()
         {
           return Strings.WordSequence(base.ToString(), this.Check);

@@ -16,6 +16,12 @@ namespace Selvinex.WPF
 			private set;
 		}
 
+		public WpfComboBoxSelectionChanged(object sender, int index, object item) : base(sender)
+		{
+			Index = index;
+			Item = item;
+		}
+
 		public override string ToString()
 		{
 			return Common.Strings.WordSequence(base.ToString(), Index, Item);

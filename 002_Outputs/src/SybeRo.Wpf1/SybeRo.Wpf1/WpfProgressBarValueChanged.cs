@@ -1,5 +1,4 @@
 using Selvinex.Common;
-using Selvinex.OBMENO4u.XmlFile;
 
 namespace Selvinex.WPF
 {
@@ -7,6 +6,8 @@ namespace Selvinex.WPF
     {
         //--------------------------------------------------------------------
         public double Value {get;private set;}
+        //--------------------------------------------------------------------
+        public WpfProgressBarValueChanged(object sender, double value) : base(sender) { Value = value; }
         //--------------------------------------------------------------------
         public override string ToString()
         {
