@@ -23,6 +23,15 @@ namespace Selvinex.WPF
 
         #endregion
 
+        #region constructors
+
+        public WpfGroupBox()
+        {
+            Style = Helpers.LoadStyle(typeof(WpfGroupBox));
+        }
+
+        #endregion
+
         #region properties
 
         /// <summary>

@@ -8,11 +8,11 @@ namespace Selvinex.WPF {
     internal static class Helpers {
         
         internal static void LoadComponent(object target, System.Type type) {
-            System.Windows.Application.LoadComponent(target, new System.Uri(string.Format("/UI/{0}.xaml", type.Name), System.UriKind.Relative));
+            System.Windows.Application.LoadComponent(target, new System.Uri(string.Format("/Selvinex;component/UI/{0}.xaml", type.Name), System.UriKind.Relative));
         }
 
         internal static System.Windows.ResourceDictionary LoadDictionary(string name) {
-            return ((System.Windows.ResourceDictionary)(System.Windows.Application.LoadComponent(new System.Uri(string.Format("/UI/{0}.xaml", name), System.UriKind.Relative))));
+            return ((System.Windows.ResourceDictionary)(System.Windows.Application.LoadComponent(new System.Uri(string.Format("/Selvinex;component/UI/{0}.xaml", name), System.UriKind.Relative))));
         }
 
         internal static System.Windows.Style LoadStyle(System.Type type) {

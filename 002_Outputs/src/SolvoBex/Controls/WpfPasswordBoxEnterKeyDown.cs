@@ -1,0 +1,9 @@
+using Selvinex.Common;
+
+namespace Selvinex.WPF
+{
+    internal class WpfPasswordBoxEnterKeyDown : TimeEvent
+    {
+        public WpfPasswordBoxEnterKeyDown(object sender) : base(sender) { }
+    }
+}
