@@ -90,6 +90,11 @@ namespace Selvinex.WPF
 
 		public static readonly DependencyProperty IsButtonNextEnabledProperty = DependencyProperty.Register("IsButtonNextEnabled", typeof(bool), typeof(WpfExceptionDialog), new PropertyMetadata(false));
 
+		public WpfExceptionDialog()
+		{
+			Style = Helpers.LoadStyle(typeof(WpfExceptionDialog));
+		}
+
 		public override void OnApplyTemplate()
 		{
 			foreach (WpfButton button in Helpers.FindVisualChildren<WpfButton>(this))

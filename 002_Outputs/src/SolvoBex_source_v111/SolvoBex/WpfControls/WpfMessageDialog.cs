@@ -24,6 +24,7 @@ namespace Selvinex.WPF{ internal class WpfMessageDialog : ZoomWindow{
         "CaptionButtonNo", typeof(string), typeof(WpfMessageDialog), new PropertyMetadata(Localizer.GetString(LocalizerCaption.ButtonNo)));
     public static readonly DependencyProperty CaptionButtonCancelProperty = DependencyProperty.Register(
         "CaptionButtonCancel", typeof(string), typeof(WpfMessageDialog), new PropertyMetadata(Localizer.GetString(LocalizerCaption.ButtonCancel)));
+    public WpfMessageDialog(){ Style = Helpers.LoadStyle(typeof(WpfMessageDialog)); }
     public override void OnApplyTemplate(){
         foreach (var button in Helpers.FindVisualChildren<WpfButton>(this))
             button.Click += OnClick;
