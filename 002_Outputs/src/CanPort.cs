@@ -7,6 +7,7 @@ namespace Selvinex.IO
   {
     public const CommunicationPortInterfaceType INTERFACE_TYPE = CommunicationPortInterfaceType.CAN;
     protected const string BAUD_PREFIX = "@";
+    public const int LENGTH = CanFrame.MAX_LENGTH;
 
     private CanPortBusState state;
     Action<SendEvent> onSend = _ => {};
@@ -32,7 +33,7 @@ namespace Selvinex.IO
     {
       return Strings.WordSequence(
         base.ToString(),
-        "Baudrate=" + (int) Rate
+        BAUD_PREFIX + (int) Rate
       );
     }
 
@@ -105,6 +106,11 @@ namespace Selvinex.IO
 
     public class SendEvent : TimeEvent
     {
+      public SendEvent(CanPort sender, CanFrame frame) : base(sender)
+      {
+        Frame = frame;
+      }
+
       CanFrame frame;
 
       public CanFrame Frame
@@ -158,6 +164,11 @@ namespace Selvinex.IO
 
     public class ReceiveEvent : TimeEvent
     {
+      public ReceiveEvent(CanPort sender, CanFrame frame) : base(sender)
+      {
+        Frame = frame;
+      }
+
       CanFrame frame;
 
       public CanFrame Frame
@@ -174,6 +185,11 @@ namespace Selvinex.IO
 
     public class StateEvent : TimeEvent
     {
+      public StateEvent(CanPort sender, CanPortBusState state) : base(sender)
+      {
+        State = state;
+      }
+
       CanPortBusState state;
 
       public CanPortBusState State
@@ -216,6 +232,12 @@ namespace Selvinex.IO
 
     public class AcceptEvent : TimeEvent
     {
+      public AcceptEvent(CanPort sender, uint first, uint last) : base(sender)
+      {
+        First = first;
+        Last = last;
+      }
+
       uint first;
       uint last;
 

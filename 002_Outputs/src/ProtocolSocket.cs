@@ -10,8 +10,29 @@ namespace Selvinex.SMP
     {
         #region Events
 
+        public class InitializeEvent : TimeEvent
+        {
+            public InitializeEvent(ProtocolSocket sender) : base(sender) { }
+        }
+
+        public class DeinitializeEvent : TimeEvent
+        {
+            public DeinitializeEvent(ProtocolSocket sender) : base(sender) { }
+        }
+
+        public class ResetEvent : TimeEvent
+        {
+            public ResetEvent(ProtocolSocket sender) : base(sender) { }
+        }
+
         public class QueryEvent : TimeEvent
         {
+            public QueryEvent(ProtocolSocket sender, RequestMessage request, ResponseMessage response) : base(sender)
+            {
+                Request = request;
+                Response = response;
+            }
+
             public RequestMessage Request
             {
                 get;
@@ -38,6 +59,11 @@ namespace Selvinex.SMP
 
         public class ReceiveEvent : TimeEvent
         {
+            public ReceiveEvent(ProtocolSocket sender, ResponseMessage response) : base(sender)
+            {
+                Response = response;
+            }
+
             public ResponseMessage Response
             {
                 get;
@@ -61,6 +87,11 @@ namespace Selvinex.SMP
         /// </summary>
         public class SearchEvent : TimeEvent
         {
+            public SearchEvent(ProtocolSocket sender, byte[] members) : base(sender)
+            {
+                Members = members;
+            }
+
             public byte[] Members
             {
                 get;
@@ -84,6 +115,11 @@ namespace Selvinex.SMP
         /// </summary>
         public class SendEvent : TimeEvent
         {
+            public SendEvent(ProtocolSocket sender, RequestMessage request) : base(sender)
+            {
+                Request = request;
+            }
+
             public RequestMessage Request
             {
                 get;
@@ -562,6 +598,16 @@ namespace Selvinex.SMP
         {
             get;
             private set;
+        }
+
+        #endregion
+
+        #region Constructor
+
+        public ProtocolSocketError(ProtocolSocketErrorCode code, ProtocolSocket socket, Exception inner)
+            : base(Localizer.GetString(code, socket), inner)
+        {
+            Socket = socket;
         }
 
         #endregion

@@ -534,6 +534,13 @@ namespace Selvinex.SMP
 
 			private RequestMessage request;
 			private int counter;
+
+			public RequestRepeatEvent(SingleUsbSocket sender, RequestMessage request, int counter)
+				: base(sender)
+			{
+				this.request = request;
+				this.counter = counter;
+			}
 		}
 
 		/// <summary>
@@ -567,6 +574,12 @@ namespace Selvinex.SMP
 			}
 
 			private byte address;
+
+			public AddressDiscoverEvent(SingleUsbSocket sender, byte address)
+				: base(sender)
+			{
+				this.address = address;
+			}
 		}
 
 		/// <summary>
@@ -601,6 +614,12 @@ namespace Selvinex.SMP
 			}
 
 			private byte[] packet;
+
+			public FragmentationTrashEvent(SingleUsbSocket sender, byte[] packet)
+				: base(sender)
+			{
+				this.packet = packet;
+			}
 		}
 
 		/// <summary>
@@ -634,6 +653,12 @@ namespace Selvinex.SMP
 			}
 
 			private byte[] packet;
+
+			public DataTrashEvent(SingleUsbSocket sender, byte[] packet)
+				: base(sender)
+			{
+				this.packet = packet;
+			}
 		}
 	}
 }

@@ -11,6 +11,15 @@ namespace Selvinex.SMP
 	internal class TcpSocket : FlowSocket
 	{
 		/// <summary>
+		/// Creates a socket for the given <see cref="TcpPort"/>.
+		/// </summary>
+		/// <param name="port">The port.</param>
+		public TcpSocket(TcpPort port)
+			: base(port)
+		{
+		}
+
+		/// <summary>
 		/// Sends a <paramref name="request"/> and waits for the matching response - no fragmentation is performed.
 		/// </summary>
 		/// <param name="request">The request.</param>

@@ -12,6 +12,17 @@ namespace Selvinex.SMP
     class ModuleConnection
     {
         /// <summary>
+        /// Creates a connection to the module at the given bus address.
+        /// </summary>
+        /// <param name="socket">The communication channel.</param>
+        /// <param name="address">The bus address of the module.</param>
+        public ModuleConnection(ProtocolSocket socket, byte address)
+        {
+            Socket = socket;
+            Address = address;
+        }
+
+        /// <summary>
         /// Identifies the communication channel for the connection.
         /// </summary>
         public ProtocolSocket Socket { get; private set; }

@@ -38,6 +38,11 @@ namespace Selvinex.SMP {
 		public partial class RequestRepeatEvent : TimeEvent {
 			RequestMessage request;
 			int counter;
+
+			public RequestRepeatEvent(SerialSocket sender, RequestMessage request, int counter) : base(sender) {
+				this.Request = request;
+				this.Counter = counter;
+			}
 			
 			public RequestMessage Request { get { return this.request; } private set { this.request = value; } }
 			public int Counter { get { return this.counter; } private set { this.counter = value; } }

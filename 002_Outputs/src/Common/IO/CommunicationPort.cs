@@ -52,6 +52,8 @@ internal abstract partial class CommunicationPort
 
   // Emission: Open
   public partial class OpenEvent : Common.TimeEvent {
+    public OpenEvent(CommunicationPort sender) : base(sender) { this.Port = sender.Name; }
+
     // State
     public string Port { get; private set; }
 
@@ -78,6 +80,8 @@ internal abstract partial class CommunicationPort
 
   // Emission: Close
   public partial class CloseEvent : Common.TimeEvent {
+    public CloseEvent(CommunicationPort sender) : base(sender) { this.Port = sender.Name; }
+
     // State
     public string Port { get; private set; }
 
@@ -104,6 +108,8 @@ internal abstract partial class CommunicationPort
 
   // Emission: Flush
   public partial class FlushEvent : Common.TimeEvent {
+    public FlushEvent(CommunicationPort sender) : base(sender) { this.Port = sender.Name; }
+
     // State
     public string Port { get; private set; }
 

@@ -1,6 +1,5 @@
 using System;
 using Common = Selvinex.Common;
-using OS = Selvinex.OS;
 using Wrapping = Selvinex.Wrapping;
 
 namespace Selvinex.IO
@@ -27,6 +26,21 @@ namespace Selvinex.IO
         /// Instanzvariablen
         /// </summary>
         WinUsbPipe pipe;
+
+        /// <summary>
+        /// Konstruktor
+        /// </summary>
+        /// <param name="number">Nummer des Geräts</param>
+        public SelvinexUsb(byte number): this(HARDWARE_PREFIX + number) {}
+
+        /// <summary>
+        /// Konstruktor
+        /// </summary>
+        /// <param name="serial">Seriennummer</param>
+        public SelvinexUsb(string serial): base(INTERFACE_VENDOR, serial, string.Format(@"\\?\usb#vid_{0:x4}&pid_{1:x4}#{2}#{3}", VID, PID, serial, CLASS_GUID.ToString("B")))
+        {
+            pipe = new WinUsbPipe(Path);
+        }
 
         /// <summary>
         /// DFU-Treiber installiert?

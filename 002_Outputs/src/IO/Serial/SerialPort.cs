@@ -23,6 +23,17 @@ namespace Selvinex.IO
         public SerialPortBaudRate Rate { get; private set; }
 
         /// <summary>
+        ///     Konstruktor
+        /// </summary>
+        /// <param name="vendor">Hersteller</param>
+        /// <param name="channel">Kanal</param>
+        /// <param name="rate">Baudrate</param>
+        protected SerialPort(CommunicationPortInterfaceVendor vendor, string channel, SerialPortBaudRate rate): base(INTERFACE_TYPE, vendor, channel)
+        {
+            Rate = rate;
+        }
+
+        /// <summary>
         ///     Text
         /// </summary>
         /// <returns>Zeichenkette</returns>

@@ -8,6 +8,13 @@ namespace Selvinex.IO
     internal class RemoteFrame: CanFrame
     {
         /// <summary>
+        /// Konstruktor
+        /// </summary>
+        /// <param name="identifier">Kennung</param>
+        /// <param name="dlc">Angeforderte Länge</param>
+        public RemoteFrame(uint identifier, int dlc): base(identifier, 0, dlc) {}
+
+        /// <summary>
         /// Text
         /// </summary>
         /// <returns>Zeichenkette</returns>

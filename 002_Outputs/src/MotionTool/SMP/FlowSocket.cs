@@ -116,6 +116,12 @@ namespace Selvinex.SMP
         /// </summary>
         public class DataTrashEvent : TimeEvent
         {
+            public DataTrashEvent(FlowSocket sender, byte[] data)
+                : base(sender)
+            {
+                Data = data;
+            }
+
             /// <summary>
             /// Gets the data.
             /// </summary>

@@ -7,6 +7,11 @@ namespace Selvinex.SMP
     /// </summary>
     internal abstract class FragmentationSocket : ProtocolSocket
     {
+        protected FragmentationSocket(CommunicationPort port)
+            : base(port)
+        {
+        }
+
         protected override void DeinitializeSocket()
         {
             Port.Close();

@@ -266,6 +266,12 @@ namespace Selvinex.SMP
 
     public partial class CounterChangeEvent : TimeEvent
     {
+      public CounterChangeEvent(ProfibusSocket sender, ProfibusSlave slave, byte counter) : base(sender)
+      {
+        Slave = slave;
+        Counter = counter;
+      }
+
       public ProfibusSlave Slave { get; private set; }
       public byte Counter { get; private set; }
 
@@ -276,6 +282,12 @@ namespace Selvinex.SMP
     }
     public partial class StateChangeEvent : TimeEvent
     {
+      public StateChangeEvent(ProfibusSocket sender, ProfibusSlave slave, byte state) : base(sender)
+      {
+        Slave = slave;
+        State = state;
+      }
+
       public ProfibusSlave Slave { get; private set; }
       public byte State { get; private set; }
 
@@ -286,6 +298,12 @@ namespace Selvinex.SMP
     }
     public partial class PositionChangeEvent : TimeEvent
     {
+      public PositionChangeEvent(ProfibusSocket sender, ProfibusSlave slave, int position) : base(sender)
+      {
+        Slave = slave;
+        Position = BitConverter.GetBytes(position);
+      }
+
       public ProfibusSlave Slave { get; private set; }
       public byte[] Position { get; private set; }
 
@@ -296,6 +314,12 @@ namespace Selvinex.SMP
     }
     public partial class DataTrashEvent : TimeEvent
     {
+      public DataTrashEvent(ProfibusSocket sender, ProfibusSlave slave, byte[] data) : base(sender)
+      {
+        Slave = slave;
+        Data = data;
+      }
+
       public ProfibusSlave Slave { get; private set; }
       public byte[] Data { get; private set; }
 
@@ -306,6 +330,12 @@ namespace Selvinex.SMP
     }
     public partial class FragmentationTrashEvent : TimeEvent
     {
+      public FragmentationTrashEvent(ProfibusSocket sender, ProfibusSlave slave, byte[] data) : base(sender)
+      {
+        Slave = slave;
+        Data = data;
+      }
+
       public ProfibusSlave Slave { get; private set; }
       public byte[] Data { get; private set; }
 

@@ -8,6 +8,13 @@ namespace Selvinex.SMP
 {
     class ProfibusSocketDevice
     {
+        public ProfibusSocketDevice(ProfibusSlave slave)
+        {
+            Slave = slave;
+            Fragments = new List<byte[]>();
+            Expiration = System.DateTime.MaxValue;
+        }
+
         public ProfibusSlave Slave { get; private set; }
 
         public List<byte[]> Fragments { get; private set; }

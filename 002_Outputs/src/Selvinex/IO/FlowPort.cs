@@ -2,11 +2,10 @@ using System;
 
 using Selvinex.Common;
 
-using g=Selvinex.Base;
-
 namespace Selvinex.IO {
   internal abstract partial class FlowPort:CommunicationPort {
     public partial class SendEvent:TimeEvent {
+      public SendEvent(FlowPort sender, byte[] data):base(sender) {this.Data=data;}
       private byte[] _Data;
       public byte[] Data {
         get { return this._Data; }
@@ -15,6 +14,7 @@ namespace Selvinex.IO {
       public override string ToString() {return Strings.WordSequence(base.ToString(),BitConverter.ToString(this.Data));}
     }
     public partial class ReceiveEvent:TimeEvent {
+      public ReceiveEvent(FlowPort sender, byte[] data):base(sender) {this.Data=data;}
       private byte[] _Data;
       public byte[] Data {
         get { return this._Data; }

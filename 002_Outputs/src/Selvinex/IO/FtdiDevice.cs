@@ -13,6 +13,9 @@ namespace Selvinex.IO {
       get {return this._Index;}
       private set {this._Index=value;}
     }
+    public FtdiDevice(byte index) {
+      this.Index=index;
+    }
     public FtdiDeviceSummary Open() {
       var list=GetDeviceList();
       Ftd2xx.Assert(Ftd2xx.FT_Open(this.Index,out this.handle));

@@ -6,8 +6,6 @@ using System.Threading;
 using Selvinex.Common;
 using Selvinex.Wrapping;
 
-using g=Selvinex.Base;
-
 namespace Selvinex.IO {
   internal partial class GenericSerial:SerialPort {
     public const CommunicationPortInterfaceVendor INTERFACE_VENDOR=CommunicationPortInterfaceVendor.Generic;
@@ -19,6 +17,9 @@ namespace Selvinex.IO {
     public Byte Com {
       get {return this._Com;}
       private set {this._Com=value;}
+    }
+    public GenericSerial(byte com, SerialPortBaudRate rate):base(INTERFACE_VENDOR,COM_PREFIX+com,rate) {
+      this.Com=com;
     }
     public static bool TryParse(string s, out GenericSerial result) {
       result=null;
@@ -40,7 +41,7 @@ namespace Selvinex.IO {
       return (result!=null);
     }
     protected override void OpenPort() {
-      this.handle=Kernel32.CreateFile(@"\\.\COM"+this.Channel,Kernel32.GENERIC_READ|Kernel32.GENERIC_WRITE,0,IntPtr.Zero,Kernel32.OPEN_EXISTING,Kernel32.FILE_FLAG_OVERLAPPED,IntPtr.Zero);
+      this.handle=Kernel32.CreateFile(@"\\.\COM"+this.Com,Kernel32.GENERIC_READ|Kernel32.GENERIC_WRITE,0,IntPtr.Zero,Kernel32.OPEN_EXISTING,Kernel32.FILE_FLAG_OVERLAPPED,IntPtr.Zero);
       if(this.handle.ToInt32()!=-1) {
         Kernel32Dcb dcb=new Kernel32Dcb();
         if(Kernel32.GetCommState(this.handle,ref dcb)) {

@@ -20,6 +20,13 @@ namespace Selvinex.SMP
         public partial class DataTrashEvent : Common.TimeEvent
         {
             /// <summary>
+            /// Конструктор класса.
+            /// </summary>
+            public DataTrashEvent(CanSocket sender, CanFrame frame) : base(sender)
+            {
+                Frame = frame;
+            }
+            /// <summary>
             /// Кадр данных для анализа.
             /// </summary>
             private CanFrame frame;
@@ -51,6 +58,13 @@ namespace Selvinex.SMP
         /// </summary>
         public partial class FragmentationTrashEvent : TimeEvent
         {
+            /// <summary>
+            /// Конструктор класса.
+            /// </summary>
+            public FragmentationTrashEvent(CanSocket sender, CanFrame frame) : base(sender)
+            {
+                Frame = frame;
+            }
             /// <summary>
             /// Кадр данных для анализа.
             /// </summary>

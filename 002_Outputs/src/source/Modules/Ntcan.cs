@@ -71,4 +71,67 @@ namespace Selvinex.Wrapping
 			}
 		}
 	}
+
+	// --------------------------------------------------------------------------------
+
+	// NTSTATUS
+	internal enum NtcanReturnCode : uint
+	{
+		NTCAN_SUCCESS = 0x00000000,
+		NTCAN_RX_TIMEOUT = 0xE0000001,
+		NTCAN_TX_TIMEOUT = 0xE0000002,
+		NTCAN_TX_ERROR = 0xE0000004,
+		NTCAN_CONTR_OFF_BUS = 0xE0000005,
+		NTCAN_CONTR_BUSY = 0xE0000006,
+		NTCAN_CONTR_WARN = 0xE0000007,
+		NTCAN_NO_ID_ENABLED = 0xE0000009,
+		NTCAN_ID_ALREADY_ENABLED = 0xE000000A,
+		NTCAN_ID_NOT_ENABLED = 0xE000000B,
+		NTCAN_INVALID_FIRMWARE = 0xE000000D,
+		NTCAN_MESSAGE_LOST = 0xE000000E,
+		NTCAN_INVALID_HARDWARE = 0xE000000F
+	}
+
+	// CAN_BAUDRATE (index of the baud rate table)
+	internal enum NtcanBaudrateCode : uint
+	{
+		Bit1000000 = 0,
+		Bit500000 = 2,
+		Bit250000 = 4,
+		Bit125000 = 6,
+		Bit100000 = 7,
+		Bit50000 = 9
+	}
+
+	// NTCAN_IOCTL_...
+	internal enum NtcanIoctlCode : uint
+	{
+		FlushRxFifo = 0x0001,
+		GetRxMsgCount = 0x0002
+	}
+
+	// CMSG
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct NtcanCanMessage
+	{
+		public UInt32 Identifier;
+		public Byte Flags;
+		public Byte Lost;
+		public UInt16 Reserved;
+		public UInt64 Frame;
+	}
+
+	// CAN_IF_STATUS
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+	internal struct NtcanBoardStatus
+	{
+		public UInt16 Hardware;
+		public UInt16 Firmware;
+		public UInt16 Driver;
+		public UInt16 Library;
+		public UInt32 Status;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 14)]
+		public String Board;
+		public UInt16 Features;
+	}
 }

@@ -62,4 +62,94 @@ namespace Selvinex.Wrapping
 			}
 		}
 	}
+
+	// --------------------------------------------------------------------------------
+
+	// TPCANStatus
+	internal enum PcanbasicReturnCode : uint
+	{
+		PCAN_ERROR_OK = 0x00000,
+		PCAN_ERROR_XMTFULL = 0x00001,
+		PCAN_ERROR_OVERRUN = 0x00002,
+		PCAN_ERROR_BUSLIGHT = 0x00004,
+		PCAN_ERROR_BUSHEAVY = 0x00008,
+		PCAN_ERROR_BUSOFF = 0x00010,
+		PCAN_ERROR_QRCVEMPTY = 0x00020,
+		PCAN_ERROR_QOVERRUN = 0x00040,
+		PCAN_ERROR_QXMTFULL = 0x00080,
+		PCAN_ERROR_REGTEST = 0x00100,
+		PCAN_ERROR_NODRIVER = 0x00200,
+		PCAN_ERROR_HWINUSE = 0x00400,
+		PCAN_ERROR_NETINUSE = 0x00800,
+		PCAN_ERROR_ILLHW = 0x01400,
+		PCAN_ERROR_ILLNET = 0x01800,
+		PCAN_ERROR_ILLCLIENT = 0x01C00,
+		PCAN_ERROR_RESOURCE = 0x02000,
+		PCAN_ERROR_ILLPARAMTYPE = 0x04000,
+		PCAN_ERROR_ILLPARAMVAL = 0x08000,
+		PCAN_ERROR_UNKNOWN = 0x10000,
+		PCAN_ERROR_INITIALIZE = 0x4000000
+	}
+
+	// TPCANHandle
+	internal enum PcanbasicCanDevice : ushort
+	{
+		PCAN_USBBUS1 = 0x51,
+		PCAN_USBBUS2 = 0x52,
+		PCAN_USBBUS3 = 0x53,
+		PCAN_USBBUS4 = 0x54,
+		PCAN_USBBUS5 = 0x55,
+		PCAN_USBBUS6 = 0x56,
+		PCAN_USBBUS7 = 0x57,
+		PCAN_USBBUS8 = 0x58
+	}
+
+	// TPCANBaudrate
+	internal enum PcanbasicBitrateCode : ushort
+	{
+		PCAN_BAUD_1M = 0x0014,
+		PCAN_BAUD_500K = 0x001C,
+		PCAN_BAUD_250K = 0x011C,
+		PCAN_BAUD_125K = 0x031C,
+		PCAN_BAUD_100K = 0x432F,
+		PCAN_BAUD_50K = 0x472F
+	}
+
+	// TPCANParameter
+	internal enum PcanbasicParameterType : byte
+	{
+		PCAN_DEVICE_NUMBER = 0x01,
+		PCAN_MESSAGE_FILTER = 0x04,
+		PCAN_BUSOFF_AUTORESET = 0x07,
+		PCAN_CHANNEL_CONDITION = 0x0D
+	}
+
+	// TPCANMessageType
+	[Flags]
+	internal enum PcanbasicMessageType : byte
+	{
+		PCAN_MESSAGE_STANDARD = 0x00,
+		PCAN_MESSAGE_RTR = 0x01,
+		PCAN_MESSAGE_EXTENDED = 0x02,
+		PCAN_MESSAGE_STATUS = 0x80
+	}
+
+	// TPCANMsg
+	[StructLayout(LayoutKind.Explicit, Size = 16)]
+	internal struct PcanbasicCanMessage
+	{
+		[FieldOffset(0)] public UInt32 Identifier;
+		[FieldOffset(4)] public PcanbasicMessageType Type;
+		[FieldOffset(5)] public Byte Length;
+		[FieldOffset(6)] public UInt64 Frame;
+	}
+
+	// TPCANTimestamp
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct PcanbasicCanTimestamp
+	{
+		public UInt32 Milliseconds;
+		public UInt16 Overflow;
+		public UInt16 Microseconds;
+	}
 }

@@ -102,4 +102,169 @@ namespace Selvinex.Wrapping
 			}
 		}
 	}
+
+	// --------------------------------------------------------------------------------
+
+	// XLstatus
+	internal enum VxlapiReturnCode : short
+	{
+		XL_SUCCESS = 0,
+		XL_PENDING = 1,
+		XL_ERR_QUEUE_IS_EMPTY = 10,
+		XL_ERR_QUEUE_IS_FULL = 11,
+		XL_ERR_TX_NOT_POSSIBLE = 12,
+		XL_ERR_NO_LICENSE = 14,
+		XL_ERR_WRONG_PARAMETER = 101,
+		XL_ERR_TWICE_REGISTER = 110,
+		XL_ERR_INVALID_CHAN_INDEX = 111,
+		XL_ERR_INVALID_ACCESS = 112,
+		XL_ERR_PORT_IS_OFFLINE = 113,
+		XL_ERR_HW_NOT_PRESENT = 129,
+		XL_ERR_CANNOT_OPEN_DRIVER = 201,
+		XL_ERR_WRONG_BUS_TYPE = 202,
+		XL_ERROR = 255
+	}
+
+	// XL_BUS_TYPE_...
+	internal enum VxlapiBusType : uint
+	{
+		None = 0x00000000,
+		Can = 0x00000001
+	}
+
+	// XL_HWTYPE_...
+	internal enum VxlapiHardwareType : byte
+	{
+		None = 0,
+		Virtual = 1
+	}
+
+	// XL_RECEIVE_MSG, XL_CHIP_STATE, XL_TRANSMIT_MSG
+	internal enum VxlapiMessageType : byte
+	{
+		ReceiveMessage = 1,
+		ChipState = 4,
+		TransmitMessage = 10
+	}
+
+	// XL_CAN_MSG_FLAG_...
+	[Flags]
+	internal enum VxlapiCanFlags : ushort
+	{
+		None = 0x00,
+		ErrorFrame = 0x01,
+		Overrun = 0x02,
+		RemoteFrame = 0x10
+	}
+
+	// XL_CHIPSTAT_...
+	internal enum VxlapiBusState : byte
+	{
+		Off = 0x01,
+		Passive = 0x02,
+		Warning = 0x04,
+		Active = 0x08
+	}
+
+	// XLbusParams
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	internal struct VxlapiBusOptions
+	{
+		public VxlapiBusType Bus;
+		public UInt32 Bitrate;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 24)]
+		public Byte[] Data;
+	}
+
+	// XLchannelConfig
+	[StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
+	internal struct VxlapiChannelInfo
+	{
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public String Name;
+		public VxlapiHardwareType ChannelType;
+		public Byte HardwareIndex;
+		public Byte HardwareChannel;
+		public UInt16 TransceiverType;
+		public UInt16 TransceiverState;
+		public UInt16 ConfigurationError;
+		public Byte ChannelIndex;
+		public UInt64 ChannelMask;
+		public UInt32 ChannelCapabilities;
+		public UInt32 ChannelBusCapabilities;
+		public Byte IsOnBus;
+		public UInt32 ConnectedBusType;
+		public VxlapiBusOptions BusOptions;
+		public UInt32 Reserved1;
+		public UInt32 DriverVersion;
+		public UInt32 InterfaceVersion;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+		public UInt32[] RawData;
+		public UInt32 SerialNumber;
+		public UInt32 ArticleNumber;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+		public String TransceiverName;
+		public UInt32 SpecialCableFlags;
+		public UInt32 DominantTimeout;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+		public Byte[] Reserved2;
+		public UInt32 MaximalBaudrate;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20)]
+		public Byte[] Reserved3;
+	}
+
+	// XLdriverConfig
+	[StructLayout(LayoutKind.Sequential, Pack = 1)]
+	internal struct VxlapiDriverConfiguration
+	{
+		public UInt32 DllVersion;
+		public UInt32 ChannelCount;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+		public UInt32[] Reserved;
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 64)]
+		public VxlapiChannelInfo[] Channels;
+	}
+
+	// s_xl_can_msg
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct VxlapiCanMessage
+	{
+		public UInt32 Identifier;
+		public VxlapiCanFlags Flags;
+		public UInt16 Length;
+		public UInt64 Reserved1;
+		public UInt64 Frame;
+		public UInt64 Reserved2;
+	}
+
+	// s_xl_chip_state
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct VxlapiChipState
+	{
+		public VxlapiBusState State;
+		public Byte TransmitErrors;
+		public Byte ReceiveErrors;
+	}
+
+	// s_xl_tag_data
+	[StructLayout(LayoutKind.Explicit, Size = 32)]
+	internal struct VxlapiMessageData
+	{
+		[FieldOffset(0)] public VxlapiCanMessage Can;
+		[FieldOffset(0)] public VxlapiChipState Chip;
+	}
+
+	// XLevent
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct VxlapiBusMessage
+	{
+		public VxlapiMessageType Type;
+		public Byte ChannelIndex;
+		public UInt16 TransactionId;
+		public UInt16 PortHandle;
+		public Byte Flags;
+		public Byte Reserved;
+		public UInt64 TimeStamp;
+		public VxlapiMessageData Data;
+	}
 }

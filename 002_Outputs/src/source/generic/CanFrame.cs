@@ -11,6 +11,41 @@ namespace Selvinex.IO
         public const byte MAX_DLC = 15;
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="CanFrame"/> class with zeroed data.
+        /// </summary>
+        public CanFrame(uint identifier, int length, int dlc)
+        {
+            this.Identifier = identifier;
+            this.Data = new byte[length];
+            this.Dlc = (byte)dlc;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CanFrame"/> class with zeroed data.
+        /// </summary>
+        public CanFrame(uint identifier, int length)
+            : this(identifier, length, length)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CanFrame"/> class with a part of the data.
+        /// </summary>
+        public CanFrame(uint identifier, byte[] data, int offset, int length)
+            : this(identifier, length)
+        {
+            Buffer.BlockCopy(data, offset, this.Data, 0, length);
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CanFrame"/> class with the data.
+        /// </summary>
+        public CanFrame(uint identifier, byte[] data)
+            : this(identifier, data, 0, data.Length)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="CanFrame"/> class.
         /// </summary>
         public CanFrame(uint identifier, int length, int dlc, ulong value)

@@ -19,12 +19,18 @@ internal partial class EsdCan : CanPort {
   IntPtr handle;
 
 
+  // Construction
+  public EsdCan(byte net, CanPortBaudRate rate) : base(INTERFACE_VENDOR, NET_PREFIX + net, rate) {
+    this.Net = net;
+  }
+
+
   // Parsing
   public static bool TryParse(string s, out EsdCan result) {
     result = null;
     var words = Common.Strings.GetWords(s);
     if (words.Length == 4)
-      if (words[0] == CommunicationPortInterfaceType.CAN.ToString() && words[1] == CommunicationPortInterfaceVendor.ESD.ToString() && words[2].StartsWith("Net") && byte.TryParse(words[2].Substring(3), out byte a) && words[3].StartsWith("Baud") && Enum.TryParse(words[3].Substring(1), out CanPortBaudRate b))
+      if (words[0] == CommunicationPortInterfaceType.CAN.ToString() && words[1] == CommunicationPortInterfaceVendor.ESD.ToString() && words[2].StartsWith("Net") && byte.TryParse(words[2].Substring(3), out byte a) && words[3].StartsWith(BAUD_PREFIX) && Enum.TryParse(words[3].Substring(1), out CanPortBaudRate b))
         result = new EsdCan(a, b);
     return result != null;
   }

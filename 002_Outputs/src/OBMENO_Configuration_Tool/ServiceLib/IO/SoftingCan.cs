@@ -59,7 +59,7 @@ namespace Selvinex.IO {
       result = null;
 
       string[] splitted = s.GetWords();
-      if(splitted.Length == 4 && splitted[0] == CommunicationPortInterfaceType.CAN.ToString() && splitted[1] == CommunicationPortInterfaceVendor.Softing.ToString() && splitted[3].StartsWith("<")) {
+      if(splitted.Length == 4 && splitted[0] == CommunicationPortInterfaceType.CAN.ToString() && splitted[1] == CommunicationPortInterfaceVendor.Softing.ToString() && splitted[3].StartsWith(BAUD_PREFIX)) {
         CanPortBaudRate baudrate;
         if(Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
           result = new SoftingCan(splitted[2], baudrate);

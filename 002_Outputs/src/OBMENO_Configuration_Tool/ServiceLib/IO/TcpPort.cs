@@ -16,6 +16,10 @@ namespace Selvinex.IO {
       Active = tcp.Connected;
     }
 
+    public TcpPort(IPEndPoint endpoint) : base(INTERFACE_TYPE, INTERFACE_VENDOR, endpoint.ToString()) {
+      Endpoint = endpoint;
+    }
+
     public IPEndPoint Endpoint { get; private set; }
 
     public static bool TryParse(string s, out TcpPort result) {
@@ -71,6 +75,10 @@ namespace Selvinex.IO {
     }
 
     public partial class CheckEvent : TimeEvent {
+      public CheckEvent(TcpPort sender, bool alive) : base(sender) {
+        Alive = alive;
+      }
+
       public bool Alive {
         get;
         private set;

@@ -18,6 +18,10 @@ namespace Selvinex.IO {
       }
     }
 
+    public VectorCan(byte index, CanPortBaudRate rate) : base(INTERFACE_VENDOR, CHANNEL_PREFIX + index, rate) {
+      Index = index;
+    }
+
     public static bool TryParse(string s, out VectorCan result) {
       result = null;
 
@@ -25,7 +29,7 @@ namespace Selvinex.IO {
       if(splitted.Length == 4 && splitted[0] == CommunicationPortInterfaceType.CAN.ToString() && splitted[1] == CommunicationPortInterfaceVendor.Vector.ToString() && splitted[2].StartsWith(CHANNEL_PREFIX)) {
         CanPortBaudRate baudrate;
         byte channel;
-        if(Byte.TryParse(splitted[2].Substring(CHANNEL_PREFIX.Length), out channel) && splitted[3].StartsWith("<") && Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
+        if(Byte.TryParse(splitted[2].Substring(CHANNEL_PREFIX.Length), out channel) && splitted[3].StartsWith(BAUD_PREFIX) && Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
           result = new VectorCan(channel, baudrate);
         }
       }
@@ -94,7 +98,7 @@ namespace Selvinex.IO {
           Vxlapi.Assert(Vxlapi.xlReceive(handle, ref count, messages));
           if(count > 0) {
             if(messages[0].Type == VxlapiMessageType.ReceiveMessage && (UInt16)messages[0].Data.Can.Flags == 0) {
-              frame = new CanFrame(messages[0].Data.Can.Identifier, (int)Math.Min(messages[0].Data.Can.Length, 8), (int)Math.Min(messages[0].Data.Can.Length, 15), messages[0].Data.Can.Frame);
+              frame = new CanFrame(messages[0].Data.Can.Identifier, (int)Math.Min(messages[0].Data.Can.Length, (ushort)8), (int)Math.Min(messages[0].Data.Can.Length, (ushort)15), messages[0].Data.Can.Frame);
               return;
             }
             if(messages[0].Type == VxlapiMessageType.ChipState) {

@@ -13,6 +13,15 @@ namespace Selvinex.IO
 		private byte[] data;
 		private ProfibusDiagnostics diagnostics;
 
+		/// <summary>Erstellt den Profibus-Teilnehmer mit seinen Speicherbereichen.</summary>
+		public HilscherProfibusSlave(byte address, ushort unique, byte outputOffset, byte outputLength, byte inputOffset, byte inputLength)
+			: base(address, unique, outputLength, inputLength)
+		{
+			OutputOffset = outputOffset;
+			InputOffset = inputOffset;
+			Buffer = new byte[inputLength];
+		}
+
 		/// <summary>Ruft den Speicherbereich des Outputs des Profibus-Teilnehmers ab.</summary>
 		public byte OutputOffset
 		{

@@ -10,6 +10,29 @@ namespace Selvinex.Common
 	internal class ErrorInfo : Exception
 	{
 		/// <summary>
+		/// Creates an exception with a message.
+		/// </summary>
+		public ErrorInfo(String message) : this(message, new String[0]) { }
+
+		/// <summary>
+		/// Creates an exception with a message and additional notices.
+		/// </summary>
+		public ErrorInfo(String message, String[] notices) : base(message)
+		{
+			Time = DateTime.Now;
+			Notices = notices;
+		}
+
+		/// <summary>
+		/// Creates an exception with a message caused by another exception.
+		/// </summary>
+		public ErrorInfo(String message, Exception inner) : base(message, inner)
+		{
+			Time = DateTime.Now;
+			Notices = new String[0];
+		}
+
+		/// <summary>
 		/// Holds a timestamp when this exception occurred.
 		/// </summary>
 		public DateTime Time

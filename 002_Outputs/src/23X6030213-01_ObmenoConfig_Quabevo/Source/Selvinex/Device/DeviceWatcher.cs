@@ -15,6 +15,12 @@ namespace Selvinex.Common
 		/// </summary>
 		public partial class ChangeEvent : TimeEvent
 		{
+			public ChangeEvent(DeviceWatcher sender, DeviceWatcherEventCode code, String device) : base(sender)
+			{
+				Code = code;
+				Device = device;
+			}
+
 			/// <summary>
 			/// The type of change
 			/// </summary>

@@ -198,6 +198,15 @@ namespace Selvinex.IO
         public class DiagnosticsEvent: Common.TimeEvent
         {
             /// <summary>
+            /// Konstruktor
+            /// </summary>
+            public DiagnosticsEvent(ProfibusPort sender, ProfibusSlave slave, ProfibusDiagnostics diagnostics): base(sender)
+            {
+                Slave = slave;
+                Diagnostics = diagnostics;
+            }
+
+            /// <summary>
             /// Slave
             /// </summary>
             public ProfibusSlave Slave { get; private set; }
@@ -223,6 +232,15 @@ namespace Selvinex.IO
         public class ReceiveEvent: Common.TimeEvent
         {
             /// <summary>
+            /// Konstruktor
+            /// </summary>
+            public ReceiveEvent(ProfibusPort sender, ProfibusSlave slave, byte[] data): base(sender)
+            {
+                Slave = slave;
+                Data = data;
+            }
+
+            /// <summary>
             /// Slave
             /// </summary>
             public ProfibusSlave Slave { get; private set; }
@@ -247,6 +265,15 @@ namespace Selvinex.IO
         /// </summary>
         public class SendEvent: Common.TimeEvent
         {
+            /// <summary>
+            /// Konstruktor
+            /// </summary>
+            public SendEvent(ProfibusPort sender, ProfibusSlave slave, byte[] data): base(sender)
+            {
+                Slave = slave;
+                Data = data;
+            }
+
             /// <summary>
             /// Slave
             /// </summary>

@@ -14,6 +14,21 @@ namespace Selvinex.IO
         ushort unique;
 
         /// <summary>
+        /// Konstruktor
+        /// </summary>
+        /// <param name="address">Adresse</param>
+        /// <param name="unique">Ident-Nummer</param>
+        /// <param name="outputLength">Ausgangslänge</param>
+        /// <param name="inputLength">Eingangslänge</param>
+        public ProfibusSlave(byte address, ushort unique, byte outputLength, byte inputLength)
+        {
+            Address = address;
+            Unique = unique;
+            OutputLength = outputLength;
+            InputLength = inputLength;
+        }
+
+        /// <summary>
         /// Adresse
         /// </summary>
         public byte Address

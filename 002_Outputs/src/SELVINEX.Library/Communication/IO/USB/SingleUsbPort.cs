@@ -13,6 +13,7 @@ namespace Selvinex.IO
 
         protected const string VID_PREFIX = "VID_";
         protected const string PID_PREFIX = "PID_";
+        protected const string HARDWARE_PREFIX = WinUsbPipe.DEVICE_PREFIX;
 
         private WinUsbPipeDeviceSummary summary;
 
@@ -20,6 +21,14 @@ namespace Selvinex.IO
         private Action<ReceiveEvent> receiveEvent;
 
         private string path;
+
+        protected SingleUsbPort(CommunicationPortInterfaceVendor vendor, string channel, string path)
+            : base(INTERFACE_TYPE, vendor, channel)
+        {
+            this.Path = path;
+            this.sendEvent = Ignore;
+            this.receiveEvent = Ignore;
+        }
 
         public string Path
         {
@@ -47,6 +56,12 @@ namespace Selvinex.IO
 
         public class SendEvent : TimeEvent
         {
+            public SendEvent(SingleUsbPort sender, byte[] data)
+                : base(sender)
+            {
+                this.data = data;
+            }
+
             private byte[] data;
 
             public byte[] Data
@@ -70,6 +85,12 @@ namespace Selvinex.IO
 
         public class ReceiveEvent : TimeEvent
         {
+            public ReceiveEvent(SingleUsbPort sender, byte[] data)
+                : base(sender)
+            {
+                this.data = data;
+            }
+
             private byte[] data;
 
             public byte[] Data

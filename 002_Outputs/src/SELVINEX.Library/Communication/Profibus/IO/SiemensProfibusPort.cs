@@ -29,6 +29,12 @@ namespace Selvinex.IO
             }
         }
 
+        public SiemensProfibus(byte card)
+            : base(INTERFACE_VENDOR, CARD_PREFIX + card)
+        {
+            this.Card = card;
+        }
+
         public static bool TryParse(string s, out SiemensProfibus result)
         {
             result = null;

@@ -6,6 +6,11 @@ namespace Selvinex.IO
     {
         private byte[] data;
 
+        public SiemensProfibusSlave(byte address, ushort unique, byte inputLength, byte outputLength)
+            : base(address, unique, outputLength, inputLength)
+        {
+        }
+
         public byte[] Data
         {
             get

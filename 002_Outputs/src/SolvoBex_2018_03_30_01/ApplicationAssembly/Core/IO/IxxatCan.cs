@@ -13,6 +13,15 @@ namespace Selvinex.IO
         // ==============================================  メソッド
 
         /// <summary>
+        /// デバイスの識別子とボーレートでＣＡＮポートを作成する。
+        /// </summary>
+        public IxxatCan(long id, CanPortBaudRate rate)
+            : base(INTERFACE_VENDOR, ID_PREFIX + id, rate)
+        {
+            Id = id;
+        }
+
+        /// <summary>
         /// 文字列からＣＡＮポートを作成する。
         /// </summary>
         public static bool TryParse(string s, out IxxatCan result)
@@ -26,7 +35,7 @@ namespace Selvinex.IO
                 if (words[0] == CommunicationPortInterfaceType.CAN.ToString()
                     && words[1] == CommunicationPortInterfaceVendor.IXXAT.ToString()
                     && words[2].StartsWith(ID_PREFIX) && long.TryParse(words[2].Substring(2), out id)
-                    && words[3].StartsWith("<rate-prefix>") && Enum.TryParse<CanPortBaudRate>(words[3].Substring(1), out rate))
+                    && words[3].StartsWith(BAUD_PREFIX) && Enum.TryParse<CanPortBaudRate>(words[3].Substring(1), out rate))
                 {
                     result = new IxxatCan(id, rate);
                 }
@@ -121,10 +130,10 @@ namespace Selvinex.IO
                 // 受信キュー中のメッセージを読み捨てる。
                 r = Vcinpl.canChannelPeekMessage(channel, out data);
             }
-            while (r == VcinplReturnCode.Ok);
+            while (r == VcinplReturnCode.VCI_OK);
 
             // 受信キューが空の時以外はエラー。
-            if (r != VcinplReturnCode.ReceiveQueueEmpty)
+            if (r != VcinplReturnCode.VCI_E_RXQUEUE_EMPTY)
                 Vcinpl.Assert(r);
         }
 
@@ -185,7 +194,7 @@ namespace Selvinex.IO
                         break;
                 }
             }
-            else if (result != VcinplReturnCode.ReceiveQueueEmpty)
+            else if (result != VcinplReturnCode.VCI_E_RXQUEUE_EMPTY)
                 Vcinpl.Assert(result);
         }
 

@@ -17,6 +17,12 @@ namespace Selvinex.IO
 		/// <summary>Der Index des Kontrollers im Treiberset.</summary>
 		private ushort card;
 
+		/// <summary>Erstellt die Schnittstelle für den Kontroller mit dem Index im Treiberset.</summary>
+		public HilscherProfibus(ushort card) : base(INTERFACE_VENDOR, CARD_PREFIX + card)
+		{
+			Card = card;
+		}
+
 		/// <summary>Ruft den Index des Kontrollers im Treiberset ab.</summary>
 		public ushort Card
 		{

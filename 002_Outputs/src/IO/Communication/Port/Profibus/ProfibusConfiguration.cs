@@ -1,0 +1,38 @@
+namespace Selvinex.IO
+{
+    /// <summary>
+    /// Konfiguration des Profibus-Netzwerks
+    /// </summary>
+    internal class ProfibusConfiguration
+    {
+        /// <summary>
+        /// Konstruktor
+        /// </summary>
+        /// <param name="slaves">Slaves</param>
+        /// <param name="baudRate">Baudrate</param>
+        public ProfibusConfiguration(ProfibusSlave[] slaves, uint baudRate)
+        {
+            Slaves = slaves;
+            BaudRate = baudRate;
+        }
+
+        /// <summary>
+        /// Slaves
+        /// </summary>
+        public ProfibusSlave[] Slaves { get; private set; }
+
+        /// <summary>
+        /// Baudrate
+        /// </summary>
+        public uint BaudRate { get; private set; }
+
+        /// <summary>
+        /// Text
+        /// </summary>
+        /// <returns>Zeichenkette</returns>
+        public override string ToString()
+        {
+            return Common.Strings.WordSequence(BaudRate, string.Join<ProfibusSlave>(", ", Slaves));
+        }
+    }
+}

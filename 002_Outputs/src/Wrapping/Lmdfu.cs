@@ -1,0 +1,83 @@
+using System;
+using System.Runtime.InteropServices;
+using Selvinex.Common;
+
+namespace Selvinex.Wrapping
+{
+	// Wrapping Texas Instruments USB DFU API (lmdfu)
+	//
+	// http://www.ti.com/
+
+	// --------------------------------------------------------------------------------
+
+	internal static class Lmdfu
+	{
+		public const string DLL_NAME = "lmdfu.dll";
+
+		// --------------------------------------------------------------------------------
+
+		// tLMDFUErr __stdcall LMDFUInit(void);
+		[DllImport(DLL_NAME, EntryPoint = "LMDFUInit")]
+		public static extern LmdfuReturnCode LMDFUInit();
+
+		// tLMDFUErr __stdcall LMDFUDeviceOpen(int iDeviceIndex, tLMDFUDeviceInfo *psDevInfo, tLMDFUHandle *phHandle);
+		[DllImport(DLL_NAME, EntryPoint = "LMDFUDeviceOpen")]
+		public static extern LmdfuReturnCode LMDFUDeviceOpen(Int32 index, out LmdfuDeviceInfo information, out IntPtr handle);
+
+		// tLMDFUErr __stdcall LMDFUModeSwitch(tLMDFUHandle hHandle);
+		[DllImport(DLL_NAME, EntryPoint = "LMDFUModeSwitch")]
+		public static extern LmdfuReturnCode LMDFUModeSwitch(IntPtr handle);
+
+		// ------------------------------------------------------------
+
+		public static void Assert(LmdfuReturnCode code)
+		{
+			if (code != LmdfuReturnCode.LMDFU_OK)
+			{
+				throw new ErrorInfo(Localizer.GetString(code));
+			}
+		}
+	}
+
+	// --------------------------------------------------------------------------------
+
+	// tLMDFUErr
+	internal enum LmdfuReturnCode : int
+	{
+		LMDFU_OK = 0,
+		LMDFU_ERR_VERIFY_FAIL = -1,
+		LMDFU_ERR_CANT_VERIFY = -2,
+		LMDFU_ERR_DNLOAD_FAIL = -3,
+		LMDFU_ERR_MEMORY = -4,
+		LMDFU_ERR_UPLOAD_FAIL = -5,
+		LMDFU_ERR_INVALID_FORMAT = -6,
+		LMDFU_ERR_INVALID_ADDR = -7,
+		LMDFU_ERR_UNKNOWN = -8,
+		LMDFU_ERR_INVALID_SIZE = -9,
+		LMDFU_ERR_TIMEOUT = -10,
+		LMDFU_ERR_NOT_FOUND = -11
+	}
+
+	// tLMDFUDeviceInfo
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct LmdfuDeviceInfo
+	{
+		public UInt16 Vid;
+		public UInt16 Pid;
+		public UInt16 Device;
+		public UInt16 DetachTimeout;
+		public UInt16 TransferSize;
+		public Byte Attributes;
+		public Byte ManufacturerString;
+		public Byte ProductString;
+		public Byte SerialString;
+		public Byte InterfaceString;
+		[MarshalAs(UnmanagedType.U1)]
+		public Boolean SupportsExtensions;
+		[MarshalAs(UnmanagedType.U1)]
+		public Boolean DfuMode;
+		public UInt32 PartNumber;
+		public Byte RevisionMajor;
+		public Byte RevisionMinor;
+	}
+}
