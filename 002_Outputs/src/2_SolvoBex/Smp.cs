@@ -32,7 +32,7 @@ namespace Selvinex.SMP
 				int length = data[i + 2] + 5;
 
 				// Check length
-				if (length >= 6 && length <= amount - i)
+				if (length >= 6 && length <= start + amount - i)
 				{
 					// Check start byte
 					if (data[i] == 3 || data[i] == 5 || data[i] == 7)

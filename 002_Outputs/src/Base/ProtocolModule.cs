@@ -4,9 +4,6 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Text;
 using Selvinex.Common;
-using Selvinex.Common.Primitives;
-using Selvinex.Common.Connection;
-using Selvinex.Log;
 using Selvinex.Flash;
 
 
@@ -42,8 +39,8 @@ namespace Selvinex.SMP
 			ResponseMessage response;
 
 			if (!socket.Query(request = new RequestMessage(address, SmpCmdCode.GET_STATE), out response)
-				&& !socket.Query(request = new RequestMessage(address, SmpCmdCode.CMD_FAST_STOP), out response)
-				&& !socket.Query(request = new RequestMessage(address, SmpCmdCode.GET_CONFIG), out response)
+				|| !socket.Query(request = new RequestMessage(address, SmpCmdCode.CMD_FAST_STOP), out response)
+				|| !socket.Query(request = new RequestMessage(address, SmpCmdCode.GET_CONFIG), out response)
 				)
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.NoResponse, request.Address, request.Command));
 

@@ -1,0 +1,268 @@
+// Stand-in for an SMP module (a SELVINEX robot module) reached over TCP, for the library's TcpPort/TcpSocket.
+// It listens on 127.0.0.1 only, on the port it is given, and answers the requests addressed to it with the SMP
+// framing (start byte, address, length, command, data, CRC-16/ARC), computed from its own small parameter table:
+// the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information) and GET_CONFIG_EXT/SET_CONFIG_EXT.
+// Requests for other addresses get no answer, as on a bus; anything else it cannot serve gets an error reply.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace ModuleStub
+{
+    public sealed class Module : IDisposable
+    {
+        public const byte DEFAULT_ADDRESS = 12;
+
+        // Start bytes of a frame
+        private const byte REQUEST = 5, RESPONSE = 7;
+
+        // Commands
+        private const byte GET_CONFIG = 0x80, GET_CONFIG_EXT = 0x82, SET_CONFIG_EXT = 0x83, CMD_FAST_STOP = 0x90, GET_STATE = 0x95;
+
+        // Error codes of the error replies
+        private const byte INFO_NO_RIGHTS = 0x03, INFO_UNKNOWN_COMMAND = 0x04, INFO_WRONG_DATA_TYPE = 0x12, INFO_MESSAGE_LENGTH = 0x1D, INFO_UNKNOWN_PARAMETER = 0x23, ERROR_FAST_STOP = 0xD9;
+
+        // State flags of GET_STATE
+        private const byte STATE_BRAKE = 0x20;
+
+        // Data types and the size of their values (0: the length is transmitted)
+        private const byte DT_UINT16 = 3, DT_UINT32 = 5, DT_FLOAT = 9, DT_STRING = 11, DT_ENUM = 14;
+
+        // Parameter codes
+        private const ushort SERIAL_DEVICE = 32115, COMMUNICATION = 32135, MAX_VEL = 32036, SW_TYPE = 32191, ORDER_NUMBER = 32192,
+            MODULE_TYPE = 32193, DATE_SW_MAIN = 32194, HW_VERSION_MAIN = 32196, SW_VERSION_MAIN = 32197, PROTOCOL_VERSION = 32213, BUILD_INFO_ARM = 32801;
+
+        private class Parameter
+        {
+            public byte Type;
+            public byte[] Value;
+            public bool Writable;
+        }
+
+        private readonly Dictionary<ushort, Parameter> table = new Dictionary<ushort, Parameter>();
+        private readonly TcpListener listener;
+        private readonly Thread thread;
+        private volatile bool running = true;
+        private byte state, error;
+
+        public Module(int port, byte address)
+        {
+            Address = address;
+
+            Add(MODULE_TYPE, DT_STRING, Encoding.ASCII.GetBytes("SVX 40"), false);
+            Add(ORDER_NUMBER, DT_UINT32, BitConverter.GetBytes(306010u), false);
+            Add(SERIAL_DEVICE, DT_UINT32, BitConverter.GetBytes(12345678u), false);
+            Add(SW_TYPE, DT_ENUM, BitConverter.GetBytes((ushort)0), false);
+            Add(SW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)123), false);
+            Add(HW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)110), false);
+            Add(PROTOCOL_VERSION, DT_UINT16, BitConverter.GetBytes((ushort)300), false);
+            Add(DATE_SW_MAIN, DT_STRING, Encoding.ASCII.GetBytes("Jan 10 2024 12:00:00"), false);
+            Add(BUILD_INFO_ARM, DT_STRING, Encoding.ASCII.GetBytes("PTA1"), false);
+            Add(COMMUNICATION, DT_ENUM, BitConverter.GetBytes((ushort)0), true);
+            Add(MAX_VEL, DT_FLOAT, BitConverter.GetBytes(100.0f), true);
+
+            listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            thread = new Thread(Serve) { IsBackground = true };
+            thread.Start();
+        }
+
+        /// <summary>The bus address the module answers to.</summary>
+        public byte Address { get; private set; }
+
+        /// <summary>The port it listens on (the one given, or the free one chosen for port 0).</summary>
+        public int Port { get; private set; }
+
+        public void Dispose()
+        {
+            running = false;
+            listener.Stop();
+            thread.Join(2000);
+        }
+
+        private void Add(ushort code, byte type, byte[] value, bool writable)
+        {
+            table[code] = new Parameter { Type = type, Value = value, Writable = writable };
+        }
+
+        private static int ValueSize(byte type)
+        {
+            switch (type)
+            {
+                case 1: case 2: case 12: return 1;
+                case 3: case 4: case 14: return 2;
+                case 5: case 6: case 9: case 15: return 4;
+                case 7: case 8: case 10: return 8;
+                default: return 0;
+            }
+        }
+
+        // One client at a time, as one module on one line
+        private void Serve()
+        {
+            while (running)
+            {
+                try
+                {
+                    using (var client = listener.AcceptTcpClient())
+                    {
+                        var stream = client.GetStream();
+                        var input = new List<byte>();
+                        var chunk = new byte[1024];
+                        int read;
+                        while (running && (read = stream.Read(chunk, 0, chunk.Length)) > 0)
+                        {
+                            for (int i = 0; i < read; i++)
+                                input.Add(chunk[i]);
+
+                            byte command;
+                            byte[] data;
+                            byte address;
+                            while (TakeRequest(input, out address, out command, out data))
+                                if (address == Address)
+                                {
+                                    var answer = Frame(command, Answer(command, data));
+                                    stream.Write(answer, 0, answer.Length);
+                                }
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (System.IO.IOException)
+                {
+                }
+            }
+        }
+
+        // Takes the first complete request frame out of the input; bytes before it that make no frame are dropped.
+        private static bool TakeRequest(List<byte> input, out byte address, out byte command, out byte[] data)
+        {
+            address = command = 0;
+            data = null;
+            for (int i = 0; i + 6 <= input.Count; i++)
+            {
+                int length = input[i + 2] + 5;
+                if (input[i] != REQUEST || length < 6 || i + length > input.Count)
+                    continue;
+                var frame = input.GetRange(i, length).ToArray();
+                if (Crc16(frame, length - 2) != BitConverter.ToUInt16(frame, length - 2))
+                    continue;
+                address = frame[1];
+                command = frame[3];
+                data = new byte[length - 6];
+                Array.Copy(frame, 4, data, 0, data.Length);
+                input.RemoveRange(0, i + length);
+                return true;
+            }
+            return false;
+        }
+
+        // The data of the reply; a reply of one byte is the error code.
+        private byte[] Answer(byte command, byte[] data)
+        {
+            Parameter parameter;
+            switch (command)
+            {
+                case GET_STATE:
+                    return new byte[] { state, error };
+
+                case CMD_FAST_STOP:
+                    state |= STATE_BRAKE;
+                    error = ERROR_FAST_STOP;
+                    return Encoding.ASCII.GetBytes("OK");
+
+                case GET_CONFIG:
+                    if (data.Length != 0)
+                        return new byte[] { INFO_UNKNOWN_PARAMETER };
+                    return ModuleInfo();
+
+                case GET_CONFIG_EXT:
+                    if (data.Length != 2)
+                        return new byte[] { INFO_MESSAGE_LENGTH };
+                    if (!table.TryGetValue(BitConverter.ToUInt16(data, 0), out parameter))
+                        return new byte[] { INFO_UNKNOWN_PARAMETER };
+                    var reply = new List<byte>(data);
+                    reply.Add(parameter.Type);
+                    if (ValueSize(parameter.Type) == 0)
+                        reply.Add((byte)parameter.Value.Length);
+                    reply.AddRange(parameter.Value);
+                    return reply.ToArray();
+
+                case SET_CONFIG_EXT:
+                    if (data.Length < 4)
+                        return new byte[] { INFO_MESSAGE_LENGTH };
+                    ushort code = BitConverter.ToUInt16(data, 0);
+                    if (!table.TryGetValue(code, out parameter))
+                        return new byte[] { INFO_UNKNOWN_PARAMETER };
+                    if (data[2] != parameter.Type)
+                        return new byte[] { INFO_WRONG_DATA_TYPE };
+                    int size = ValueSize(parameter.Type), offset = size == 0 ? 4 : 3;
+                    if (size == 0)
+                        size = data[3];
+                    if (data.Length != offset + size)
+                        return new byte[] { INFO_MESSAGE_LENGTH };
+                    if (!parameter.Writable)
+                        return new byte[] { INFO_NO_RIGHTS };
+                    parameter.Value = new byte[size];
+                    Array.Copy(data, offset, parameter.Value, 0, size);
+                    var done = new List<byte>(Encoding.ASCII.GetBytes("OK"));
+                    done.AddRange(BitConverter.GetBytes(code));
+                    return done.ToArray();
+
+                default:
+                    return new byte[] { INFO_UNKNOWN_COMMAND };
+            }
+        }
+
+        // Legacy module information: type name (8), order number (4), firmware, protocol and hardware version (2 each),
+        // firmware timestamp (20), firmware identifier (4)
+        private byte[] ModuleInfo()
+        {
+            var info = new byte[42];
+            Array.Copy(table[MODULE_TYPE].Value, info, Math.Min(8, table[MODULE_TYPE].Value.Length));
+            Array.Copy(table[ORDER_NUMBER].Value, 0, info, 8, 4);
+            Array.Copy(table[SW_VERSION_MAIN].Value, 0, info, 12, 2);
+            Array.Copy(table[PROTOCOL_VERSION].Value, 0, info, 14, 2);
+            Array.Copy(table[HW_VERSION_MAIN].Value, 0, info, 16, 2);
+            Array.Copy(table[DATE_SW_MAIN].Value, 0, info, 18, Math.Min(20, table[DATE_SW_MAIN].Value.Length));
+            Array.Copy(table[BUILD_INFO_ARM].Value, 0, info, 38, Math.Min(4, table[BUILD_INFO_ARM].Value.Length));
+            return info;
+        }
+
+        private byte[] Frame(byte command, byte[] data)
+        {
+            var frame = new byte[data.Length + 6];
+            frame[0] = RESPONSE;
+            frame[1] = Address;
+            frame[2] = (byte)(data.Length + 1);
+            frame[3] = command;
+            Array.Copy(data, 0, frame, 4, data.Length);
+            ushort crc = Crc16(frame, frame.Length - 2);
+            frame[frame.Length - 2] = (byte)crc;
+            frame[frame.Length - 1] = (byte)(crc >> 8);
+            return frame;
+        }
+
+        // CRC-16/ARC (polynomial 0xA001 reflected, initial value 0)
+        private static ushort Crc16(byte[] data, int length)
+        {
+            ushort crc = 0;
+            for (int i = 0; i < length; i++)
+            {
+                crc ^= data[i];
+                for (int bit = 0; bit < 8; bit++)
+                    crc = (ushort)((crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1);
+            }
+            return crc;
+        }
+    }
+}
