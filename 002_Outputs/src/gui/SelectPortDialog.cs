@@ -185,8 +185,8 @@ namespace Selvinex.GUI
             baudRate = ((int)(port as CanPort).Rate).ToString();
           }
           dropDownListBaudRate.Items.Add(baudRate);
-          if (baudRate == ((int)SerialPortBaudRate.BaudRate9600).ToString() || // serial default baud rate
-            baudRate == ((int)CanPortBaudRate.BaudRate500Kbps).ToString() || // CAN default baud rate
+          if (baudRate == ((int)SerialPortBaudRate.Baud9600).ToString() || // serial default baud rate
+            baudRate == ((int)CanPortBaudRate.KBaud500).ToString() || // CAN default baud rate
             port is ProfibusPort || // ProfibusPort has no selectible baud rate
             port is SingleUsbPort || // SingleUsbPort has no selectible baud rate
             port is MultiUsbPort) // MultiUsbPort has no selectible baud rate
@@ -354,6 +354,13 @@ namespace Selvinex.GUI
   {
     public CommunicationPortInterfaceType[] Types { get; private set; }
     public CommunicationPort[] Ports { get; private set; }
+
+    // constructor
+    public SelectPortDialogTask(CommunicationPortInterfaceType[] types)
+    {
+      Types = types;
+      Ports = new CommunicationPort[0];
+    }
 
     // methods
     protected override void ExecuteTask()

@@ -24,6 +24,15 @@ namespace Selvinex.GUI
             set { FlatStyle = value ? FlatStyle.Standard : FlatStyle.Flat; }
         }
 
+        /// <summary>
+        /// Selects the first item, if there is one.
+        /// </summary>
+        public void SelectFirst()
+        {
+            if (Items.Count > 0)
+                SelectedIndex = 0;
+        }
+
         public event EventHandler InputConfirmation;
 
         public event EventHandler InputAbort;
