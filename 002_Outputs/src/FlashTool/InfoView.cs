@@ -4,7 +4,7 @@ using Selvinex.Common;
 
 namespace Selvinex.Flash
 {
-    class InfoView
+    public class InfoView
     {
         #region Constants
 

@@ -16,6 +16,12 @@ namespace Selvinex.Flash
 
         byte[] incoming;
 
+        public ProfibusFlash(ProfibusPort port, Byte address)
+            : base(port)
+        {
+            this.Address = address;
+        }
+
 
         protected override void SendData(byte[] data)
         {

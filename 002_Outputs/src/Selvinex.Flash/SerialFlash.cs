@@ -8,6 +8,11 @@ namespace Selvinex.Flash
 
     internal class SerialFlash : FlashProtocol
     {
+        public SerialFlash(SerialPort port)
+            : base(port)
+        {
+        }
+
         protected override void SendData(byte[] data)
         {
             (Port as SerialPort).Send(data);

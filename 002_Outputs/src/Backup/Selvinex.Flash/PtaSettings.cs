@@ -11,6 +11,12 @@ namespace Selvinex.Flash
         // Constants
         public const string STRUCTURE_TYPE = "PTA";
 
+        // Construction
+        public PtaSettings(byte[] data, int offset)
+            : base(data, offset)
+        {
+        }
+
         // Properties
         public override string StructureType
         {

@@ -11,13 +11,14 @@ namespace Selvinex.Common
 	internal static class Bytes
 	{
 		/// <summary>
-		/// Combines byte arrays into a single one.
+		/// Combines byte arrays into a single one (null arrays count as empty).
 		/// </summary>
 		public static byte[] Combine(params byte[][] arrays)
 		{
 			var result = new List<byte>();
 			foreach (var array in arrays)
-				result.AddRange(array);
+				if (array != null)
+					result.AddRange(array);
 			return result.ToArray();
 		}
 

@@ -6,6 +6,13 @@ namespace Selvinex.Flash
 {
     class CanFlash : FlashProtocol
     {
+        public CanFlash(CanPort port, uint outgoing, uint incoming)
+            : base(port)
+        {
+            this.Outgoing = outgoing;
+            this.Incoming = incoming;
+        }
+
         /// <summary>
         /// Gets the CAN identifier of the messages the device sends.
         /// </summary>

@@ -5,6 +5,14 @@ namespace Selvinex.Flash
 {
     class CommandHeader
     {
+        public CommandHeader(CommandHeaderFlashCode command, ushort block, uint address, ushort length)
+        {
+            this.Command = command;
+            this.Block = block;
+            this.Address = address;
+            this.Length = length;
+        }
+
         /// <summary>
         /// Gets the command code.
         /// </summary>

@@ -7,6 +7,11 @@ namespace Selvinex.Flash {
         private const string END_SIGN = "IBoE";
         private const byte DATA_LENGTH = 232;
 
+        public FirmwareBuildInfo(byte[] data, int offset) {
+            SourceData = data;
+            SourceOffset = offset;
+        }
+
         public byte[] SourceData { get; private set; }
         public int SourceOffset { get; private set; }
 

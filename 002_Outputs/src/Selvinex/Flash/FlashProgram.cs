@@ -8,7 +8,7 @@ namespace Selvinex.Flash {
     /// <summary>
     /// Class representing a program prepared for flashing a Digital Signal Controller.
     /// </summary>
-    internal class FlashProgram {
+    public class FlashProgram {
         private static readonly uint[,] flashF281X = {
             {0x3F8000, 0x2000}, {0x3F6000, 0x2000}, {0x3F4000, 0x4000}, {0x3F2000, 0x4000}, {0x3F0000, 0x4000},
             {0x3EE000, 0x4000}, {0x3EC000, 0x4000}, {0x3EA000, 0x4000}, {0x3E9000, 0x2000}, {0x3E8000, 0x2000}
@@ -26,7 +26,7 @@ namespace Selvinex.Flash {
             var list = new List<FlashProgramSection>();
 
             // Determine the file type
-            if (Bytes.Identical(Data, Encoding.ASCII.GetBytes("Texas Instruments"), 18)) {
+            if (Bytes.Identical(Data, Encoding.ASCII.GetBytes("Texas Instruments"), 17)) {
                 Processor = FlashProgramTargetProcessor.F281x;
                 for (int i = GetSectorCount(Processor) - 1; i >= 0; i--) {
                     list.Add(new FlashProgramSection(GetSectorChar(i).ToString(), GetSectorAddress(Processor, i), Length, (int)GetSectorLength(Processor, i) * 2));
@@ -126,6 +126,13 @@ namespace Selvinex.Flash {
                     SectorCount++;
                 }
             }
+        }
+
+        /// <summary>
+        /// Initialize a new instance of 'FlashProgram' from a stream (eg a resource)
+        /// </summary>
+        public FlashProgram(Stream stream)
+            : this(new BinaryReader(stream).ReadBytes((int)stream.Length)) {
         }
 
         /// <summary>
@@ -267,7 +274,17 @@ namespace Selvinex.Flash {
     /// <summary>
     /// Class representing a section of data to be programmed into flash memory.
     /// </summary>
-    internal partial class FlashProgramSection {
+    public partial class FlashProgramSection {
+        /// <summary>
+        /// Initialize a new instance of 'FlashProgramSection'
+        /// </summary>
+        public FlashProgramSection(string name, uint address, int offset, int length) {
+            Name = name;
+            Address = address;
+            Offset = offset;
+            Length = length;
+        }
+
         /// <summary>
         /// Gets the name of the section.
         /// </summary>

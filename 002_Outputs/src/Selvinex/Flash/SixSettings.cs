@@ -5,8 +5,8 @@ namespace Selvinex.Flash
 {
     /// <summary>
     /// Class representing the settings structure of PTA firmware with protocol version 4 and higher
-    /// (also the flash block of a configuration file). Same layout as PtaSettings, spanning all
-    /// 214 bytes of the info view structure.
+    /// (also the flash block of a configuration file, all 214 bytes of the info view structure).
+    /// Same layout as PtaSettings: the settings are the 144 bytes from offset 6, before the firmware identifier.
     /// </summary>
     public class SixSettings : FirmwareSettings
     {
@@ -84,7 +84,7 @@ namespace Selvinex.Flash
         // Functions
         public override void CopyFrom(FirmwareSettings settings)
         {
-            Buffer.BlockCopy((settings as SixSettings).data, (settings as SixSettings).offset + 6, data, offset + 6, 208);
+            Buffer.BlockCopy((settings as SixSettings).data, (settings as SixSettings).offset + 6, data, offset + 6, 144);
         }
     }
 }

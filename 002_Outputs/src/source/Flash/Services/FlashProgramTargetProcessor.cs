@@ -1,6 +1,6 @@
 namespace Selvinex.Flash
 {
-	internal enum FlashProgramTargetProcessor
+	public enum FlashProgramTargetProcessor
 	{
 		Unknown = 0x0000,
 		F281X = 0x0001,

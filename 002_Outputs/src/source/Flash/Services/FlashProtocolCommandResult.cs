@@ -16,6 +16,10 @@ namespace Selvinex.Flash
 		DataFailure    = 0x0010,
 		FlashSuccess   = 0x0020,
 		FlashFailure   = 0x0040,
-		RequestSuccess = 0x0080
+		RequestSuccess = 0x0080,
+		ReadSuccess    = 0x0100,
+		ReadFailure    = 0x0200,
+		MemorySuccess  = 0x0400,
+		MemoryFailure  = 0x0800
 	}
 }

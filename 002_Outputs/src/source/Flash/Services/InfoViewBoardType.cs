@@ -3,7 +3,7 @@ namespace Selvinex.Flash
 	//********************************************************************************
 	// Known board type codes.
 	//********************************************************************************
-	internal enum InfoViewBoardType: uint
+	public enum InfoViewBoardType: uint
 	{
 		Pta              = 0x07E001FF,
         Eamv             = 0x001FFE00,

@@ -3,7 +3,7 @@ namespace Selvinex.Flash
 	//********************************************************************************
 	// Known firmware type codes.
 	//********************************************************************************
-	internal enum InfoViewFirmwareType: uint
+	public enum InfoViewFirmwareType: uint
 	{
 		Pta				= 0x00000007,
 		Ers             = 0x00000018,

@@ -3,7 +3,7 @@ namespace Selvinex.Flash
     using System;
 
     [Flags]
-    internal enum InfoViewSoftwareCode : uint
+    public enum InfoViewSoftwareCode : uint
     {
         Pta = 0x00000001,
         PtaDebug = 0x00000002,

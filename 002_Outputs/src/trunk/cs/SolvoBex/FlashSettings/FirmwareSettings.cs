@@ -14,6 +14,15 @@ namespace Selvinex.Flash
 
         #endregion
 
+        #region Construction
+
+        public DdfiSettings(byte[] data, int offset)
+            : base(data, offset)
+        {
+        }
+
+        #endregion
+
         #region Properties
 
         public override string StructureType { get { return STRUCTURE_TYPE; } }
@@ -128,6 +137,15 @@ namespace Selvinex.Flash
         #region Constants
         
         public const string STRUCTURE_TYPE = "EAMV";
+
+        #endregion
+
+        #region Construction
+
+        public EamvSettings(byte[] data, int offset)
+            : base(data, offset)
+        {
+        }
 
         #endregion
 
