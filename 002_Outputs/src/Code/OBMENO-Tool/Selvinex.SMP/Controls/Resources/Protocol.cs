@@ -175,7 +175,7 @@ namespace Selvinex.SMP
         {
             get
             {
-                return Localizer.GetString(IntegerUnits ? SmpUnitCode.Microsecond : SmpUnitCode.Millisecond);
+                return Localizer.GetString(IntegerUnits ? SmpUnitCode.MicroSecond : SmpUnitCode.MilliSecond);
             }
         }
 
@@ -292,7 +292,7 @@ namespace Selvinex.SMP
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Communication, Localizer.GetString(Device.CommMode), string.Empty, SmpUserType.USER_DEFAULT, SmpLegacyGroup.Device));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Id, Device.Id.ToString(), string.Empty, SmpUserType.USER_DEFAULT, SmpLegacyGroup.Device));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.ModuleGroup, Device.Group.ToString(), string.Empty, SmpUserType.USER_DEFAULT, SmpLegacyGroup.Device));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Baud, (Device.Rs232Baud == 11520 ? 115200 : Device.Rs232Baud).ToString(), Localizer.GetString(SmpUnitCode.Baud), SmpUserType.USER_DEFAULT, SmpLegacyGroup.Device));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Rs232Baud, (Device.Rs232Baud == 11520 ? 115200 : Device.Rs232Baud).ToString(), Localizer.GetString(SmpUnitCode.Baud), SmpUserType.USER_DEFAULT, SmpLegacyGroup.Device));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CanBaud, Device.CanBaud.ToString(), Localizer.GetString(SmpUnitCode.KiloBit), SmpUserType.USER_DEFAULT, SmpLegacyGroup.Device));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.ProgramStartFromEEPROM, Localizer.GetBooleanString(Device.StartFromEeprom), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Device));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.InvertMotor, Localizer.GetBooleanString(Device.InvertMotorDir), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
@@ -316,7 +316,7 @@ namespace Selvinex.SMP
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.DistanceFromIndex, Device.Reference.DistFromIndex.ToString(), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Referencing));
             }
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MoveZeroAfterReferenced, Localizer.GetBooleanString(Device.MoveZeroAfterReferencing), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Current, Device.Reference.Current.ToString(), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxReferenceCurrent, Device.Reference.Current.ToString(), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
             if (!Device.MoveZeroAfterReferencing || Device.Reference.Type == SmpReferenceType.REF_CURRENT_LEFT || Device.Reference.Type == SmpReferenceType.REF_CURRENT_RIGHT || Device.Reference.Type == SmpReferenceType.REF_CURRENT_LEFT_DIST || Device.Reference.Type == SmpReferenceType.REF_CURRENT_RIGHT_DIST)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.VelocityReference, Device.Reference.Vel.ToString("//-#,##0.#####"), VelocityUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
@@ -324,14 +324,14 @@ namespace Selvinex.SMP
             }
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.OffsetReference, Device.Reference.Offset.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TimeoutReference, Device.Reference.Timeout.ToString("//-#,##0.#####"), TimeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
-            if (PosSystem.Type == SmpPosType.POS_NONE || PosSystem.Type == SmpPosType.POS_ENCODER_INDEX || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF_INDEX)
+            if (PosSystem.Type == SmpPosType.POS_ENCODER || PosSystem.Type == SmpPosType.POS_ENCODER_INDEX || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF_INDEX)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxDistRefSwitch, PosSystem.IndexRefSwitchDist.ToString(), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Referencing));
             }
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SerialPosSystem, Device.Controller.PosSystemSerNo.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Positioning));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemType, Localizer.GetString(PosSystem.Type), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Positioning));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemMount, Localizer.GetString(PosSystem.Mount), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Positioning));
-            if (PosSystem.Type == SmpPosType.POS_NONE || PosSystem.Type == SmpPosType.POS_ENCODER_INDEX || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF_INDEX)
+            if (PosSystem.Type == SmpPosType.POS_ENCODER || PosSystem.Type == SmpPosType.POS_ENCODER_INDEX || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF_INDEX)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemTicks, PosSystem.Param1.ToString(), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Positioning));
             }
@@ -354,7 +354,7 @@ namespace Selvinex.SMP
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SerialMotor, Device.Controller.MotorSerNo.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Voltage, Motor.Voltage.ToString(), Localizer.GetString(SmpUnitCode.Volt), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TypeMotor, Localizer.GetString(Motor.Design), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.I2T, Motor.I2t.ToString(), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.I2t, Motor.I2t.ToString(), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxCur, Motor.MaxCur.ToString("//-#,##0.#####"), CurrentUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.NomCur, Motor.NomCur.ToString("//-#,##0.#####"), CurrentUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxVel, Motor.MaxVel.ToString("//-#,##0.#####"), VelocityUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
@@ -363,7 +363,7 @@ namespace Selvinex.SMP
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxJerk, Motor.MaxJerk.ToString("//-#,##0.#####"), JerkUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             }
-            if (Motor.Design != SmpMotorType.DC)
+            if (Motor.Design != SmpMotorType.MOTOR_DC)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PolePairs, Motor.PolePairs.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
             }
@@ -399,7 +399,7 @@ namespace Selvinex.SMP
             }
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SerialBrake, Device.Controller.BrakeSerNo.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Brake));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TypeBrake, Localizer.GetString(Brake.Type), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Brake));
-            if (Brake.Type != SmpBrakeType.BRAKE_NONE)
+            if (Brake.Type != SmpBrakeType.BRAKE_TYPE_NONE)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.UsageBrake, Localizer.GetString(Brake.Usage), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Brake));
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TimeoutBrake, Brake.BrakeTimeout.ToString("//-#,##0.#####"), TimeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Brake));
