@@ -111,10 +111,26 @@ namespace Selvinex.IO
         public event Action<InitializeEvent> OnInitialize = delegate { };
 
         /// <summary>
+        /// Holds information about a <see cref="AdvantechSocket.OnInitialize"/> event.
+        /// </summary>
+        public class InitializeEvent : TimeEvent
+        {
+            public InitializeEvent(AdvantechSocket sender) : base(sender)
+            {
+            }
+        }
+
+        /// <summary>
         /// Holds information about a <see cref="AdvantechSocket.OnGetAnalog"/> event.
         /// </summary>
         public partial class GetAnalogEvent : TimeEvent
         {
+            public GetAnalogEvent(AdvantechSocket sender, uint index, double value) : base(sender)
+            {
+                this.Index = index;
+                this.Value = value;
+            }
+
             /// <summary>
             /// Gets the index of the port.
             /// </summary>
@@ -157,10 +173,25 @@ namespace Selvinex.IO
         public event Action<DeinitializeEvent> OnDeinitialize = delegate { };
 
         /// <summary>
+        /// Holds information about a <see cref="AdvantechSocket.OnDeinitialize"/> event.
+        /// </summary>
+        public class DeinitializeEvent : TimeEvent
+        {
+            public DeinitializeEvent(AdvantechSocket sender) : base(sender)
+            {
+            }
+        }
+
+        /// <summary>
         /// Holds information about a <see cref="AdvantechSocket.OnGetDigital"/> event.
         /// </summary>
         public partial class GetDigitalEvent : TimeEvent
         {
+            public GetDigitalEvent(AdvantechSocket sender, byte[] data) : base(sender)
+            {
+                this.Data = data;
+            }
+
             /// <summary>
             /// Gets the data of the ports.
             /// </summary>
@@ -223,6 +254,11 @@ namespace Selvinex.IO
         /// </summary>
         public partial class SetDigitalEvent : TimeEvent
         {
+            public SetDigitalEvent(AdvantechSocket sender, byte[] data) : base(sender)
+            {
+                this.Data = data;
+            }
+
             /// <summary>
             /// Gets the data that has been set.
             /// </summary>
@@ -299,6 +335,12 @@ namespace Selvinex.IO
         /// </summary>
         public partial class SetAnalogEvent : TimeEvent
         {
+            public SetAnalogEvent(AdvantechSocket sender, uint index, double value) : base(sender)
+            {
+                this.Index = index;
+                this.Value = value;
+            }
+
             /// <summary>
             /// Gets the index of the port.
             /// </summary>

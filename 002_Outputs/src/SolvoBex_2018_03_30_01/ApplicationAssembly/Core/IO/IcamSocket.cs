@@ -275,8 +275,28 @@ namespace Selvinex.IO
 
         // ==============================================  EVENTS
 
+        public class InitializeEvent : TimeEvent
+        {
+            public InitializeEvent(IcamSocket sender) : base(sender) { }
+        }
+
+        public class DeinitializeEvent : TimeEvent
+        {
+            public DeinitializeEvent(IcamSocket sender) : base(sender) { }
+        }
+
+        public class ResetEvent : TimeEvent
+        {
+            public ResetEvent(IcamSocket sender) : base(sender) { }
+        }
+
         public partial class QueryEvent : TimeEvent
         {
+            public QueryEvent(IcamSocket sender, string request, string response) : base(sender)
+            {
+                Request = request;
+                Response = response;
+            }
             public override string ToString()
             {
                 return Strings.WordSequence(base.ToString(), Request, Response);
@@ -300,6 +320,10 @@ namespace Selvinex.IO
 
         public partial class ReceiveEvent : TimeEvent
         {
+            public ReceiveEvent(IcamSocket sender, string response) : base(sender)
+            {
+                Response = response;
+            }
             public override string ToString()
             {
                 return Strings.WordSequence(base.ToString(), Response);
@@ -316,6 +340,10 @@ namespace Selvinex.IO
 
         public partial class SendEvent : TimeEvent
         {
+            public SendEvent(IcamSocket sender, string request) : base(sender)
+            {
+                Request = request;
+            }
             public override string ToString()
             {
                 return Strings.WordSequence(base.ToString(), Request);
@@ -332,6 +360,10 @@ namespace Selvinex.IO
 
         public partial class TrashEvent : TimeEvent
         {
+            public TrashEvent(IcamSocket sender, byte[] trash) : base(sender)
+            {
+                Trash = trash;
+            }
             public override string ToString()
             {
                 return Strings.WordSequence(base.ToString(), BitConverter.ToString(Trash));
@@ -352,6 +384,14 @@ namespace Selvinex.IO
     /// </summary>
     internal partial class IcamSocketError : ErrorInfo
     {
+        // ==============================================  CONSTRUCTORS
+
+        public IcamSocketError(IcamSocketErrorCode code, IcamSocket socket, Exception inner)
+            : base(Localizer.GetString(code, socket), inner)
+        {
+            Socket = socket;
+        }
+
         // ==============================================  PROPERTIES
 
         public IcamSocket Socket
