@@ -7,6 +7,12 @@ namespace Selvinex.WPF
 		private CommunicationPort port;
 		
 		
+		public WpfPortDialogItem(CommunicationPort port)
+		{
+			Port = port;
+		}
+		
+		
 		public CommunicationPort Port
 		{
 			get { return port; }
