@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Selvinex.Common;
 using Selvinex.Flash;
+using Selvinex.SMP.Legacy;
 
 
 namespace Selvinex.SMP
@@ -28,6 +29,16 @@ namespace Selvinex.SMP
 		/// Gets the module summary (class-independent configuration)
 		/// </summary>
 		public ProtocolModuleSummary Summary { get; protected set; }
+
+		/// <summary>
+		/// Creates a module connection
+		/// </summary>
+		protected ProtocolModule(byte address, ProtocolSocket socket, ProtocolModuleSummary summary)
+		{
+			Address = address;
+			Socket = socket;
+			Summary = summary;
+		}
 
 		/// <summary>
 		/// Performs a protocol module information query
@@ -57,7 +68,7 @@ namespace Selvinex.SMP
 				if (InfoView.ParseBoardType(summary.FirmwareIdentifier) != InfoViewBoardType.Pta)
 					throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.NotSupported, address, summary.FirmwareIdentifier));
 
-				if (socket.Query(request = new RequestMessage(address, SmpCmdCode.REQUEST | SmpCmdCode.CONFIGURATION_PTA, new byte[] { 254 }), out response))
+				if (socket.Query(request = new RequestMessage(address, SmpCmdCode.GET_CONFIG, new byte[] { 254 }), out response))
 				{
 					if (response is ErrorNotification)
 						throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, request.Address, request.Command, (response as ErrorNotification).Error));

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using Selvinex.Common;
 using Selvinex.Flash;
+using Selvinex.SMP.Legacy;
 
 
 namespace Selvinex.SMP
@@ -81,7 +82,7 @@ namespace Selvinex.SMP
 		{
 			configuration.AdjustChecksums(Summary.FirmwareVersion);
 
-			byte[] answer = Execute(SmpCmdCode.CONFIGURATION_PTA, Bytes.Combine(new byte[][] { new byte[] { 254 }, configuration.ToBytes() }), 3);
+			byte[] answer = Execute(SmpCmdCode.SET_CONFIG, Bytes.Combine(new byte[][] { new byte[] { 254 }, configuration.ToBytes() }), 3);
 			if (answer[answer.Length - 1] != 254)
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, Address, SmpParamList.SECT_CONFIG, (SmpParamList)answer[answer.Length - 1]));
 
@@ -93,7 +94,7 @@ namespace Selvinex.SMP
 		/// </summary>
 		public void RefreshConfiguration()
 		{
-			Configuration = PtaConfiguration.Create(Execute(SmpCmdCode.REQUEST | SmpCmdCode.CONFIGURATION_PTA, new byte[] { 254 }, (byte)(PtaConfiguration.DATA_LENGTH + 1)), 1);
+			Configuration = PtaConfiguration.Create(Execute(SmpCmdCode.GET_CONFIG, new byte[] { 254 }, (byte)(PtaConfiguration.DATA_LENGTH + 1)), 1);
 		}
 		#endregion
 
@@ -126,7 +127,7 @@ namespace Selvinex.SMP
 		/// <param name="value">Request value</param>
 		public void SetParameter(SmpParamList code, SmpDataType type, byte[] value)
 		{
-			byte[] answer = Execute(SmpCmdCode.COMMAND_PARAMETER, Bytes.Combine(new byte[][] { System.BitConverter.GetBytes((ushort)code), new byte[] { (byte)type }, value }), 4);
+			byte[] answer = Execute(SmpCmdCode.SET_CONFIG_EXT, Bytes.Combine(new byte[][] { System.BitConverter.GetBytes((ushort)code), new byte[] { (byte)type }, value }), 4);
 			if (answer[2] != (int)code)
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, Address, code, (SmpParamList)answer[2]));
 		}
@@ -138,7 +139,7 @@ namespace Selvinex.SMP
 		/// <param name="value">Request value</param>
 		public void SetParameter(SmpParamList code, float value)
 		{
-			SetParameter(code, SmpDataType.FP32, System.BitConverter.GetBytes(value));
+			SetParameter(code, SmpDataType.DT_FLOAT, System.BitConverter.GetBytes(value));
 		}
 
 		/// <summary>
@@ -148,7 +149,7 @@ namespace Selvinex.SMP
 		/// <param name="value">Request value</param>
 		public void SetParameter(SmpParamList code, uint value)
 		{
-			SetParameter(code, SmpDataType.UINT32, System.BitConverter.GetBytes(value));
+			SetParameter(code, SmpDataType.DT_UINT32, System.BitConverter.GetBytes(value));
 		}
 		#endregion
 	}

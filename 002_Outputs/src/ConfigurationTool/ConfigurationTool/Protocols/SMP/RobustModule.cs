@@ -22,46 +22,46 @@ namespace Selvinex.SMP.Legacy
 
 			// Update the device type name if possible, or keep the previous one otherwise.
 			this.GetParameter(SmpAdiParamCode.ModuleType, out parameter);
-			if(parameter.Validity == SmpMessageValidity.Ok)
+			if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 			{
 				summary.TypeName = parameter.Text;
 			}
 
 			// Update the device order number if possible, or keep the previous one otherwise.
 			this.GetParameter(SmpAdiParamCode.OrderNumber, out parameter);
-			if(parameter.Validity == SmpMessageValidity.Ok)
+			if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 			{
 				summary.OrderNumber = (UInt32) (parameter as INumericValue).Number;
 			}
 
 			// Update the protocol version if possible, or keep the previous one otherwise.
 			this.GetParameter(SmpAdiParamCode.ProtocolVersion, out parameter);
-			if(parameter.Validity == SmpMessageValidity.Ok)
+			if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 			{
 				summary.ProtocolVersion = (UInt16) (parameter as INumericValue).Number;
 			}
 
 			// Update the hardware version if possible, or keep the previous one otherwise.
 			this.GetParameter(SmpAdiParamCode.HwVersionMain, out parameter);
-			if(parameter.Validity == SmpMessageValidity.Ok)
+			if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 			{
 				summary.HardwareVersion = (UInt16) (parameter as INumericValue).Number;
 			}
 
 			// Update the firmware version if possible, or keep the previous one otherwise.
 			this.GetParameter(SmpAdiParamCode.SwVersionMain, out parameter);
-			if(parameter.Validity == SmpMessageValidity.Ok)
+			if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 			{
 				summary.FirmwareVersion = (UInt16) (parameter as INumericValue).Number;
 			}
 
 			// Update the firmware timestamp if possible, or keep the previous one otherwise.
 			this.GetParameter(SmpAdiParamCode.DateSWMain, out parameter);
-			if(parameter.Validity == SmpMessageValidity.Ok)
+			if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 			{
 				summary.FirmwareTimestamp = parameter.Text;
 				this.GetParameter(SmpAdiParamCode.TimeSWMain, out parameter);
-				if(parameter.Validity == SmpMessageValidity.Ok)
+				if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 				{
 					summary.FirmwareTimestamp = Strings.WordSequence(summary.FirmwareTimestamp, parameter.Text);
 				}
@@ -69,7 +69,7 @@ namespace Selvinex.SMP.Legacy
 
 			// Update the firmware identifier if possible, or keep the previous one otherwise.
 			this.GetParameter(SmpAdiParamCode.SwType, out parameter);
-			if(parameter.Validity == SmpMessageValidity.Ok)
+			if(parameter.Validity == ConfigurationParameterDataValidity.Ok)
 			{
 				summary.FirmwareIdentifier = parameter.Text;
 			}
