@@ -1,7 +1,9 @@
 // Stand-in for an SMP module (a SELVINEX robot module) reached over TCP, for the library's TcpPort/TcpSocket.
 // It listens on 127.0.0.1 only, on the port it is given, and answers the requests addressed to it with the SMP
 // framing (start byte, address, length, command, data, CRC-16/ARC), computed from its own small parameter table:
-// the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information) and GET_CONFIG_EXT/SET_CONFIG_EXT.
+// the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information and legacy parameter reads) and
+// GET_CONFIG_EXT/SET_CONFIG_EXT. A module of the new protocol refuses GET_CONFIG as an unknown command. It can stand for a
+// group of modules of one type (as the six modules of an LWA arm), answering for each of their addresses.
 // Requests for other addresses get no answer, as on a bus; anything else it cannot serve gets an error reply.
 using System;
 using System.Collections.Generic;
@@ -42,20 +44,37 @@ namespace ModuleStub
             public bool Writable;
         }
 
+        // Legacy parameter numbers (read with GET_CONFIG) and the parameter of the table with their value and its size
+        private static readonly Dictionary<byte, KeyValuePair<ushort, int>> legacy = new Dictionary<byte, KeyValuePair<ushort, int>>
+        {
+            { 5, new KeyValuePair<ushort, int>(COMMUNICATION, 1) },
+            { 21, new KeyValuePair<ushort, int>(SERIAL_DEVICE, 4) },
+        };
+
         private readonly Dictionary<ushort, Parameter> table = new Dictionary<ushort, Parameter>();
+        private readonly byte[] addresses;
+        private readonly bool legacyProtocol;
         private readonly TcpListener listener;
         private readonly Thread thread;
         private volatile bool running = true;
         private byte state, error;
 
-        public Module(int port, byte address)
+        /// <summary>A module of the legacy protocol (firmware type PTA) at one address.</summary>
+        public Module(int port, byte address) : this(port, true, 0, address)
         {
-            Address = address;
+        }
+
+        /// <summary>Modules of one firmware type (SMP software type) answering at the given addresses.</summary>
+        public Module(int port, bool legacyProtocol, ushort firmwareType, params byte[] addresses)
+        {
+            Address = addresses[0];
+            this.addresses = addresses;
+            this.legacyProtocol = legacyProtocol;
 
             Add(MODULE_TYPE, DT_STRING, Encoding.ASCII.GetBytes("SVX 40"), false);
             Add(ORDER_NUMBER, DT_UINT32, BitConverter.GetBytes(306010u), false);
             Add(SERIAL_DEVICE, DT_UINT32, BitConverter.GetBytes(12345678u), false);
-            Add(SW_TYPE, DT_ENUM, BitConverter.GetBytes((ushort)0), false);
+            Add(SW_TYPE, DT_ENUM, BitConverter.GetBytes(firmwareType), false);
             Add(SW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)123), false);
             Add(HW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)110), false);
             Add(PROTOCOL_VERSION, DT_UINT16, BitConverter.GetBytes((ushort)300), false);
@@ -71,7 +90,7 @@ namespace ModuleStub
             thread.Start();
         }
 
-        /// <summary>The bus address the module answers to.</summary>
+        /// <summary>The (first) bus address the module answers to.</summary>
         public byte Address { get; private set; }
 
         /// <summary>The port it listens on (the one given, or the free one chosen for port 0).</summary>
@@ -123,9 +142,9 @@ namespace ModuleStub
                             byte[] data;
                             byte address;
                             while (TakeRequest(input, out address, out command, out data))
-                                if (address == Address)
+                                if (Array.IndexOf(addresses, address) >= 0)
                                 {
-                                    var answer = Frame(command, Answer(command, data));
+                                    var answer = Frame(address, command, Answer(command, data));
                                     stream.Write(answer, 0, answer.Length);
                                 }
                         }
@@ -181,9 +200,17 @@ namespace ModuleStub
                     return Encoding.ASCII.GetBytes("OK");
 
                 case GET_CONFIG:
-                    if (data.Length != 0)
+                    KeyValuePair<ushort, int> read;
+                    if (!legacyProtocol)
+                        return new byte[] { INFO_UNKNOWN_COMMAND };
+                    if (data.Length == 0)
+                        return ModuleInfo();
+                    if (data.Length != 1 || !legacy.TryGetValue(data[0], out read))
                         return new byte[] { INFO_UNKNOWN_PARAMETER };
-                    return ModuleInfo();
+                    var value = new byte[read.Value + 1];
+                    value[0] = data[0];
+                    Array.Copy(table[read.Key].Value, 0, value, 1, read.Value);
+                    return value;
 
                 case GET_CONFIG_EXT:
                     if (data.Length != 2)
@@ -238,11 +265,11 @@ namespace ModuleStub
             return info;
         }
 
-        private byte[] Frame(byte command, byte[] data)
+        private static byte[] Frame(byte address, byte command, byte[] data)
         {
             var frame = new byte[data.Length + 6];
             frame[0] = RESPONSE;
-            frame[1] = Address;
+            frame[1] = address;
             frame[2] = (byte)(data.Length + 1);
             frame[3] = command;
             Array.Copy(data, 0, frame, 4, data.Length);
