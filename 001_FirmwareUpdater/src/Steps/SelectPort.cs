@@ -8,7 +8,7 @@ namespace FirmwareUpdater.Steps
 {
     public partial class SelectPort : WizardPage
     {                        
-        public CommunicationPort Port { get; set; }
+        internal CommunicationPort Port { get; set; }
         List<SelectPortItem> items;
          
         public SelectPort() : base()

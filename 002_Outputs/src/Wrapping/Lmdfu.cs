@@ -28,6 +28,10 @@ namespace Selvinex.Wrapping
 		[DllImport(DLL_NAME, EntryPoint = "LMDFUModeSwitch")]
 		public static extern LmdfuReturnCode LMDFUModeSwitch(IntPtr handle);
 
+		// tLMDFUErr __stdcall LMDFUDownload(tLMDFUHandle hHandle, unsigned char *pcDFUImage, unsigned long ulImageLen, bool bVerify, bool bIgnoreIDs, HWND hwndNotify);
+		[DllImport(DLL_NAME, EntryPoint = "LMDFUDownload")]
+		public static extern LmdfuReturnCode LMDFUDownload(IntPtr handle, Byte[] image, UInt32 length, [MarshalAs(UnmanagedType.U1)] Boolean verify, [MarshalAs(UnmanagedType.U1)] Boolean ignoreIds, IntPtr notify);
+
 		// ------------------------------------------------------------
 
 		public static void Assert(LmdfuReturnCode code)

@@ -8,7 +8,7 @@ using Selvinex.Common;
 
 namespace FirmwareUpdater
 {
-    public class TargetDevice
+    class TargetDevice
     {
         public String Name
         {

@@ -20,9 +20,9 @@ namespace FirmwareUpdater
     {
         public static readonly DependencyProperty DescriptionProperty = DependencyProperty.Register("Description", typeof(string), typeof(WizardPage));
 
-        public WizardPageTask Task {
+        internal WizardPageTask Task {
             get;
-            protected set;
+            private protected set;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ using Selvinex.SMP;
 
 namespace FirmwareUpdater
 {
-    public abstract class WizardPageTask : TaskThread
+    abstract class WizardPageTask : TaskThread
     {
         public String TerminationWarning
         {

@@ -7,6 +7,8 @@ using Selvinex;
 using Selvinex.Common;
 using Selvinex.IO;
 using Selvinex.WPF;
+using FirmwareUpdater.Steps;
+using SolvoBex;
 
 namespace FirmwareUpdater
 {
@@ -28,6 +30,9 @@ namespace FirmwareUpdater
             this.Title = Utils.GetAppCaption();
             foreach (WpfButton button in Helpers.FindLogicalChildren<WpfButton>(this))
                 button.Click += this.OnClick;
+            foreach (WizardPage page in new WizardPage[] { new Welcome(), new SelectPort(), new SelectModule(), new SelectFirmware(), new BackupConfiguration(),
+                new FlashFirmware(), new ManualRestart(), new RestoreConfiguration(), new AdjustConfiguration(), new Done() })
+                this.pageControl.Items.Add(new TabItem() { Content = page });
             DispatcherTimer timer = new DispatcherTimer() { Interval = TimeSpan.FromMilliseconds(100) };
             timer.Tick += (o, e) => this.SelectedPage.ProcessEvents();
             timer.Start();

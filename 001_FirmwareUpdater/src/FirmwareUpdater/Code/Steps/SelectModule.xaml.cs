@@ -17,7 +17,7 @@ namespace FirmwareUpdater.Steps
         /// <summary>
         /// Ausgewähltes Gerät
         /// </summary>
-        public TargetDevice Device {
+        internal TargetDevice Device {
             get;
             set;
         }

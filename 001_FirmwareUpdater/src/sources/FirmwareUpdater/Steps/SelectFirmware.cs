@@ -146,7 +146,7 @@ namespace FirmwareUpdater.Steps
                 if (this.Info.FirmwareParameters is SixSettings)
                     productGroup = ModuleInterfaceProductGroup.V6R;
                 else if (this.Info.FirmwareParameters is PtaSettings)
-                    productGroup = InfoView.ParseSoftwareCode(this.Info.FirmwareIdentifier) == InfoViewSoftwareCode.LwaCanOpen || InfoView.ParseSoftwareCode(this.Info.FirmwareIdentifier) == InfoViewSoftwareCode.LwaCanOpenDebug ? ModuleInterfaceProductGroup.Lwa : ModuleInterfaceProductGroup.PTA;
+                    productGroup = InfoView.ParseSoftwareCode(this.Info.FirmwareIdentifier) == InfoViewSoftwareCode.LwaCanOpen || InfoView.ParseSoftwareCode(this.Info.FirmwareIdentifier) == InfoViewSoftwareCode.LwaCanOpenDebug ? ModuleInterfaceProductGroup.LWA : ModuleInterfaceProductGroup.PTA;
                 List<ushort> supportedVersions = new List<UInt16>();
                 try
                 {
