@@ -56,7 +56,6 @@ namespace Selvinex.Tests
             uint checksum;
             ModuleParameter[] loaded = ModuleConfiguration.LoadParameters(Specification(), file, out header, out flash, out checksum);
 
-            System.Console.WriteLine(Encoding.ASCII.GetString(File.ReadAllBytes(file)) + string.Join("|", loaded.Select(i => i.Data == null ? "null" : BitConverter.ToString(i.Data))));
             Assert.Equal(header.Checksum, checksum);
             Assert.Null(flash);
             Assert.Equal(parameters.Select(i => i.Data), loaded.Select(i => i.Data));
