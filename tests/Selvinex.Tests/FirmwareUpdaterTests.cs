@@ -19,8 +19,6 @@ namespace Selvinex.Tests
     /// </summary>
     public class FirmwareUpdaterTests
     {
-        const ushort LWA = 12;
-
         static List<TargetDevice> SearchModules(Module module)
         {
             CommunicationPort port;
@@ -54,7 +52,7 @@ namespace Selvinex.Tests
         [Fact]
         public void SixLwaModulesMakeAnArmListedFirst()
         {
-            using (var module = new Module(0, false, LWA, 3, 4, 5, 6, 7, 8))
+            using (var module = new Module(0, false, (ushort)SmpSwType.LWA, 3, 4, 5, 6, 7, 8))
             {
                 var devices = SearchModules(module);
                 Assert.Equal(7, devices.Count);
@@ -65,14 +63,14 @@ namespace Selvinex.Tests
             }
 
             // Without address 8 there is no arm
-            using (var module = new Module(0, false, LWA, 3, 4, 5, 6, 7))
+            using (var module = new Module(0, false, (ushort)SmpSwType.LWA, 3, 4, 5, 6, 7))
                 Assert.DoesNotContain(SearchModules(module), i => i.Modules.Count > 1);
         }
 
         [Fact]
         public void NewProtocolModuleOtherThanLwaIsV6rAndNeedsUsb()
         {
-            using (var module = new Module(0, false, 0, 12))
+            using (var module = new Module(0, false, (ushort)SmpSwType.PTA, 12))
             {
                 var device = Assert.Single(SearchModules(module));
                 Assert.Equal(ModuleInterfaceProductGroup.V6R, device.Modules[0].ProductGroup);
