@@ -11,7 +11,7 @@ namespace FirmwareUpdater.Steps
     class FlashFirmwareTask : WizardPageTask
     {
         TargetDevice device;
-        TiFirmware firmware;
+        FlashProgram firmware;
         InfoView info;
         bool upgrade;
 

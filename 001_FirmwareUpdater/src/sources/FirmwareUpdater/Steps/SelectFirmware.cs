@@ -16,7 +16,7 @@ namespace FirmwareUpdater.Steps
 {
     public partial class SelectFirmware : WizardPage
     {
-        public TiFirmware Firmware { get; set; }
+        public FlashProgram Firmware { get; set; }
 
         public InfoView Info { get; set; }
 
@@ -119,7 +119,7 @@ namespace FirmwareUpdater.Steps
     }
     class SelectFirmwareTask : WizardPageTask
     {
-        public TiFirmware Firmware { get; private set; }
+        public FlashProgram Firmware { get; private set; }
 
         public InfoView Info { get; private set; }
 
@@ -139,7 +139,7 @@ namespace FirmwareUpdater.Steps
             {
                 Thread.Sleep(500);
                 InfoView info;
-                if (!(this.Firmware = new TiFirmware(this.file)).FindLegacyInfo(out info))
+                if ((info = (this.Firmware = new FlashProgram(File.ReadAllBytes(this.file))).FindInfo()) == null)
                     throw new ErrorInfo(Localizer.GetString(SelectFirmwareStrings.NoSettingsInFile));
                 this.Info = info;
                 ModuleInterfaceProductGroup productGroup = ModuleInterfaceProductGroup.Unknown;
