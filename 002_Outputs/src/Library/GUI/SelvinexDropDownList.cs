@@ -39,16 +39,7 @@ namespace Selvinex.GUI
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return && InputConfirmation != null)
-            {
-                e.SuppressKeyPress = true;
-                InputConfirmation(this, EventArgs.Empty);
-            }
-            else if (e.KeyCode == Keys.Escape && InputAbort != null)
-            {
-                e.SuppressKeyPress = true;
-                InputAbort(this, EventArgs.Empty);
-            }
+            SelvinexTextBox.ReportInput(this, e, InputConfirmation, InputAbort);
             base.OnKeyDown(e);
         }
     }

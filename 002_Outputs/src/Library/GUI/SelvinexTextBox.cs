@@ -19,17 +19,21 @@ namespace Selvinex.GUI
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return && InputConfirmation != null)
-            {
-                e.SuppressKeyPress = true;
-                InputConfirmation(this, EventArgs.Empty);
-            }
-            else if (e.KeyCode == Keys.Escape && InputAbort != null)
-            {
-                e.SuppressKeyPress = true;
-                InputAbort(this, EventArgs.Empty);
-            }
+            ReportInput(this, e, InputConfirmation, InputAbort);
             base.OnKeyDown(e);
+        }
+
+        /// <summary>
+        /// Reports the confirmation (Enter) or abort (Escape) of an input in a control to its handler, if there is one.
+        /// </summary>
+        internal static void ReportInput(Control control, KeyEventArgs e, EventHandler confirmation, EventHandler abort)
+        {
+            EventHandler handler = e.KeyCode == Keys.Return ? confirmation : e.KeyCode == Keys.Escape ? abort : null;
+            if (handler != null)
+            {
+                e.SuppressKeyPress = true;
+                handler(control, EventArgs.Empty);
+            }
         }
     }
 }
