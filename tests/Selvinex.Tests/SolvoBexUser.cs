@@ -155,7 +155,7 @@ namespace Selvinex.Tests
         {
             return dialog =>
             {
-                ((InputTextDialog)dialog).Input = password;
+                Get<TextBox>(dialog, "text").Text = password;
                 dialog.DialogResult = DialogResult.OK;
             };
         }

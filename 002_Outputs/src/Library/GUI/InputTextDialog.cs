@@ -36,7 +36,6 @@ namespace Selvinex.GUI
             text.UseSystemPasswordChar = password;
             text.Location = new Point(INDENT, this.label.Bottom + 6);
             text.Width = this.label.Width;
-            text.InputConfirmation += delegate { DialogResult = DialogResult.OK; };
             buttonOk.Location = new Point(INDENT, text.Bottom + INDENT);
             Controls.AddRange(new Control[] { this.label, text, buttonOk });
             AcceptButton = buttonOk;
@@ -47,7 +46,6 @@ namespace Selvinex.GUI
                 buttonCancel.Location = new Point(buttonOk.Right + 6, buttonOk.Top);
                 Controls.Add(buttonCancel);
                 CancelButton = buttonCancel;
-                text.InputAbort += delegate { DialogResult = DialogResult.Cancel; };
             }
             ClientSize = new Size(text.Right + INDENT, buttonOk.Bottom + INDENT);
         }
@@ -58,7 +56,6 @@ namespace Selvinex.GUI
         public string Input
         {
             get { return text.Text; }
-            set { text.Text = value; }
         }
     }
 }

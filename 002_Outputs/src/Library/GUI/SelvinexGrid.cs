@@ -61,10 +61,6 @@ namespace Selvinex.GUI
             g.DrawText(e.Header.Text, SelvinexColor.TextColor(Enabled), ContentAlignment.MiddleLeft, new Rectangle(e.Bounds.X + 4, e.Bounds.Y, e.Bounds.Width - 8, e.Bounds.Height));
         }
 
-        protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
-        {
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && SmallImageList != null) SmallImageList.Dispose();

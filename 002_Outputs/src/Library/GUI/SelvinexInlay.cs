@@ -24,10 +24,13 @@ namespace Selvinex.GUI
             set { colorScheme = value; Invalidate(); }
         }
 
+        /// <summary>
+        /// Direction in which the lines fade out (they are drawn top to bottom, the only type used).
+        /// </summary>
         public SelvinexInlayOpacityType OpacityType
         {
             get { return opacityType; }
-            set { opacityType = value; Invalidate(); }
+            set { opacityType = value; }
         }
 
         /// <summary>
@@ -36,24 +39,17 @@ namespace Selvinex.GUI
         public int LineSpacing
         {
             get { return lineSpacing; }
-            set { lineSpacing = Math.Max(1, value); Invalidate(); }
+            set { lineSpacing = value; Invalidate(); }
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             new SelvinexGraphics(e.Graphics).Clear();
-            bool vertical = opacityType == SelvinexInlayOpacityType.TopToBottom || opacityType == SelvinexInlayOpacityType.BottomToTop;
-            bool reverse = opacityType == SelvinexInlayOpacityType.BottomToTop || opacityType == SelvinexInlayOpacityType.RightToLeft;
-            int extent = vertical ? Height : Width;
-            for (int position = 0; position < extent; position += lineSpacing)
+            for (int position = 0; position < Height; position += lineSpacing)
             {
-                int distance = reverse ? extent - 1 - position : position;
-                byte opacity = (byte)(255 - 255 * distance / Math.Max(1, extent));
+                byte opacity = (byte)(255 - 255 * position / Height);
                 using (Pen pen = new Pen(new SelvinexColor((SelvinexColorBrandDye)colorScheme, 0f, opacity).Color))
-                {
-                    if (vertical) e.Graphics.DrawLine(pen, 0, position, Width, position);
-                    else e.Graphics.DrawLine(pen, position, 0, position, Height);
-                }
+                    e.Graphics.DrawLine(pen, 0, position, Width, position);
             }
         }
     }

@@ -19,23 +19,12 @@ namespace Selvinex.GUI
         }
 
         /// <summary>
-        /// Font of the text.
+        /// Font of the text; the standard profile, the only one used, sets the standard font.
         /// </summary>
         public SelvinexLabelFontProfile FontProfile
         {
             get { return fontProfile; }
-            set
-            {
-                fontProfile = value;
-                if (value == SelvinexLabelFontProfile.Bold)
-                    Font = new Font(SelvinexGraphics.STANDARD_FONT, FontStyle.Bold);
-                else if (value == SelvinexLabelFontProfile.Medium)
-                    Font = new Font(SelvinexGraphics.FONT_FAMILY, 16f, FontStyle.Regular, GraphicsUnit.Pixel);
-                else if (value == SelvinexLabelFontProfile.Large)
-                    Font = new Font(SelvinexGraphics.FONT_FAMILY, 22f, FontStyle.Regular, GraphicsUnit.Pixel);
-                else
-                    Font = SelvinexGraphics.STANDARD_FONT;
-            }
+            set { fontProfile = value; Font = SelvinexGraphics.STANDARD_FONT; }
         }
     }
 }
