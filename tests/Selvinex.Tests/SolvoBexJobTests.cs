@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Selvinex.Common;
+using Selvinex.GUI;
 using SolvoBex;
 using Xunit;
 using static Selvinex.Tests.SolvoBexUser;
@@ -20,6 +21,16 @@ namespace Selvinex.Tests
         public void Dispose()
         {
             user.Dispose();
+        }
+
+        [Fact]
+        public void MainFormOpensWithItsCaptions()
+        {
+            Assert.Equal("Load...", user.Button("Load").Text);
+            Assert.Equal("Select all", user.Button("Select").Text);
+            Assert.Equal("Profi...", user.Button("Profi").Text);
+            Assert.Equal("Module configuration files", user.Form.Controls.OfType<SelvinexTop>().Single().Text);
+            Assert.Equal("User", user.Form.Controls.OfType<SelvinexLabel>().Single().Text);
         }
 
         [Fact]

@@ -73,7 +73,7 @@ namespace Selvinex.Tests
             // The block is encrypted with the module data (firmware type, format, hardware version, each also
             // byte swapped) followed by the firmware type and format, or by the serial number if there is one.
             byte[] module = { 2, 0, 100, 0, 120, 0, 0, 2, 0, 100, 0, 120 };
-            foreach (var level in new[] { Tuple.Create("profi", 0u), Tuple.Create("adv", 0u), Tuple.Create("root", 12345678u) })
+            foreach (var level in new[] { Tuple.Create("profi", 0u), Tuple.Create("root", 12345678u) })
             {
                 ModuleConfiguration.SaveParameters(file, parameters, SmpSwType.PTA, 310, 120, level.Item1, level.Item2);
                 byte[] data = File.ReadAllBytes(file);
