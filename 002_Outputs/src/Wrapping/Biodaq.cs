@@ -96,14 +96,6 @@ namespace Selvinex.Wrapping
 	internal enum BiodaqReturnCode : uint
 	{
 		Success = 0x00000000,
-		ErrorHandleNotValid = 0xE0000000,
-		ErrorParamOutOfRange = 0xE0000001,
-		ErrorParamNotSupported = 0xE0000002,
-		ErrorParamFormatUnexpected = 0xE0000003,
-		ErrorMemoryNotEnough = 0xE0000004,
-		ErrorBufferIsNull = 0xE0000005,
-		ErrorBufferTooSmall = 0xE0000006,
-		ErrorDataLengthExceedLimit = 0xE0000007,
 		ErrorFunctionNotSupported = 0xE0000008
 	}
 }

@@ -75,8 +75,7 @@ namespace Selvinex.Wrapping
 	{
 		API_OK = 0,
 		Fifo_CAN_MESSAGE_RECEIVED = 1,
-		Fifo_CAN_STATE_MESSAGE_RECEIVED = 8,
-		API_ERROR = -1
+		Fifo_CAN_STATE_MESSAGE_RECEIVED = 8
 	}
 
 	// L2CONFIG

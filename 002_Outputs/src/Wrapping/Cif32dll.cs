@@ -81,39 +81,27 @@ namespace Selvinex.Wrapping
 
 	// --------------------------------------------------------------------------------
 
-	// DRV_NO_ERROR, DRV_...
+	// DRV_NO_ERROR
 	internal enum Cif32dllReturnCode : short
 	{
-		NotifyDeviceOk = 0,
-		BoardNotInitialized = -1,
-		InitStateError = -2,
-		ReadStateError = -3,
-		CommandActive = -4,
-		ParameterUnknown = -5,
-		WrongDriverVersion = -6
+		NotifyDeviceOk = 0
 	}
 
-	// HOST_READY, HOST_NOT_READY
+	// HOST_READY
 	internal enum Cif32dllHostState : ushort
 	{
-		NotReady = 0,
 		Ready = 1
 	}
 
-	// COLDSTART, WARMSTART, BOOTSTART
+	// WARMSTART
 	internal enum Cif32dllResetMode : ushort
 	{
-		Cold = 2,
-		Warm = 3,
-		Boot = 4
+		Warm = 3
 	}
 
 	// bDPM_state of DPM_DIAGNOSTICS
 	internal enum Cif32dllOperationMode : byte
 	{
-		Offline = 0x00,
-		Stop = 0x40,
-		Clear = 0x80,
 		Operate = 0xC0
 	}
 

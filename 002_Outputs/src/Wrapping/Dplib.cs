@@ -70,8 +70,6 @@ namespace Selvinex.Wrapping
 
 	internal enum DplibMasterState : byte
 	{
-		Offline = 0x00,
-		Stop = 0x40,
 		Clear = 0x80,
 		Operate = 0xC0
 	}

@@ -85,24 +85,7 @@ namespace Selvinex.Wrapping
 	internal enum Ftd2xxReturnCode : uint
 	{
 		Ok = 0,
-		InvalidHandle = 1,
-		DeviceNotFound = 2,
-		DeviceNotOpened = 3,
-		IoError = 4,
-		InsufficientResources = 5,
-		InvalidParameter = 6,
-		InvalidBaudRate = 7,
-		DeviceNotOpenedForErase = 8,
-		DeviceNotOpenedForWrite = 9,
-		FailedToWriteDevice = 10,
-		EepromReadFailed = 11,
-		EepromWriteFailed = 12,
-		EepromEraseFailed = 13,
-		EepromNotPresent = 14,
-		EepromNotProgrammed = 15,
-		InvalidArgs = 16,
-		NotSupported = 17,
-		OtherError = 18
+		DeviceNotFound = 2
 	}
 
 	// FT_PURGE_RX, FT_PURGE_TX

@@ -48,18 +48,7 @@ namespace Selvinex.Wrapping
 	// tLMDFUErr
 	internal enum LmdfuReturnCode : int
 	{
-		LMDFU_OK = 0,
-		LMDFU_ERR_VERIFY_FAIL = -1,
-		LMDFU_ERR_CANT_VERIFY = -2,
-		LMDFU_ERR_DNLOAD_FAIL = -3,
-		LMDFU_ERR_MEMORY = -4,
-		LMDFU_ERR_UPLOAD_FAIL = -5,
-		LMDFU_ERR_INVALID_FORMAT = -6,
-		LMDFU_ERR_INVALID_ADDR = -7,
-		LMDFU_ERR_UNKNOWN = -8,
-		LMDFU_ERR_INVALID_SIZE = -9,
-		LMDFU_ERR_TIMEOUT = -10,
-		LMDFU_ERR_NOT_FOUND = -11
+		LMDFU_OK = 0
 	}
 
 	// tLMDFUDeviceInfo

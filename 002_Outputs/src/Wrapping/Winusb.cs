@@ -56,19 +56,13 @@ namespace Selvinex.Wrapping
 	internal enum WinusbDescriptorType : byte
 	{
 		Device = 0x01,
-		Configuration = 0x02,
-		String = 0x03,
-		Interface = 0x04,
-		Endpoint = 0x05
+		String = 0x03
 	}
 
 	// USBD_PIPE_TYPE
 	internal enum WinusbPipeType : int
 	{
-		Control = 0,
-		Isochronous = 1,
-		Bulk = 2,
-		Interrupt = 3
+		Bulk = 2
 	}
 
 	internal enum WinusbPolicyType : uint

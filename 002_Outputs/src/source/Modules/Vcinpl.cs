@@ -127,33 +127,13 @@ namespace Selvinex.Wrapping
 	internal enum VcinplReturnCode : uint
 	{
 		VCI_OK = 0x00000000,
-		VCI_E_UNEXPECTED = 0xE0010001,
-		VCI_E_NOT_IMPLEMENTED = 0xE0010002,
-		VCI_E_OUTOFMEMORY = 0xE0010003,
-		VCI_E_INVALIDARG = 0xE0010004,
-		VCI_E_NOINTERFACE = 0xE0010005,
-		VCI_E_INVPOINTER = 0xE0010006,
-		VCI_E_INVHANDLE = 0xE0010007,
-		VCI_E_ABORT = 0xE0010008,
-		VCI_E_FAIL = 0xE0010009,
-		VCI_E_ACCESSDENIED = 0xE001000A,
-		VCI_E_TIMEOUT = 0xE001000B,
-		VCI_E_BUSY = 0xE001000C,
-		VCI_E_PENDING = 0xE001000D,
-		VCI_E_NO_DATA = 0xE001000E,
-		VCI_E_NO_MORE_ITEMS = 0xE001000F,
-		VCI_E_NOT_INITIALIZED = 0xE0010010,
-		VCI_E_ALREADY_INITIALIZED = 0xE0010011,
-		VCI_E_RXQUEUE_EMPTY = 0xE0010012,
-		VCI_E_TXQUEUE_FULL = 0xE0010013
+		VCI_E_RXQUEUE_EMPTY = 0xE0010012
 	}
 
 	// CAN_MSGTYPE_...
 	internal enum VcinplMessageType : byte
 	{
 		DataFrame = 0,
-		InfoFrame = 1,
-		ErrorFrame = 2,
 		StatusFrame = 3
 	}
 
@@ -161,11 +141,7 @@ namespace Selvinex.Wrapping
 	[Flags]
 	internal enum VcinplMessageFlags : byte
 	{
-		Length = 0x0F,
-		Overrun = 0x10,
-		SelfReception = 0x20,
-		Remote = 0x40,
-		Extended = 0x80
+		Remote = 0x40
 	}
 
 	// CANMSG

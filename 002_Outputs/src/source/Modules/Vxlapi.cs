@@ -108,34 +108,18 @@ namespace Selvinex.Wrapping
 	// XLstatus
 	internal enum VxlapiReturnCode : short
 	{
-		XL_SUCCESS = 0,
-		XL_PENDING = 1,
-		XL_ERR_QUEUE_IS_EMPTY = 10,
-		XL_ERR_QUEUE_IS_FULL = 11,
-		XL_ERR_TX_NOT_POSSIBLE = 12,
-		XL_ERR_NO_LICENSE = 14,
-		XL_ERR_WRONG_PARAMETER = 101,
-		XL_ERR_TWICE_REGISTER = 110,
-		XL_ERR_INVALID_CHAN_INDEX = 111,
-		XL_ERR_INVALID_ACCESS = 112,
-		XL_ERR_PORT_IS_OFFLINE = 113,
-		XL_ERR_HW_NOT_PRESENT = 129,
-		XL_ERR_CANNOT_OPEN_DRIVER = 201,
-		XL_ERR_WRONG_BUS_TYPE = 202,
-		XL_ERROR = 255
+		XL_SUCCESS = 0
 	}
 
 	// XL_BUS_TYPE_...
 	internal enum VxlapiBusType : uint
 	{
-		None = 0x00000000,
 		Can = 0x00000001
 	}
 
 	// XL_HWTYPE_...
 	internal enum VxlapiHardwareType : byte
 	{
-		None = 0,
 		Virtual = 1
 	}
 
@@ -151,9 +135,6 @@ namespace Selvinex.Wrapping
 	[Flags]
 	internal enum VxlapiCanFlags : ushort
 	{
-		None = 0x00,
-		ErrorFrame = 0x01,
-		Overrun = 0x02,
 		RemoteFrame = 0x10
 	}
 

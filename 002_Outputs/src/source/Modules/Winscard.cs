@@ -70,78 +70,40 @@ namespace Selvinex.Wrapping
 
 	// --------------------------------------------------------------------------------
 
-	// SCARD_S_SUCCESS, SCARD_E_..., SCARD_W_...
+	// SCARD_S_SUCCESS
 	internal enum WinscardReturnCode : uint
 	{
-		SCARD_S_SUCCESS = 0x00000000,
-		SCARD_F_INTERNAL_ERROR = 0x80100001,
-		SCARD_E_CANCELLED = 0x80100002,
-		SCARD_E_INVALID_HANDLE = 0x80100003,
-		SCARD_E_INVALID_PARAMETER = 0x80100004,
-		SCARD_E_INSUFFICIENT_BUFFER = 0x80100008,
-		SCARD_E_UNKNOWN_READER = 0x80100009,
-		SCARD_E_TIMEOUT = 0x8010000A,
-		SCARD_E_SHARING_VIOLATION = 0x8010000B,
-		SCARD_E_NO_SMARTCARD = 0x8010000C,
-		SCARD_E_NOT_READY = 0x80100010,
-		SCARD_E_NO_SERVICE = 0x8010001D,
-		SCARD_E_NO_READERS_AVAILABLE = 0x8010002E,
-		SCARD_W_UNRESPONSIVE_CARD = 0x80100066,
-		SCARD_W_REMOVED_CARD = 0x80100069
+		SCARD_S_SUCCESS = 0x00000000
 	}
 
 	// SCARD_SCOPE_...
 	internal enum WinscardContextScope : uint
 	{
-		User = 0,
-		Terminal = 1,
-		System = 2
 	}
 
 	// SCARD_SHARE_...
 	internal enum WinscardShareMode : uint
 	{
-		Exclusive = 1,
-		Shared = 2,
-		Direct = 3
 	}
 
 	// SCARD_PROTOCOL_...
 	[Flags]
 	internal enum WinscardProtocol : uint
 	{
-		Undefined = 0x00000000,
-		T0 = 0x00000001,
-		T1 = 0x00000002,
-		Raw = 0x00010000
 	}
 
 	// SCARD_LEAVE_CARD, SCARD_RESET_CARD, SCARD_UNPOWER_CARD, SCARD_EJECT_CARD
 	internal enum WinscardDispositionAction : uint
 	{
-		Leave = 0,
-		Reset = 1,
-		Unpower = 2,
-		Eject = 3
 	}
 
 	// SCARD_UNKNOWN ... SCARD_SPECIFIC
 	internal enum WinscardState : uint
 	{
-		Unknown = 0,
-		Absent = 1,
-		Present = 2,
-		Swallowed = 3,
-		Powered = 4,
-		Negotiable = 5,
-		Specific = 6
 	}
 
 	// SCARD_ATTR_...
 	internal enum WinscardAttribute : uint
 	{
-		VendorName = 0x00010100,
-		VendorSerialNumber = 0x00010103,
-		AtrString = 0x00090303
 	}
 }
