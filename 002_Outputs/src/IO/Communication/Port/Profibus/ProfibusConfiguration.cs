@@ -25,14 +25,5 @@ namespace Selvinex.IO
         /// Baudrate
         /// </summary>
         public uint BaudRate { get; private set; }
-
-        /// <summary>
-        /// Text
-        /// </summary>
-        /// <returns>Zeichenkette</returns>
-        public override string ToString()
-        {
-            return Common.Strings.WordSequence(BaudRate, string.Join<ProfibusSlave>(", ", Slaves));
-        }
     }
 }

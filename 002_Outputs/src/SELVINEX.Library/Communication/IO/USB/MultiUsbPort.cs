@@ -17,13 +17,6 @@ namespace Selvinex.IO
         public MultiUsbPort(MultiUsbPortInterfaceChannel channel)
             : base(INTERFACE_TYPE, INTERFACE_VENDOR, channel.ToString())
         {
-            this.InterfaceChannel = channel;
-        }
-
-        public MultiUsbPortInterfaceChannel InterfaceChannel
-        {
-            get;
-            private set;
         }
 
         /// <summary>
