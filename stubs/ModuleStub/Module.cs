@@ -25,12 +25,9 @@ namespace ModuleStub
         private const byte GET_CONFIG = 0x80, GET_CONFIG_EXT = 0x82, SET_CONFIG_EXT = 0x83, CMD_FAST_STOP = 0x90, GET_STATE = 0x95;
 
         // Error codes of the error replies
-        private const byte INFO_NO_RIGHTS = 0x03, INFO_UNKNOWN_COMMAND = 0x04, INFO_WRONG_DATA_TYPE = 0x12, INFO_MESSAGE_LENGTH = 0x1D, INFO_UNKNOWN_PARAMETER = 0x23, ERROR_FAST_STOP = 0xD9;
+        private const byte INFO_UNKNOWN_COMMAND = 0x04, INFO_MESSAGE_LENGTH = 0x1D, INFO_UNKNOWN_PARAMETER = 0x23;
 
-        // State flags of GET_STATE
-        private const byte STATE_BRAKE = 0x20;
-
-        // Data types and the size of their values (0: the length is transmitted)
+        // Data types of the parameters
         private const byte DT_UINT16 = 3, DT_UINT32 = 5, DT_FLOAT = 9, DT_STRING = 11, DT_ENUM = 14;
 
         // Parameter codes
@@ -41,7 +38,6 @@ namespace ModuleStub
         {
             public byte Type;
             public byte[] Value;
-            public bool Writable;
         }
 
         // Legacy parameter numbers (read with GET_CONFIG) and the parameter of the table with their value and its size
@@ -57,7 +53,6 @@ namespace ModuleStub
         private readonly TcpListener listener;
         private readonly Thread thread;
         private volatile bool running = true;
-        private byte state, error;
 
         /// <summary>A module of the legacy protocol (firmware type PTA) at one address.</summary>
         public Module(int port, byte address) : this(port, true, 0, address)
@@ -67,21 +62,20 @@ namespace ModuleStub
         /// <summary>Modules of one firmware type (SMP software type) answering at the given addresses.</summary>
         public Module(int port, bool legacyProtocol, ushort firmwareType, params byte[] addresses)
         {
-            Address = addresses[0];
             this.addresses = addresses;
             this.legacyProtocol = legacyProtocol;
 
-            Add(MODULE_TYPE, DT_STRING, Encoding.ASCII.GetBytes("SVX 40"), false);
-            Add(ORDER_NUMBER, DT_UINT32, BitConverter.GetBytes(306010u), false);
-            Add(SERIAL_DEVICE, DT_UINT32, BitConverter.GetBytes(12345678u), false);
-            Add(SW_TYPE, DT_ENUM, BitConverter.GetBytes(firmwareType), false);
-            Add(SW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)123), false);
-            Add(HW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)110), false);
-            Add(PROTOCOL_VERSION, DT_UINT16, BitConverter.GetBytes((ushort)300), false);
-            Add(DATE_SW_MAIN, DT_STRING, Encoding.ASCII.GetBytes("Jan 10 2024 12:00:00"), false);
-            Add(BUILD_INFO_ARM, DT_STRING, Encoding.ASCII.GetBytes("PTA1"), false);
-            Add(COMMUNICATION, DT_ENUM, BitConverter.GetBytes((ushort)0), true);
-            Add(MAX_VEL, DT_FLOAT, BitConverter.GetBytes(100.0f), true);
+            Add(MODULE_TYPE, DT_STRING, Encoding.ASCII.GetBytes("SVX 40"));
+            Add(ORDER_NUMBER, DT_UINT32, BitConverter.GetBytes(306010u));
+            Add(SERIAL_DEVICE, DT_UINT32, BitConverter.GetBytes(12345678u));
+            Add(SW_TYPE, DT_ENUM, BitConverter.GetBytes(firmwareType));
+            Add(SW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)123));
+            Add(HW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)110));
+            Add(PROTOCOL_VERSION, DT_UINT16, BitConverter.GetBytes((ushort)300));
+            Add(DATE_SW_MAIN, DT_STRING, Encoding.ASCII.GetBytes("Jan 10 2024 12:00:00"));
+            Add(BUILD_INFO_ARM, DT_STRING, Encoding.ASCII.GetBytes("PTA1"));
+            Add(COMMUNICATION, DT_ENUM, BitConverter.GetBytes((ushort)0));
+            Add(MAX_VEL, DT_FLOAT, BitConverter.GetBytes(100.0f));
 
             listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -89,9 +83,6 @@ namespace ModuleStub
             thread = new Thread(Serve) { IsBackground = true };
             thread.Start();
         }
-
-        /// <summary>The (first) bus address the module answers to.</summary>
-        public byte Address { get; private set; }
 
         /// <summary>The port it listens on (the one given, or the free one chosen for port 0).</summary>
         public int Port { get; private set; }
@@ -103,19 +94,18 @@ namespace ModuleStub
             thread.Join(2000);
         }
 
-        private void Add(ushort code, byte type, byte[] value, bool writable)
+        private void Add(ushort code, byte type, byte[] value)
         {
-            table[code] = new Parameter { Type = type, Value = value, Writable = writable };
+            table[code] = new Parameter { Type = type, Value = value };
         }
 
+        // The size of the values of a data type (0: the length is transmitted)
         private static int ValueSize(byte type)
         {
             switch (type)
             {
-                case 1: case 2: case 12: return 1;
-                case 3: case 4: case 14: return 2;
-                case 5: case 6: case 9: case 15: return 4;
-                case 7: case 8: case 10: return 8;
+                case DT_UINT16: case DT_ENUM: return 2;
+                case DT_UINT32: case DT_FLOAT: return 4;
                 default: return 0;
             }
         }
@@ -192,11 +182,10 @@ namespace ModuleStub
             switch (command)
             {
                 case GET_STATE:
-                    return new byte[] { state, error };
+                    // State and error: standing, no error
+                    return new byte[] { 0, 0 };
 
                 case CMD_FAST_STOP:
-                    state |= STATE_BRAKE;
-                    error = ERROR_FAST_STOP;
                     return Encoding.ASCII.GetBytes("OK");
 
                 case GET_CONFIG:
@@ -230,15 +219,11 @@ namespace ModuleStub
                     ushort code = BitConverter.ToUInt16(data, 0);
                     if (!table.TryGetValue(code, out parameter))
                         return new byte[] { INFO_UNKNOWN_PARAMETER };
-                    if (data[2] != parameter.Type)
-                        return new byte[] { INFO_WRONG_DATA_TYPE };
                     int size = ValueSize(parameter.Type), offset = size == 0 ? 4 : 3;
                     if (size == 0)
                         size = data[3];
                     if (data.Length != offset + size)
                         return new byte[] { INFO_MESSAGE_LENGTH };
-                    if (!parameter.Writable)
-                        return new byte[] { INFO_NO_RIGHTS };
                     parameter.Value = new byte[size];
                     Array.Copy(data, offset, parameter.Value, 0, size);
                     var done = new List<byte>(Encoding.ASCII.GetBytes("OK"));

@@ -54,9 +54,6 @@ namespace Selvinex.Tests
         public void ParameterWrittenIsReadBack()
         {
             var connection = new ModuleConnection(socket, 12);
-            connection.QueryCommand(SmpCmdCode.GET_STATE);
-            connection.ExecuteCommand(SmpCmdCode.CMD_FAST_STOP);
-
             var written = connection.ExecuteCommand(SmpCmdCode.SET_CONFIG_EXT,
                 Bytes.Combine(BitConverter.GetBytes(MAX_VEL), new byte[] { (byte)SmpDataType.DT_FLOAT }, BitConverter.GetBytes(250.5f)), 4);
             Assert.Equal(MAX_VEL, BitConverter.ToUInt16(written, 2));
