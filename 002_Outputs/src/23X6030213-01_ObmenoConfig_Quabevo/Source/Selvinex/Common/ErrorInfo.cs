@@ -12,15 +12,10 @@ namespace Selvinex.Common
 		/// <summary>
 		/// Creates an exception with a message.
 		/// </summary>
-		public ErrorInfo(String message) : this(message, new String[0]) { }
-
-		/// <summary>
-		/// Creates an exception with a message and additional notices.
-		/// </summary>
-		public ErrorInfo(String message, String[] notices) : base(message)
+		public ErrorInfo(String message) : base(message)
 		{
 			Time = DateTime.Now;
-			Notices = notices;
+			Notices = new String[0];
 		}
 
 		/// <summary>
