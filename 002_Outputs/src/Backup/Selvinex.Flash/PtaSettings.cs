@@ -6,7 +6,7 @@ namespace Selvinex.Flash
     using Selvinex.IO;
     using Selvinex.SMP;
 
-    internal class PtaSettings : FirmwareSettings
+    public class PtaSettings : FirmwareSettings
     {
         // Constants
         public const string STRUCTURE_TYPE = "PTA";
