@@ -31,12 +31,6 @@ namespace Selvinex.WPF
         = DependencyProperty.Register("SelectedItem", typeof(object), typeof(WpfComboBox));
 
         /// <summary>
-        /// SelectedIndex DependencyProperty
-        /// </summary>
-        public static readonly DependencyProperty SelectedIndexProperty
-        = DependencyProperty.Register("SelectedIndex", typeof(int), typeof(WpfComboBox), new PropertyMetadata(-1));
-
-        /// <summary>
         /// HintEmpty DependencyProperty
         /// </summary>
         public static readonly DependencyProperty HintEmptyProperty
@@ -88,16 +82,6 @@ namespace Selvinex.WPF
         }
 
         /// <summary>
-        /// Gets or sets index of the selected item in the control.
-        /// </summary>
-        [Description("Index of the selected item in the control"), Browsable(false)]
-        public int SelectedIndex
-        {
-            get { return (int)GetValue(WpfComboBox.SelectedIndexProperty); }
-            set { SetValue(WpfComboBox.SelectedIndexProperty, value); }
-        }
-
-        /// <summary>
         /// Gets or sets watermark hint for the empty items list
         /// </summary>
         [Description("Watermark hint for the empty items list")]
@@ -140,7 +124,7 @@ namespace Selvinex.WPF
         {
             if (Items.Count > 0)
             {
-                SelectedIndex = 0;
+                this.core.SelectedIndex = 0;
                 return true;
             }
 
@@ -155,7 +139,7 @@ namespace Selvinex.WPF
         {
             if (Items.Count > 0)
             {
-                SelectedIndex = Items.Count - 1;
+                this.core.SelectedIndex = Items.Count - 1;
                 return true;
             }
 
