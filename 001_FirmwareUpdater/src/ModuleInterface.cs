@@ -57,11 +57,13 @@ namespace FirmwareUpdater
         }
 
         /// <summary>
-        /// Liest einen Parameter über das neue Protokoll (GET_CONFIG_EXT).
+        /// Liest einen Parameter über das neue Protokoll (GET_CONFIG_EXT); einen Parameter, den das Modul nicht kennt, auf Wunsch als null.
         /// </summary>
-        public ParameterData GetParameterData(SmpAdiParamCode code)
+        public ParameterData GetParameterData(SmpAdiParamCode code, bool unknownAsNull = false)
         {
             ResponseMessage response = QueryCommand(SmpCmdCode.GET_CONFIG_EXT, BitConverter.GetBytes((ushort)code));
+            if (unknownAsNull && response is ErrorNotification && (response as ErrorNotification).Error == SmpErrorCode.INFO_UNKNOWN_PARAMETER)
+                return null;
             if (response is ErrorNotification)
                 throw new ErrorInfo(Localizer.GetString(ModuleInterfaceStrings.ReadWithError, Address, code, (response as ErrorNotification).Error));
             if (!(response is ParameterData))
@@ -72,13 +74,15 @@ namespace FirmwareUpdater
         }
 
         /// <summary>
-        /// Liest den Wert eines Konfigurationsparameters vom Modul.
+        /// Liest den Wert eines Konfigurationsparameters vom Modul; einen Parameter, den das Modul nicht kennt, lässt es ohne Wert.
         /// </summary>
         public void ReadParameter(ModuleParameter parameter)
         {
-            ParameterData data = GetParameterData(parameter.Descriptor.Code);
+            ParameterData data = GetParameterData(parameter.Descriptor.Code, true);
+            if (data == null)
+                return;
             // NOTE: Manche Parameter sind Aufzählungen, intern als vorzeichenlose 16-Bit-Zahlen dargestellt.
-            if (data.Type != parameter.Descriptor.Type && (data.Type != SmpDataType.DT_ENUM || parameter.Descriptor.Type != SmpDataType.DT_UINT16))
+            if (data.Type != parameter.ContextualDataType && (data.Type != SmpDataType.DT_ENUM || parameter.ContextualDataType != SmpDataType.DT_UINT16))
                 throw new ErrorInfo(Localizer.GetString(ModuleInterfaceStrings.WrongDataType, Address, parameter.Descriptor.Code, data.Type));
             parameter.Data = data.Value;
         }

@@ -1,9 +1,10 @@
 // Stand-in for an SMP module (a SELVINEX robot module) reached over TCP, for the library's TcpPort/TcpSocket.
 // It listens on 127.0.0.1 only, on the port it is given, and answers the requests addressed to it with the SMP
 // framing (start byte, address, length, command, data, CRC-16/ARC), computed from its own small parameter table:
-// the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information and legacy parameter reads) and
-// GET_CONFIG_EXT/SET_CONFIG_EXT. A module of the new protocol refuses GET_CONFIG as an unknown command. It can stand for a
-// group of modules of one type (as the six modules of an LWA arm), answering for each of their addresses.
+// the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information and legacy parameter reads),
+// GET_CONFIG_EXT/SET_CONFIG_EXT, CHANGE_USER (root only with the root password it holds) and CMD_REBOOT. A module of
+// the new protocol refuses GET_CONFIG as an unknown command. It can stand for a group of modules of one type (as the
+// six modules of an LWA arm), answering for each of their addresses.
 // Requests for other addresses get no answer, as on a bus; anything else it cannot serve gets an error reply.
 using System;
 using System.Collections.Generic;
@@ -22,7 +23,11 @@ namespace ModuleStub
         private const byte REQUEST = 5, RESPONSE = 7;
 
         // Commands
-        private const byte GET_CONFIG = 0x80, GET_CONFIG_EXT = 0x82, SET_CONFIG_EXT = 0x83, CMD_FAST_STOP = 0x90, GET_STATE = 0x95;
+        private const byte GET_CONFIG = 0x80, GET_CONFIG_EXT = 0x82, SET_CONFIG_EXT = 0x83, CMD_FAST_STOP = 0x90, GET_STATE = 0x95,
+            CMD_REBOOT = 0xE0, CHANGE_USER = 0xE3;
+
+        // User levels that CHANGE_USER answers with
+        private const byte USER_DEFAULT = 0, USER_ROOT = 4;
 
         // Error codes of the error replies
         private const byte INFO_UNKNOWN_COMMAND = 0x04, INFO_MESSAGE_LENGTH = 0x1D, INFO_UNKNOWN_PARAMETER = 0x23;
@@ -64,6 +69,7 @@ namespace ModuleStub
         {
             this.addresses = addresses;
             this.legacyProtocol = legacyProtocol;
+            RootPassword = "root-pw";
 
             Add(MODULE_TYPE, DT_STRING, Encoding.ASCII.GetBytes("SVX 40"));
             Add(ORDER_NUMBER, DT_UINT32, BitConverter.GetBytes(306010u));
@@ -86,6 +92,9 @@ namespace ModuleStub
 
         /// <summary>The port it listens on (the one given, or the free one chosen for port 0).</summary>
         public int Port { get; private set; }
+
+        /// <summary>The password of the root user, as in the module's flash settings.</summary>
+        public string RootPassword { get; private set; }
 
         public void Dispose()
         {
@@ -186,7 +195,14 @@ namespace ModuleStub
                     return new byte[] { 0, 0 };
 
                 case CMD_FAST_STOP:
+                case CMD_REBOOT:
                     return Encoding.ASCII.GetBytes("OK");
+
+                case CHANGE_USER:
+                    // The password chooses the user; any other than the root password leaves the default user
+                    var user = new List<byte>(Encoding.ASCII.GetBytes("OK"));
+                    user.Add(Encoding.ASCII.GetString(data) == RootPassword ? USER_ROOT : USER_DEFAULT);
+                    return user.ToArray();
 
                 case GET_CONFIG:
                     KeyValuePair<ushort, int> read;

@@ -1,12 +1,16 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using FirmwareUpdater;
 using FirmwareUpdater.Steps;
 using ModuleStub;
 using Module = ModuleStub.Module;
 using Selvinex.Common;
+using Selvinex.Flash;
 using Selvinex.IO;
 using Selvinex.SMP;
 using Xunit;
@@ -14,11 +18,44 @@ using Xunit;
 namespace Selvinex.Tests
 {
     /// <summary>
-    /// The FirmwareUpdater's module search (SelectModuleTask with ModuleInterface and TargetDevice) against the module stand-in over TCP.
-    /// The task's page is a WPF control, which Mono lacks: the task runs without it, given the socket its page would give.
+    /// The FirmwareUpdater's steps (their tasks with ModuleInterface and TargetDevice) against the module stand-in over TCP.
+    /// A task's page is a WPF control, which Mono lacks: the task runs without it, given what its page would give.
     /// </summary>
     public class FirmwareUpdaterTests
     {
+        /// <summary>What a step's page sees of its task: the messages, then the text the page shows for a fault.</summary>
+        class Page : IListener
+        {
+            public readonly List<string> Messages = new List<string>();
+            public bool Failed;
+            readonly ManualResetEvent done = new ManualResetEvent(false);
+
+            public void OnEvent(TimeEvent e)
+            {
+                if (e is TaskThread.MessageEvent)
+                    Messages.Add((e as TaskThread.MessageEvent).Message);
+                if (e is TaskThread.FailEvent)
+                {
+                    Failed = true;
+                    Messages.Add(Utils.GetExceptionOrigin((e as TaskThread.FailEvent).Fault).Message);
+                }
+                if (e is TaskThread.FinishEvent || e is TaskThread.FailEvent)
+                    done.Set();
+            }
+
+            /// <summary>Launches a step's task as its page does, with the fields its constructor takes from the pages (name, value, ...), and waits for its end.</summary>
+            public Page Run<T>(params object[] fields) where T : WizardPageTask
+            {
+                var task = (T)FormatterServices.GetUninitializedObject(typeof(T));
+                typeof(TaskThread).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(IListener) }, null).Invoke(task, new object[] { this });
+                for (int i = 0; i < fields.Length; i += 2)
+                    typeof(T).GetField((string)fields[i], BindingFlags.NonPublic | BindingFlags.Instance).SetValue(task, fields[i + 1]);
+                task.Launch();
+                Assert.True(done.WaitOne(60000));
+                return this;
+            }
+        }
+
         static List<TargetDevice> SearchModules(Module module)
         {
             CommunicationPort port;
@@ -96,6 +133,80 @@ namespace Selvinex.Tests
                 }
                 finally { socket.Deinitialize(); }
             }
+        }
+
+        static void Write(ModuleInterface module, SmpAdiParamCode code, SmpDataType type, byte[] value)
+        {
+            module.Socket.Initialize();
+            try { module.WriteParameter(new ModuleParameter(new ParameterDescriptor(code, type), null) { Data = value }); }
+            finally { module.Socket.Deinitialize(); }
+        }
+
+        static float ReadMaxVel(ModuleInterface module)
+        {
+            module.Socket.Initialize();
+            try { return BitConverter.ToSingle(module.GetParameterData(SmpAdiParamCode.MaxVel).Value, 0); }
+            finally { module.Socket.Deinitialize(); }
+        }
+
+        // The InfoView of the firmware chosen for the update (PTA 1.24), with the module's root password as flashing carries it over
+        static InfoView Firmware(Module module)
+        {
+            var info = new FlashProgram(FlashProgramTests.TiImage("PTA", 4, 124)).FindInfo();
+            ((SixSettings)info.FirmwareParameters).PasswordRoot = module.RootPassword;
+            return info;
+        }
+
+        [Fact]
+        public void BackupAndRestoreBringBackTheModulesValuesAndLeaveOutWhatItDoesNotKnow()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            using (var module = new Module(0, 12))
+            {
+                var found = Assert.Single(SearchModules(module)).Modules[0];
+
+                // A module that does not answer fails the backup, no file is written
+                var silent = new Page().Run<BackupConfigurationTask>("file", file, "module", new ModuleInterface(found.Socket, 13));
+                Assert.True(silent.Failed);
+                Assert.False(File.Exists(file));
+
+                var backup = new Page().Run<BackupConfigurationTask>("file", file, "module", found);
+                Assert.False(backup.Failed, backup.Messages.Last());
+                ModuleConfigurationFileHeader header;
+                SixSettings flash;
+                uint checksum;
+                var lines = ModuleConfiguration.ReadData(file, out header, out flash, out checksum);
+                Assert.Equal(new ushort[] { 123, 110 }, new[] { header.SoftwareVersion, header.HardwareVersion });
+                Assert.Equal(SmpSwType.PTA, header.FirmwareType);
+                Assert.Equal("DISABLED", lines.Single(i => i[0] == "7D2B")[1]);
+
+                Write(found, SmpAdiParamCode.MaxVel, SmpDataType.DT_FLOAT, BitConverter.GetBytes(250f));
+                var restore = new Page().Run<RestoreConfigurationTask>("file", file, "module", found, "info", Firmware(module));
+                Assert.False(restore.Failed, restore.Messages.Last());
+                Assert.Equal(100f, ReadMaxVel(found));
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void RestoreRefusesTheFileOfAnotherModuleAndWritesNothing()
+        {
+            string file = Path.GetTempFileName();
+            using (var module = new Module(0, 12))
+            {
+                var found = Assert.Single(SearchModules(module)).Modules[0];
+                Assert.False(new Page().Run<BackupConfigurationTask>("file", file, "module", found).Failed);
+
+                Write(found, SmpAdiParamCode.SerialDevice, SmpDataType.DT_UINT32, BitConverter.GetBytes(87654321u));
+                Write(found, SmpAdiParamCode.MaxVel, SmpDataType.DT_FLOAT, BitConverter.GetBytes(250f));
+                var other = Assert.Single(SearchModules(module)).Modules[0];
+                var restore = new Page().Run<RestoreConfigurationTask>("file", file, "module", other, "info", Firmware(module));
+                Assert.True(restore.Failed);
+                Assert.Equal("The configuration file belongs to another module.", restore.Messages.Last());
+                Assert.Equal(250f, ReadMaxVel(other));
+            }
+            File.Delete(file);
         }
     }
 }

@@ -15,12 +15,12 @@ namespace Selvinex.Tests
         const int TI_LENGTH = 0x40000, INFO = 0x2000 + 18; // info view data right after its start sign
 
         // A flash image of all F281x sectors (starting "Texas Instruments"), an info block and an appended ARM firmware.
-        static byte[] TiImage(string identifier, ushort protocol)
+        internal static byte[] TiImage(string identifier, ushort protocol, ushort version = 212)
         {
             var data = new byte[TI_LENGTH + 100];
             Encoding.ASCII.GetBytes("Texas Instruments").CopyTo(data, 0);
             Encoding.ASCII.GetBytes(InfoView.START_SIGN).CopyTo(data, INFO - 18);
-            BitConverter.GetBytes((ushort)212).CopyTo(data, INFO + 2);
+            BitConverter.GetBytes(version).CopyTo(data, INFO + 2);
             BitConverter.GetBytes(protocol).CopyTo(data, INFO + 4);
             Encoding.ASCII.GetBytes("SVX 40").CopyTo(data, INFO + 26);
             BitConverter.GetBytes(306010u).CopyTo(data, INFO + 34);

@@ -466,10 +466,10 @@ namespace Selvinex.SMP
 				{
 					string value;
 
-					// Skip invalid parameter values.
+					// Skip invalid parameter values (marked as a value the module did not give).
 					if (!parameter.IsValid)
 					{
-						value = String.Empty;
+						value = g.S.A.cc(-1577303784);
 					}
 					else if (parameter.Descriptor.Type == SmpDataType.DT_BOOL)
 					{

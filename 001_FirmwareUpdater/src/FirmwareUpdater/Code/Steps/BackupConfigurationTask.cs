@@ -27,11 +27,19 @@ namespace FirmwareUpdater.Steps
                 ModuleConfiguration configuration = new ModuleConfiguration(this.module.LoadSpecification(this.module.FirmwareVersion.Value));
 
                 Message(Localizer.GetString(BackupConfigurationStrings.MessageReadingParameters));
-                try { configuration.ForEachParameter(i => this.module.ReadParameter(i)); }
+                SmpSwType firmware;
+                ushort hardware;
+                try
+                {
+                    // NOTE: In Schreibreihenfolge, damit das Einheitensystem vor den Parametern gelesen wird, deren Datentyp es bestimmt.
+                    Array.ForEach(configuration.GetParameters(true), i => this.module.ReadParameter(i));
+                    firmware = (SmpSwType)(Byte)BitConverter.ToUInt16(this.module.GetParameterData(SmpAdiParamCode.SwType).Value, 0);
+                    hardware = BitConverter.ToUInt16(this.module.GetParameterData(SmpAdiParamCode.HwVersionMain).Value, 0);
+                }
                 catch (Exception e) { throw new ErrorInfo(Localizer.GetString(BackupConfigurationStrings.MessageReadParametersFailed), e); }
 
                 Message(Localizer.GetString(BackupConfigurationStrings.MessageSavingConfiguration));
-                try { ModuleConfiguration.SaveParameters(this.file, configuration.GetParameters(true)); }
+                try { ModuleConfiguration.SaveParameters(this.file, configuration.GetParameters(true), firmware, this.module.FirmwareVersion.Value, hardware); }
                 catch (Exception e) { throw new ErrorInfo(Localizer.GetString(BackupConfigurationStrings.MessageSaveConfigurationFailed), e); }
             }
             finally { if (this.module.Socket.Port.Active) { this.module.Socket.Deinitialize(); } }
