@@ -1,8 +1,8 @@
 // Stand-in for an SMP module (a SELVINEX robot module) reached over TCP, for the library's TcpPort/TcpSocket.
 // It listens on 127.0.0.1 only, on the port it is given, and answers the requests addressed to it with the SMP
 // framing (start byte, address, length, command, data, CRC-16/ARC), computed from its own small parameter table:
-// the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information and legacy parameter reads),
-// GET_CONFIG_EXT/SET_CONFIG_EXT, CHANGE_USER (root only with the root password it holds) and CMD_REBOOT. A module of
+// the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information, legacy parameter reads and the PTA
+// configuration block), SET_CONFIG (the PTA configuration block), GET_CONFIG_EXT/SET_CONFIG_EXT, CHANGE_USER (root only with the root password it holds) and CMD_REBOOT. A module of
 // the new protocol refuses GET_CONFIG as an unknown command. It can stand for a group of modules of one type (as the
 // six modules of an LWA arm), answering for each of their addresses.
 // Requests for other addresses get no answer, as on a bus; anything else it cannot serve gets an error reply.
@@ -23,7 +23,7 @@ namespace ModuleStub
         private const byte REQUEST = 5, RESPONSE = 7;
 
         // Commands
-        private const byte GET_CONFIG = 0x80, GET_CONFIG_EXT = 0x82, SET_CONFIG_EXT = 0x83, CMD_FAST_STOP = 0x90, GET_STATE = 0x95,
+        private const byte GET_CONFIG = 0x80, SET_CONFIG = 0x81, GET_CONFIG_EXT = 0x82, SET_CONFIG_EXT = 0x83, CMD_FAST_STOP = 0x90, GET_STATE = 0x95,
             CMD_REBOOT = 0xE0, CHANGE_USER = 0xE3;
 
         // User levels that CHANGE_USER answers with
@@ -31,6 +31,10 @@ namespace ModuleStub
 
         // Error codes of the error replies
         private const byte INFO_UNKNOWN_COMMAND = 0x04, INFO_MESSAGE_LENGTH = 0x1D, INFO_UNKNOWN_PARAMETER = 0x23;
+
+        // Legacy section of the PTA configuration block and the block's size (the firmware's configuration structure)
+        private const byte SECT_CONFIG = 254;
+        private const int CONFIGURATION_LENGTH = 252;
 
         // Data types of the parameters
         private const byte DT_UINT16 = 3, DT_UINT32 = 5, DT_FLOAT = 9, DT_STRING = 11, DT_ENUM = 14;
@@ -53,6 +57,7 @@ namespace ModuleStub
         };
 
         private readonly Dictionary<ushort, Parameter> table = new Dictionary<ushort, Parameter>();
+        private byte[] configuration = new byte[CONFIGURATION_LENGTH];
         private readonly byte[] addresses;
         private readonly bool legacyProtocol;
         private readonly TcpListener listener;
@@ -79,7 +84,7 @@ namespace ModuleStub
             Add(HW_VERSION_MAIN, DT_UINT16, BitConverter.GetBytes((ushort)110));
             Add(PROTOCOL_VERSION, DT_UINT16, BitConverter.GetBytes((ushort)300));
             Add(DATE_SW_MAIN, DT_STRING, Encoding.ASCII.GetBytes("Jan 10 2024 12:00:00"));
-            Add(BUILD_INFO_ARM, DT_STRING, Encoding.ASCII.GetBytes("PTA1"));
+            Add(BUILD_INFO_ARM, DT_STRING, Encoding.ASCII.GetBytes("PTA"));
             Add(COMMUNICATION, DT_ENUM, BitConverter.GetBytes((ushort)0));
             Add(MAX_VEL, DT_FLOAT, BitConverter.GetBytes(100.0f));
 
@@ -210,12 +215,28 @@ namespace ModuleStub
                         return new byte[] { INFO_UNKNOWN_COMMAND };
                     if (data.Length == 0)
                         return ModuleInfo();
+                    if (data.Length == 1 && data[0] == SECT_CONFIG)
+                    {
+                        var block = new List<byte> { SECT_CONFIG };
+                        block.AddRange(configuration);
+                        return block.ToArray();
+                    }
                     if (data.Length != 1 || !legacy.TryGetValue(data[0], out read))
                         return new byte[] { INFO_UNKNOWN_PARAMETER };
                     var value = new byte[read.Value + 1];
                     value[0] = data[0];
                     Array.Copy(table[read.Key].Value, 0, value, 1, read.Value);
                     return value;
+
+                case SET_CONFIG:
+                    if (!legacyProtocol)
+                        return new byte[] { INFO_UNKNOWN_COMMAND };
+                    if (data.Length < 1 || data[0] != SECT_CONFIG)
+                        return new byte[] { INFO_UNKNOWN_PARAMETER };
+                    if (data.Length != CONFIGURATION_LENGTH + 1)
+                        return new byte[] { INFO_MESSAGE_LENGTH };
+                    Array.Copy(data, 1, configuration, 0, CONFIGURATION_LENGTH);
+                    return new byte[] { (byte)'O', (byte)'K', SECT_CONFIG };
 
                 case GET_CONFIG_EXT:
                     if (data.Length != 2)

@@ -78,7 +78,7 @@ namespace Selvinex.Tests
                 Assert.Equal(ModuleInterfaceProductGroup.PTA, found.ProductGroup);
                 Assert.Equal("SVX 40", found.ModulName);
                 Assert.Equal((ushort)123, found.FirmwareVersion);
-                Assert.Equal("PTA1", found.FirmwareIdentifier);
+                Assert.Equal("PTA", found.FirmwareIdentifier);
                 Assert.Equal(12345678u, found.SerialNumber);
                 Assert.Equal(SmpCommModeType.COMM_MODE_AUTO, found.CommunicationMode);
                 Assert.Equal("ID 012: SVX 40 #12345678", device.Name);
@@ -207,6 +207,40 @@ namespace Selvinex.Tests
                 Assert.Equal(250f, ReadMaxVel(other));
             }
             File.Delete(file);
+        }
+
+        static PtaConfiguration ReadConfiguration(ModuleInterface module)
+        {
+            module.Socket.Initialize();
+            try { return ((PtaModule)ProtocolModule.Initialize(module.Address, module.Socket)).Configuration; }
+            finally { module.Socket.Deinitialize(); }
+        }
+
+        [Fact]
+        public void AdjustConfigurationWritesBackOnlyChecksumsThatDoNotFitTheFirmware()
+        {
+            using (var module = new Module(0, 12))
+            {
+                var device = Assert.Single(SearchModules(module));
+                var found = device.Modules[0];
+
+                // A configuration whose checksums were not computed for the module's firmware
+                var configuration = PtaConfiguration.Create(new byte[PtaConfiguration.DATA_LENGTH]);
+                configuration.Device.CanBaud = 500;
+                found.Socket.Initialize();
+                try { found.ExecuteCommand(SmpCmdCode.SET_CONFIG, Bytes.Combine(new byte[] { 254 }, configuration.ToBytes()), 3); }
+                finally { found.Socket.Deinitialize(); }
+                Assert.False(ReadConfiguration(found).ValidCrc);
+
+                var adjust = new Page().Run<AdjustConfigurationTask>("device", device);
+                Assert.Equal("The configuration has been adjusted.", adjust.Messages.Last());
+                var written = ReadConfiguration(found);
+                Assert.True(written.ValidCrc);
+                Assert.Equal(500, written.Device.CanBaud);
+
+                // Now they fit: nothing is written
+                Assert.Equal("The configuration needed no change.", new Page().Run<AdjustConfigurationTask>("device", device).Messages.Last());
+            }
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Selvinex.Tests
             Assert.Equal(300, info.ProtocolVersion);
             Assert.Equal(110, info.HardwareVersion);
             Assert.Equal("Jan 10 2024 12:00:00", info.FirmwareTimestamp);
-            Assert.Equal("PTA1", info.FirmwareIdentifier);
+            Assert.Equal("PTA", info.FirmwareIdentifier);
         }
 
         [Fact]
