@@ -47,7 +47,7 @@ namespace Selvinex.IO
         /// </summary>
         public bool IsDfuInstalled
         {
-            get { return Array.Exists(Common.Utils.ListDevices(DFU_GUID, false), i => i.Equals(string.Format("{0}{1}{2}{3}#{4}#{5}", "\\\\.\\USB#VID_", VID, "&PID_", PID, Summary.SerialNumber, DFU_GUID), StringComparison.InvariantCultureIgnoreCase)); }
+            get { return Array.Exists(Common.Utils.ListDevices(DFU_GUID, false), i => i.Equals(string.Format(@"\\?\usb#vid_{0:x4}&pid_{1:x4}#{2}#{3}", VID, PID, Summary.SerialNumber, DFU_GUID.ToString("B")), StringComparison.InvariantCultureIgnoreCase)); }
         }
 
         /// <summary>
