@@ -38,12 +38,6 @@ namespace Selvinex.WPF
             set { SetValue(ContentZoomProperty, value); }
         }
 
-        protected override void OnContentChanged(object oldContent, object newContent)
-        {
-            base.OnContentChanged(oldContent, newContent);
-            this.ApplyZoom();
-        }
-
         private void ApplyZoom()
         {
             FrameworkElement content = this.Content as FrameworkElement;
