@@ -13,17 +13,11 @@ namespace Selvinex.IO
         public ProfibusConfiguration(ProfibusSlave[] slaves, uint baudRate)
         {
             Slaves = slaves;
-            BaudRate = baudRate;
         }
 
         /// <summary>
         /// Slaves
         /// </summary>
         public ProfibusSlave[] Slaves { get; private set; }
-
-        /// <summary>
-        /// Baudrate
-        /// </summary>
-        public uint BaudRate { get; private set; }
     }
 }
