@@ -21,7 +21,7 @@ namespace Selvinex.IO {
       if(splitted.Length == 4 && splitted[0] == CommunicationPortInterfaceType.CAN.ToString() && splitted[1] == CommunicationPortInterfaceVendor.PEAK.ToString() && splitted[3].StartsWith(BAUD_PREFIX)) {
         PcanbasicCanDevice device;
         CanPortBaudRate baudrate;
-        if(Enum.TryParse(splitted[2], out device) && Enum.IsDefined(typeof(PcanbasicCanDevice), device) && Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
+        if(Enum.TryParse(splitted[2], out device) && Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
           result = new PeakCan(device, baudrate);
         }
       }

@@ -40,7 +40,7 @@ namespace Selvinex.IO
             string[] words = Strings.GetWords(s);
             MultiUsbPortInterfaceChannel channel;
             if (words.Length == 3 && words[0] == INTERFACE_TYPE.ToString() && words[1] == INTERFACE_VENDOR.ToString() &&
-                Enum.TryParse(words[2], out channel) && Enum.IsDefined(typeof(MultiUsbPortInterfaceChannel), channel))
+                Enum.TryParse(words[2], out channel))
                 result = new MultiUsbPort(channel);
 
             return result != null;
