@@ -2,9 +2,10 @@
 // It listens on 127.0.0.1 only, on the port it is given, and answers the requests addressed to it with the SMP
 // framing (start byte, address, length, command, data, CRC-16/ARC), computed from its own small parameter table:
 // the bus search, GET_STATE, CMD_FAST_STOP, GET_CONFIG (legacy module information, legacy parameter reads and the PTA
-// configuration block), SET_CONFIG (the PTA configuration block), GET_CONFIG_EXT/SET_CONFIG_EXT, CHANGE_USER (root only with the root password it holds) and CMD_REBOOT. A module of
-// the new protocol refuses GET_CONFIG as an unknown command. It can stand for a group of modules of one type (as the
-// six modules of an LWA arm), answering for each of their addresses.
+// configuration block), SET_CONFIG (the PTA configuration block), GET_CONFIG_EXT/SET_CONFIG_EXT, CHANGE_USER (root
+// only with the root password it holds) and CMD_REBOOT. A module of the new protocol refuses GET_CONFIG as an unknown
+// command. It can stand for a group of modules of one type (as the six modules of an LWA arm), answering for each of
+// their addresses.
 // Requests for other addresses get no answer, as on a bus; anything else it cannot serve gets an error reply.
 using System;
 using System.Collections.Generic;
@@ -57,7 +58,7 @@ namespace ModuleStub
         };
 
         private readonly Dictionary<ushort, Parameter> table = new Dictionary<ushort, Parameter>();
-        private byte[] configuration = new byte[CONFIGURATION_LENGTH];
+        private readonly byte[] configuration = new byte[CONFIGURATION_LENGTH];
         private readonly byte[] addresses;
         private readonly bool legacyProtocol;
         private readonly TcpListener listener;
