@@ -177,6 +177,12 @@ namespace Selvinex.SMP
 				overflow = (overflow.Length > overflow[0] + 1 ? Bytes.Extract(overflow, overflow[0] + 1, overflow.Length - overflow[0] - 1) : null);
 			}
 
+			if (overflow != null && overflow.Length >= MAX_PACKET && !ValidFragment(overflow, MAX_PACKET))
+			{
+				OnDataTrash(new DataTrashEvent(this, overflow));
+				overflow = null;
+			}
+
 			while (response == null && (this.Port as SingleUsbPort).Receive(overflow != null ? SingleUsbSocket.MAX_PACKET - (overflow.Length) : SingleUsbSocket.MAX_PACKET, out byte[] input))
 			{
 				expiration = (DateTime.Now.AddSeconds(1));
