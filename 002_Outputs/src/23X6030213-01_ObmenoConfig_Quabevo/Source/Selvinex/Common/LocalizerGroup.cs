@@ -55,6 +55,8 @@ namespace Selvinex.Common
 
 					foreach (XmlNode node in document.DocumentElement.ChildNodes)
 					{
+						if (node.NodeType != XmlNodeType.Element)
+							continue;
 						var attribute = node.Attributes[Culture.Name];
 						if (attribute == null && !Culture.IsNeutralCulture)
 							attribute = node.Attributes[Culture.Parent.Name];
