@@ -46,6 +46,8 @@ namespace Selvinex.Common
 
 		public bool Match(double value)
 		{
+			if (Comparison == NumericalConditionComparisonType.NotEqual)
+				return !Array.Exists(Values, i => value == i);
 			return Array.Exists(Values, i =>
 			{
 				if
