@@ -109,7 +109,7 @@ namespace Selvinex.Common
 		protected override void WndProc(ref Message message)
 		{
 			// Device change message
-			if (registration != IntPtr.Zero && message.Msg == 0x0219 && message.LParam != IntPtr.Zero)
+			if (registration != IntPtr.Zero && message.Msg == 0x0219 && message.LParam != IntPtr.Zero && Marshal.ReadInt32(message.LParam, 4) == 5)
 			{
 				var broadcast = new User32DeviceInterfaceBroadcast();
 
