@@ -303,12 +303,12 @@ namespace Selvinex.SMP
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.DigitalOutUsage, Localizer.GetString(Device.DigitalOutUsage), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
             if (!Device.Endless)
             {
-                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MinPosition, Device.MinPos.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
-                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxPosition, Device.MaxPos.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
+                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MinPosition, Device.MinPos.ToString("#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
+                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxPosition, Device.MaxPos.ToString("#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
             }
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TowError, Device.TowError.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MinTemperature, Device.MinTemp.ToString("//-#,##0.0"), Localizer.GetString(SmpUnitCode.Celsius), SmpUserType.USER_ADVANCED, SmpLegacyGroup.Device));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxTemperature, Device.MaxTemp.ToString("//-#,##0.0"), Localizer.GetString(SmpUnitCode.Celsius), SmpUserType.USER_ADVANCED, SmpLegacyGroup.Device));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TowError, Device.TowError.ToString("#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Device));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MinTemperature, Device.MinTemp.ToString("#,##0.0"), Localizer.GetString(SmpUnitCode.Celsius), SmpUserType.USER_ADVANCED, SmpLegacyGroup.Device));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxTemperature, Device.MaxTemp.ToString("#,##0.0"), Localizer.GetString(SmpUnitCode.Celsius), SmpUserType.USER_ADVANCED, SmpLegacyGroup.Device));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TypeReference, Localizer.GetString(Device.Reference.Type), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.UseIndex, Localizer.GetBooleanString(PosSystem.ReferenceWithIndex), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
             if (PosSystem.Type == SmpPosType.POS_ENCODER_INDEX || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF_INDEX)
@@ -319,11 +319,11 @@ namespace Selvinex.SMP
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxReferenceCurrent, Device.Reference.Current.ToString(), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
             if (!Device.MoveZeroAfterReferencing || Device.Reference.Type == SmpReferenceType.REF_CURRENT_LEFT || Device.Reference.Type == SmpReferenceType.REF_CURRENT_RIGHT || Device.Reference.Type == SmpReferenceType.REF_CURRENT_LEFT_DIST || Device.Reference.Type == SmpReferenceType.REF_CURRENT_RIGHT_DIST)
             {
-                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.VelocityReference, Device.Reference.Vel.ToString("//-#,##0.#####"), VelocityUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
-                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.AccReference, Device.Reference.Acc.ToString("//-#,##0.#####"), AccelerationUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
+                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.VelocityReference, Device.Reference.Vel.ToString("#,##0.#####"), VelocityUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
+                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.AccReference, Device.Reference.Acc.ToString("#,##0.#####"), AccelerationUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
             }
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.OffsetReference, Device.Reference.Offset.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TimeoutReference, Device.Reference.Timeout.ToString("//-#,##0.#####"), TimeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.OffsetReference, Device.Reference.Offset.ToString("#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TimeoutReference, Device.Reference.Timeout.ToString("#,##0.#####"), TimeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Referencing));
             if (PosSystem.Type == SmpPosType.POS_ENCODER || PosSystem.Type == SmpPosType.POS_ENCODER_INDEX || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF || PosSystem.Type == SmpPosType.POS_ENCODER_DIFF_INDEX)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxDistRefSwitch, PosSystem.IndexRefSwitchDist.ToString(), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Referencing));
@@ -345,8 +345,8 @@ namespace Selvinex.SMP
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemSingleBit, PosSystem.Param1.ToString(), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Positioning));
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemMultiBit, PosSystem.Param2.ToString(), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Positioning));
             }
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemOffset, PosSystem.Offset.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Positioning));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemMotionThreshold, Device.Controller.SpeedWindow.ToString("//#,##0.0"), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_PROFI, SmpLegacyGroup.Positioning));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemOffset, PosSystem.Offset.ToString("#,##0.#####"), RangeUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Positioning));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemMotionThreshold, Device.Controller.SpeedWindow.ToString("#,##0.0"), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_PROFI, SmpLegacyGroup.Positioning));
             if (PosSystem.Type == SmpPosType.POS_RESOLVER)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PosSystemADCOffset, PosSystem.AdcOffset.ToString(), string.Empty, SmpUserType.USER_SPECIAL, SmpLegacyGroup.Positioning));
@@ -355,54 +355,54 @@ namespace Selvinex.SMP
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Voltage, Motor.Voltage.ToString(), Localizer.GetString(SmpUnitCode.Volt), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TypeMotor, Localizer.GetString(Motor.Design), string.Empty, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.I2t, Motor.I2t.ToString(), Localizer.GetString(SmpUnitCode.Percent), SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxCur, Motor.MaxCur.ToString("//-#,##0.#####"), CurrentUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.NomCur, Motor.NomCur.ToString("//-#,##0.#####"), CurrentUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxVel, Motor.MaxVel.ToString("//-#,##0.#####"), VelocityUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxAcc, Motor.MaxAcc.ToString("//-#,##0.#####"), AccelerationUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxCur, Motor.MaxCur.ToString("#,##0.#####"), CurrentUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.NomCur, Motor.NomCur.ToString("#,##0.#####"), CurrentUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxVel, Motor.MaxVel.ToString("#,##0.#####"), VelocityUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxAcc, Motor.MaxAcc.ToString("#,##0.#####"), AccelerationUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             if (Device.PosRampType == SmpRampModeType.RAMP_JERK)
             {
-                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxJerk, Motor.MaxJerk.ToString("//-#,##0.#####"), JerkUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
+                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxJerk, Motor.MaxJerk.ToString("#,##0.#####"), JerkUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Motor));
             }
             if (Motor.Design != SmpMotorType.MOTOR_DC)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PolePairs, Motor.PolePairs.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
             }
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.FerruleResistor, Motor.FerruleResistor.ToString("//-#,##0.#####"), Localizer.GetString(SmpUnitCode.Ohm), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Inductance, Motor.Inductance.ToString("//-#,##0.#####"), Localizer.GetString(SmpUnitCode.MilliHenry), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MotorConst, Device.Controller.MotorConstant.ToString("//-#,##0.#####"), Localizer.GetString(SmpUnitCode.NewtonMetrePerAmpere), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.FerruleResistor, Motor.FerruleResistor.ToString("#,##0.#####"), Localizer.GetString(SmpUnitCode.Ohm), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Inductance, Motor.Inductance.ToString("#,##0.#####"), Localizer.GetString(SmpUnitCode.MilliHenry), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MotorConst, Device.Controller.MotorConstant.ToString("#,##0.#####"), Localizer.GetString(SmpUnitCode.NewtonMetrePerAmpere), SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CommutationTable, Motor.CommutationTable.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxMeasureCurrent, string.Format("±{0}", Extended.MaxMeasureCurrent.ToString("//-#,##0.#####")), CurrentUnit, SmpUserType.USER_SPECIAL, SmpLegacyGroup.Motor));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxMeasureCurrent, string.Format("±{0}", Extended.MaxMeasureCurrent.ToString("#,##0.#####")), CurrentUnit, SmpUserType.USER_SPECIAL, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.ADCoffsetPhase_A, Device.OffsetPhaseA.ToString(), string.Empty, SmpUserType.USER_SPECIAL, SmpLegacyGroup.Motor));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.ADCoffsetPhase_B, Device.OffsetPhaseB.ToString(), string.Empty, SmpUserType.USER_SPECIAL, SmpLegacyGroup.Motor));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentKR, Device.Controller.KrCurrent.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentTN, Device.Controller.TnCurrent.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentTD, Device.Controller.TdCurrent.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentKC, Device.Controller.KcCurrent.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedKR, Device.Controller.KrSpeed.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedTN, Device.Controller.TnSpeed.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedTD, Device.Controller.TdSpeed.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedKC, Device.Controller.KcSpeed.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionKR, Device.Controller.KrPos.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionTN, Device.Controller.TnPos.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionTD, Extended.TdPos.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionKC, Extended.KcPos.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.FeedForwardSpeed, Extended.KpFeedForward.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.FeedForwardCurrent, Extended.KsFeedForward.ToString("//-#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.DeltaPosition, Device.Controller.DeltaPos.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxOvershoot, Extended.OvershootDeltaPos.ToString("//-#,##0.#####"), RangeUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentKR, Device.Controller.KrCurrent.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentTN, Device.Controller.TnCurrent.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentTD, Device.Controller.TdCurrent.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.CurrentKC, Device.Controller.KcCurrent.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedKR, Device.Controller.KrSpeed.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedTN, Device.Controller.TnSpeed.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedTD, Device.Controller.TdSpeed.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SpeedKC, Device.Controller.KcSpeed.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionKR, Device.Controller.KrPos.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionTN, Device.Controller.TnPos.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionTD, Extended.TdPos.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.PositionKC, Extended.KcPos.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.FeedForwardSpeed, Extended.KpFeedForward.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.FeedForwardCurrent, Extended.KsFeedForward.ToString("#,##0.#####"), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.DeltaPosition, Device.Controller.DeltaPos.ToString("#,##0.#####"), RangeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.MaxOvershoot, Extended.OvershootDeltaPos.ToString("#,##0.#####"), RangeUnit, SmpUserType.USER_ADVANCED, SmpLegacyGroup.Controller));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Structure, Localizer.GetString(Device.ControlerStructure), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Controller));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SerialGear, Device.Controller.GearSerNo.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Gear));
-            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Ratio0, Gear.Ratio.ToString("//0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Gear));
+            result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Ratio0, Gear.Ratio.ToString("0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Gear));
             if (PosSystem.Mount == SmpPosMount.MOUNT_MIDDLE_SIDE || PosSystem.Mount == SmpPosMount.MOUNT_POWER_BALL)
             {
-                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Ratio1, Gear.Ratio1.ToString("//0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Gear));
+                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.Ratio1, Gear.Ratio1.ToString("0.#####"), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Gear));
             }
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.SerialBrake, Device.Controller.BrakeSerNo.ToString(), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Brake));
             result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TypeBrake, Localizer.GetString(Brake.Type), string.Empty, SmpUserType.USER_ROOT, SmpLegacyGroup.Brake));
             if (Brake.Type != SmpBrakeType.BRAKE_TYPE_NONE)
             {
                 result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.UsageBrake, Localizer.GetString(Brake.Usage), string.Empty, SmpUserType.USER_PROFI, SmpLegacyGroup.Brake));
-                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TimeoutBrake, Brake.BrakeTimeout.ToString("//-#,##0.#####"), TimeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Brake));
+                result.Add(new PtaConfigurationSingleSetting(SmpLegacyParameter.TimeoutBrake, Brake.BrakeTimeout.ToString("#,##0.#####"), TimeUnit, SmpUserType.USER_PROFI, SmpLegacyGroup.Brake));
             }
             return result.ToArray();
         }
