@@ -32,7 +32,12 @@ namespace Selvinex.GUI
 			Size size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)((double)bounds.Width * 0.6), int.MaxValue), TextFormatFlags.WordBreak);
 			while (size.Height > 0 && size.Width / size.Height > 20)
 			{
+				Size previous = size;
 				size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)((double)size.Width * 0.8), int.MaxValue), TextFormatFlags.WordBreak);
+				if (size.Width >= previous.Width)
+				{
+					break;
+				}
 			}
 			size.Width += ((picture != 0) ? 60 : 0) + 12 * 2;
 			size.Height = Math.Max(48, size.Height + SelvinexGraphics.FONT_HEIGHT) + buttons[0].Height + 12 * 3;
