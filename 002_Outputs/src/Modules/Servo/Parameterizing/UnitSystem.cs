@@ -3,6 +3,7 @@ namespace Selvinex.SMP
     #region System
 
     using System;
+    using System.Collections.Generic;
     using System.Text;
 
     #endregion
@@ -215,6 +216,7 @@ namespace Selvinex.SMP
 
         private void AdjustParameters(SmpUnitType before, SmpUnitType after)
         {
+            List<KeyValuePair<ModuleParameter, byte[]>> pending = new List<KeyValuePair<ModuleParameter, byte[]>>();
             foreach (ModuleParameter parameter in this.Configuration.FindParameters((i) => { return (i.Descriptor.Type == SmpDataType.DT_VAR32 && i.IsValid); }))
             {
                 double newValue = parameter.NumericValue;
@@ -311,7 +313,12 @@ namespace Selvinex.SMP
                     newValue /= 1E+6;
                 }
 
-                parameter.Data = ((int)after > 5) ? BitConverter.GetBytes(Convert.ToInt32(newValue)) : BitConverter.GetBytes(Convert.ToSingle(newValue));
+                pending.Add(new KeyValuePair<ModuleParameter, byte[]>(parameter, ((int)after > 5) ? BitConverter.GetBytes(Convert.ToInt32(newValue)) : BitConverter.GetBytes(Convert.ToSingle(newValue))));
+            }
+
+            foreach (KeyValuePair<ModuleParameter, byte[]> item in pending)
+            {
+                item.Key.Data = item.Value;
             }
         }
         #endregion
