@@ -20,7 +20,7 @@ namespace Selvinex.SMP
         {
             if (IsValid && NumericValue > 0f && value > 0f && NumericValue != value && !IsIrrelevant)
                 // Skip the adjustment when the module uses its internal unit system.
-                if (Configuration == null || !Configuration.UnitSystem.IsValid || Configuration.UnitSystem.Type != SmpUnitType.UNIT_INTERN)
+                if (Configuration != null && (!Configuration.UnitSystem.IsValid || Configuration.UnitSystem.Type != SmpUnitType.UNIT_INTERN))
                     AdjustParameters(NumericValue, value);
 
             base.SetNumericValue(value);
