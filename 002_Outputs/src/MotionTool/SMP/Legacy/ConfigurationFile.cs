@@ -73,7 +73,7 @@ namespace Selvinex.SMP.Legacy
                             byte number;
 
                             if (segments[1].IndexOf(".Status", System.StringComparison.InvariantCultureIgnoreCase) >= 0 &&
-                                byte.TryParse(segments[1].Substring(segments[1].IndexOf("Bit.") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out number))
+                                byte.TryParse(segments[1].Substring(segments[1].IndexOf("Bit.") + 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out number))
                                 parameter.Tag = ((SmpErrorCode)number).ToString();
                             else
                             {
@@ -91,7 +91,7 @@ namespace Selvinex.SMP.Legacy
 
                                 // Check for error code extension.
                                 if (segments.Length > 2 && segments[2].IndexOf(".Valid", System.StringComparison.InvariantCultureIgnoreCase) >= 0 &&
-                                    byte.TryParse(segments[2].Substring(segments[2].IndexOf("Bit.") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out number))
+                                    byte.TryParse(segments[2].Substring(segments[2].IndexOf("Bit.") + 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out number))
                                     parameter.Tag = ((SmpErrorCode)number).ToString();
                                 else if (parameter.Validity != ConfigurationParameterDataValidity.Ok)
                                     parameter.Tag = segments[1].Trim();
