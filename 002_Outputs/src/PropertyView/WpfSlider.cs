@@ -2715,10 +2715,7 @@ namespace Selvinex.WPF
     private static void MinimumChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
       double newValue = (double)e.NewValue;
-      if (newValue > (d as WpfSlider).Maximum)
-      {
-        d.CoerceValue(MaximumProperty);
-      }
+      d.CoerceValue(MaximumProperty);
 
       d.CoerceValue(ValueProperty);
     }
@@ -2751,10 +2748,7 @@ namespace Selvinex.WPF
     private static void MaximumChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
       double newValue = (double)e.NewValue;
-      if (newValue < (d as WpfSlider).Minimum)
-      {
-        d.CoerceValue(MinimumProperty);
-      }
+      d.CoerceValue(MinimumProperty);
 
       d.CoerceValue(ValueProperty);
     }
