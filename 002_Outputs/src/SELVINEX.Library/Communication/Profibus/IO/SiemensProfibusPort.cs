@@ -117,12 +117,12 @@ namespace Selvinex.IO
                     {
                         if ((this.buffer.Data[v] & 0b0010_0000) != 0)
                         {
-                            ioInput = (byte)(((this.buffer.Data[v] & 0b_1111) + 1) * (((this.buffer.Data[v] & 0b0100_0000) != 0) ? 2 : 1));
+                            ioInput = (byte)(ioInput + ((this.buffer.Data[v] & 0b_1111) + 1) * (((this.buffer.Data[v] & 0b0100_0000) != 0) ? 2 : 1));
                         }
 
                         if ((this.buffer.Data[v] & 0b0001_0000) != 0)
                         {
-                            ioOutput = (byte)(((this.buffer.Data[v] & 0b_1111) + 1) * (((this.buffer.Data[v] & 0b0100_0000) != 0) ? 2 : 1));
+                            ioOutput = (byte)(ioOutput + ((this.buffer.Data[v] & 0b_1111) + 1) * (((this.buffer.Data[v] & 0b0100_0000) != 0) ? 2 : 1));
                         }
                     }
 
