@@ -184,7 +184,7 @@ namespace Selvinex.SMP.Parametrization
             {
                 headerbytes = Bytes.Combine(
                     headerbytes,
-                    Encoding.ASCII.GetBytes(string.Format(xml, ((ushort)i.Code).ToString("X4"), i.Storage, i.Code.ToString())),
+                    Encoding.ASCII.GetBytes(string.Format("0x{0}, Data: {1} -> {2}", ((ushort)i.Code).ToString("X4"), i.Storage, i.Code.ToString())),
                     BitConverter.GetBytes(header)
                 );
             }
