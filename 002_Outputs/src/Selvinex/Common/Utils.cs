@@ -94,7 +94,9 @@ namespace Selvinex.Common
         /// <returns>The week number.</returns>
         public static int GetGermanWeekOfYear(DateTime date)
         {
-            return CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(date,
+            DayOfWeek day = CultureInfo.InvariantCulture.Calendar.GetDayOfWeek(date);
+            if (day >= DayOfWeek.Monday && day <= DayOfWeek.Wednesday) date = date.AddDays(3);
+            return CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(date,
                 CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Monday);
         }
 
@@ -348,7 +350,8 @@ namespace Selvinex.Common
             {
                 IPAddress ip;
                 int port;
-                if (IPAddress.TryParse(pairs[0], out ip) && Int32.TryParse(pairs[1], out port))
+                if (IPAddress.TryParse(pairs[0], out ip) && Int32.TryParse(pairs[1], out port)
+                    && port >= IPEndPoint.MinPort && port <= IPEndPoint.MaxPort)
                     result = new IPEndPoint(ip, port);
             }
             return result != null;
