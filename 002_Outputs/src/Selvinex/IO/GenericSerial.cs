@@ -11,8 +11,6 @@ namespace Selvinex.IO {
     public const CommunicationPortInterfaceVendor INTERFACE_VENDOR=CommunicationPortInterfaceVendor.Generic;
     private const string COM_PREFIX="COM";
     private IntPtr handle;
-    private NativeOverlapped write;
-    private NativeOverlapped read;
     private Byte _Com;
     public Byte Com {
       get {return this._Com;}
@@ -79,13 +77,19 @@ namespace Selvinex.IO {
       Kernel32CommStat status;
       if(Kernel32.ClearCommError(this.handle,out error,out status)) {
         UInt32 length;
-        if(Kernel32.WriteFile(this.handle,data,(UInt32)data.Length,out length,ref this.write)) {
-        } else if(Marshal.GetLastWin32Error()==Kernel32.ERROR_IO_PENDING) {
-          if(!Kernel32.GetOverlappedResult(this.handle,ref this.write,out length,true)) {
+        var write=new NativeOverlapped();
+        var pin=GCHandle.Alloc(data,GCHandleType.Pinned);
+        try {
+          if(Kernel32.WriteFile(this.handle,data,(UInt32)data.Length,out length,ref write)) {
+          } else if(Marshal.GetLastWin32Error()==Kernel32.ERROR_IO_PENDING) {
+            if(!Kernel32.GetOverlappedResult(this.handle,ref write,out length,true)) {
+              throw new Win32Exception(Marshal.GetLastWin32Error());
+            }
+          } else {
             throw new Win32Exception(Marshal.GetLastWin32Error());
           }
-        } else {
-          throw new Win32Exception(Marshal.GetLastWin32Error());
+        } finally {
+          pin.Free();
         }
       } else {
         throw new Win32Exception(Marshal.GetLastWin32Error());
@@ -99,14 +103,20 @@ namespace Selvinex.IO {
         UInt32 length=Math.Min(status.InQueue,(UInt32)limit);
         if(length>0) {
           data=new byte[length];
-          if(!Kernel32.ReadFile(this.handle,data,(UInt32)data.Length,out length,ref this.read)) {
-            if(Marshal.GetLastWin32Error()==Kernel32.ERROR_IO_PENDING) {
-              if(!Kernel32.GetOverlappedResult(this.handle,ref this.read,out length,true)) {
+          var read=new NativeOverlapped();
+          var pin=GCHandle.Alloc(data,GCHandleType.Pinned);
+          try {
+            if(!Kernel32.ReadFile(this.handle,data,(UInt32)data.Length,out length,ref read)) {
+              if(Marshal.GetLastWin32Error()==Kernel32.ERROR_IO_PENDING) {
+                if(!Kernel32.GetOverlappedResult(this.handle,ref read,out length,true)) {
+                  throw new Win32Exception(Marshal.GetLastWin32Error());
+                }
+              } else {
                 throw new Win32Exception(Marshal.GetLastWin32Error());
               }
-            } else {
-              throw new Win32Exception(Marshal.GetLastWin32Error());
             }
+          } finally {
+            pin.Free();
           }
           if(length==0) {
             data=null;
