@@ -15,7 +15,7 @@ namespace Selvinex.SMP.Configuration
     {
       // We need the old values to calculate the adjustment factor.
       if (this.IsValid && this.NumericValue > 0.0 && value > 0.0 && this.NumericValue != value && !this.IsIrrelevant &&
-          (this.Configuration == null || !this.Configuration.UnitSystem.IsValid || this.Configuration.UnitSystem.Type != SmpUnitType.UNIT_INTERN))
+          this.Configuration != null && (!this.Configuration.UnitSystem.IsValid || this.Configuration.UnitSystem.Type != SmpUnitType.UNIT_INTERN))
       {
         AdjustParameters(this.NumericValue, value);
       }
