@@ -641,9 +641,13 @@ namespace Selvinex.SMP
 				}
 				else if (Descriptor.Format == SmpParamDisplayFormat.Date)
 				{
-					string[] parts = value.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+					DateTime date;
+					if (!DateTime.TryParseExact(value, "d", System.Globalization.CultureInfo.CurrentCulture, System.Globalization.DateTimeStyles.None, out date))
+					{
+						string[] parts = value.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
 
-					DateTime date = new DateTime(Int32.Parse(parts[2]), Int32.Parse(parts[1]), Int32.Parse(parts[0]));
+						date = new DateTime(Int32.Parse(parts[2]), Int32.Parse(parts[1]), Int32.Parse(parts[0]));
+					}
 					NumericValue = ((date.Year / 100) | ((date.Year % 100) << 8) | (date.Month << 16) | (date.Day << 24));
 				}
 				else if (Descriptor.Format == SmpParamDisplayFormat.Time)
