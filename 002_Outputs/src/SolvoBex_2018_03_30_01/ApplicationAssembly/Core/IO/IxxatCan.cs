@@ -187,10 +187,10 @@ namespace Selvinex.IO
                     case VcinplMessageType.StatusFrame:
                         if ((message.Frame & 0xFF) == 0)
                             state = CanPortBusState.Active;
-                        else if ((message.Frame & 0x04) != 0)
-                            state = CanPortBusState.Passive;
                         else if ((message.Frame & 0x08) != 0)
                             state = CanPortBusState.Off;
+                        else if ((message.Frame & 0x04) != 0)
+                            state = CanPortBusState.Passive;
                         break;
                 }
             }
@@ -208,7 +208,7 @@ namespace Selvinex.IO
                 max |= first ^ i;
 
             Vcinpl.Assert(Vcinpl.canControlStart(controller, false));
-            Vcinpl.Assert(Vcinpl.canControlAddFilterIds(controller, false, first << 1, ~max | 1));
+            Vcinpl.Assert(Vcinpl.canControlAddFilterIds(controller, false, first << 1, (~max << 1) | 1));
             Vcinpl.Assert(Vcinpl.canControlStart(controller, true));
         }
 
