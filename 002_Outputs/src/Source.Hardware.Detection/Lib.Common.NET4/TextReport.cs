@@ -158,13 +158,14 @@ namespace Selvinex.Common
         lineCounter = 0;
         foreach (TextReportRow heads in header)
         {
+          lineCounter += lineSpacing;
           foreach (TextReportItem pi in heads.Items)
           {
             PdfFont f = font[0];
             if (pi.Bold && pi.Italic) { f = font[3]; }
             else if (pi.Italic) { f = font[2]; }
             else if (pi.Bold) { f = font[1]; }
-            pCont.DrawText(f, FONT_SIZE, (rect.X + ((rect.Width * pi.Indent) / 100)), (rect.Bottom - (lineCounter += lineSpacing)), System.Drawing.Color.FromArgb(pi.Argb), ValidatePdfText(pi.Text, f));
+            pCont.DrawText(f, FONT_SIZE, (rect.X + ((rect.Width * pi.Indent) / 100)), (rect.Bottom - lineCounter), System.Drawing.Color.FromArgb(pi.Argb), ValidatePdfText(pi.Text, f));
           }
         }
         if (header.Count > 0)
