@@ -193,7 +193,7 @@ namespace Selvinex.GUI
             uint numFonts = 0;
             AddFontMemResourceEx(fontData, (uint)fontBytes.Length, IntPtr.Zero, ref numFonts);
             pfc.AddMemoryFont(fontData, fontBytes.Length);
-            System.Runtime.InteropServices.Marshal.FreeCoTaskMem(fontData);
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => System.Runtime.InteropServices.Marshal.FreeCoTaskMem(fontData);
             // Mono's libgdiplus cannot measure fonts added from memory: there the installed family of the same name is used
             return Type.GetType("Mono.Runtime") == null ? pfc.Families[0] : new FontFamily(pfc.Families[0].Name);
         }
