@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using Selvinex.Common;
 
@@ -129,6 +130,7 @@ namespace Selvinex.SMP.Configuration
 
 		private void AdjustParameters(SmpUnitType before, SmpUnitType after)
 		{
+			var pending = new List<KeyValuePair<ModuleParameter, byte[]>>();
 			foreach (ModuleParameter parameter in this.Configuration.FindParameters(p => p.Descriptor.Type == SmpDataType.DT_VAR32 && p.IsValid))
 			{
 				double value = parameter.NumericValue;
@@ -222,8 +224,11 @@ namespace Selvinex.SMP.Configuration
 				{
 					value /= 1000000;
 				}
-				parameter.Data = ((int)after) > ((int)SmpUnitType.UNIT_INTERN) ? BitConverter.GetBytes(Convert.ToInt32(value)) : BitConverter.GetBytes(Convert.ToSingle(value));
+				pending.Add(new KeyValuePair<ModuleParameter, byte[]>(parameter, ((int)after) > ((int)SmpUnitType.UNIT_INTERN) ? BitConverter.GetBytes(Convert.ToInt32(value)) : BitConverter.GetBytes(Convert.ToSingle(value))));
 			}
+
+			foreach (var item in pending)
+				item.Key.Data = item.Value;
 		}
 	}
 }
