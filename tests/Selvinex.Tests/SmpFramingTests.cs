@@ -84,5 +84,12 @@ namespace Selvinex.Tests
             Assert.True(CommunicationPort.TryParse(name, out port));
             Assert.Equal(name, port.ToString());
         }
+
+        [Fact]
+        public void TcpPortNameWithAPortOutOfRangeIsNoPort()
+        {
+            CommunicationPort port;
+            Assert.False(CommunicationPort.TryParse("TCP Generic 127.0.0.1:70000", out port));
+        }
     }
 }
