@@ -38,6 +38,14 @@ namespace Selvinex.Tests
         }
 
         [Fact]
+        public void NotEqualConditionMatchesOnlyAValueOutsideItsList()
+        {
+            var condition = new NumericalCondition(SmpAdiParamCode.UnitSystem, NumericalConditionComparisonType.NotEqual, new[] { 1.0, 2.0 });
+            Assert.False(condition.Match(1));
+            Assert.True(condition.Match(3));
+        }
+
+        [Fact]
         public void SavedValuesOfEveryTypeLoadBackWithTheChecksumOfTheFile()
         {
             var configuration = new ModuleConfiguration(Specification());
