@@ -46,8 +46,7 @@ namespace Selvinex.WPF {
                 DependencyObject child = VisualTreeHelper.GetChild(parent, i);
                 if (((child != null) 
                             && (child is T))) {
-                    T childAsT = ((T)(child));
-                    yield return childAsT;
+                    yield return (T)child;
                 }
                 foreach (T subChild in FindVisualChildren<T>(child)) {
                     yield return subChild;
@@ -66,8 +65,7 @@ namespace Selvinex.WPF {
                     DependencyObject child = (rawChild as DependencyObject);
                     if (((child != null) 
                                 && (child is T))) {
-                        T childAsT = ((T)(child));
-                        yield return childAsT;
+                        yield return (T)child;
                     }
                     foreach (T subChild in FindLogicalChildren<T>(child)) {
                         yield return subChild;

@@ -55,7 +55,7 @@ namespace Selvinex.WPF
         SingleSelvinexUsbByIndex = 0x00000400U, 
         MultiSelvinexUsb = 0x00000800U, 
         Usb = (SingleSelvinexUsbByName | SingleSelvinexUsbByIndex | MultiSelvinexUsb), 
-        All = 0x00000FFFU
+        All = (Serial | Can | Profibus | Usb)
     }
 
     internal enum WpfSymbolButtonStrokeColor

@@ -131,7 +131,7 @@ namespace Selvinex.WPF
 				messages.Add(e.Message.Trim());
 
 				if (e is Common.ErrorInfo)
-					Array.ForEach((e as Common.ErrorInfo).Notices, i => notices.Add(i.Trim()));
+					Array.ForEach((e as Common.ErrorInfo).Notices, notice => notices.Add(notice.Trim()));
 
 				e = e.InnerException;
 			}

@@ -51,9 +51,9 @@ namespace Selvinex.WPF {
 
         /// <summary>Default constructor</summary>
         public WpfPasswordBox() {
-            this.passwordChangedHandler = (Action<WpfPasswordBoxTextChanged>)(args => { });
-            this.enterKeyDownHandler = (Action<WpfPasswordBoxEnterKeyDown>)(args => { });
-            this.escapeKeyDownHandler = (Action<WpfPasswordBoxEscapeKeyDown>)(args => { });
+            this.passwordChangedHandler = args => { };
+            this.enterKeyDownHandler = args => { };
+            this.escapeKeyDownHandler = args => { };
             this.Style = Helpers.LoadStyle(typeof(WpfPasswordBox));
             this.ApplyTemplate();
         }
@@ -1001,7 +1001,7 @@ namespace Selvinex.WPF {
         }
 
         public override void OnApplyTemplate() {
-            this.core = Helpers.FindVisualChildren<PasswordBox>((DependencyObject)this).Single<PasswordBox>();
+            this.core = Helpers.FindVisualChildren<PasswordBox>(this).Single();
             this.core.PasswordChanged += new RoutedEventHandler(this.OnPasswordChanged);
             this.core.KeyDown += new KeyEventHandler(this.OnKeyDown);
             this.core.GotKeyboardFocus += new KeyboardFocusChangedEventHandler(this.OnGotKeyboardFocus);
@@ -1010,39 +1010,39 @@ namespace Selvinex.WPF {
 
         /// <summary>PasswordChar of the control</summary>
         [Description("Password char of the control")]
-        public char PasswordChar { get => (char)this.GetValue(WpfPasswordBox.PasswordCharProperty); set => this.SetValue(WpfPasswordBox.PasswordCharProperty, (object)value); }
+        public char PasswordChar { get => (char)this.GetValue(WpfPasswordBox.PasswordCharProperty); set => this.SetValue(WpfPasswordBox.PasswordCharProperty, value); }
 
         /// <summary>MaxLength of the input password</summary>
         [Description("Maximum length of the input password")]
-        public int MaxLength { get => (int)this.GetValue(WpfPasswordBox.MaxLengthProperty); set => this.SetValue(WpfPasswordBox.MaxLengthProperty, (object)value); }
+        public int MaxLength { get => (int)this.GetValue(WpfPasswordBox.MaxLengthProperty); set => this.SetValue(WpfPasswordBox.MaxLengthProperty, value); }
 
         /// <summary>HintEmpty for empty input password</summary>
         [Description("Watermark hint for the empty input password")]
-        public string HintEmpty { get => (string)this.GetValue(WpfPasswordBox.HintEmptyProperty); set => this.SetValue(WpfPasswordBox.HintEmptyProperty, (object)value); }
+        public string HintEmpty { get => (string)this.GetValue(WpfPasswordBox.HintEmptyProperty); set => this.SetValue(WpfPasswordBox.HintEmptyProperty, value); }
 
         /// <summary>HasFocus of the control</summary>
         [Description("Indicates whether the control is focused for input")]
-        public bool HasFocus { get => (bool)this.GetValue(WpfPasswordBox.HasFocusProperty); private set => this.SetValue(WpfPasswordBox.HasFocusProperty, (object)value); }
+        public bool HasFocus { get => (bool)this.GetValue(WpfPasswordBox.HasFocusProperty); private set => this.SetValue(WpfPasswordBox.HasFocusProperty, value); }
 
         /// <summary>IsPasswordEmpty</summary>
         [Description("Indicates whether the input password is empty")]
-        public bool IsPasswordEmpty { get => (bool)this.GetValue(WpfPasswordBox.IsPasswordEmptyProperty); private set => this.SetValue(WpfPasswordBox.IsPasswordEmptyProperty, (object)value); }
+        public bool IsPasswordEmpty { get => (bool)this.GetValue(WpfPasswordBox.IsPasswordEmptyProperty); private set => this.SetValue(WpfPasswordBox.IsPasswordEmptyProperty, value); }
 
         /// <summary>IsFocusVisible of the control</summary>
         [Description("Indicates whether the focus rectangle is visible")]
-        public bool IsFocusVisible { get => (bool)this.GetValue(WpfPasswordBox.IsFocusVisibleProperty); private set => this.SetValue(WpfPasswordBox.IsFocusVisibleProperty, (object)value); }
+        public bool IsFocusVisible { get => (bool)this.GetValue(WpfPasswordBox.IsFocusVisibleProperty); private set => this.SetValue(WpfPasswordBox.IsFocusVisibleProperty, value); }
 
         /// <summary>IsBorderVisible of the control</summary>
         [Description("Specifies whether the border of the control is visible")]
-        public bool IsBorderVisible { get => (bool)this.GetValue(WpfPasswordBox.IsBorderVisibleProperty); set => this.SetValue(WpfPasswordBox.IsBorderVisibleProperty, (object)value); }
+        public bool IsBorderVisible { get => (bool)this.GetValue(WpfPasswordBox.IsBorderVisibleProperty); set => this.SetValue(WpfPasswordBox.IsBorderVisibleProperty, value); }
 
         /// <summary>HorizontalTextAlignment of input password</summary>
         [Description("Specifies how the input password is horizontally aligned within the control")]
-        public HorizontalAlignment HorizontalTextAlignment { get => (HorizontalAlignment)this.GetValue(WpfPasswordBox.HorizontalTextAlignmentProperty); set => this.SetValue(WpfPasswordBox.HorizontalTextAlignmentProperty, (object)value); }
+        public HorizontalAlignment HorizontalTextAlignment { get => (HorizontalAlignment)this.GetValue(WpfPasswordBox.HorizontalTextAlignmentProperty); set => this.SetValue(WpfPasswordBox.HorizontalTextAlignmentProperty, value); }
 
         /// <summary>VerticalTextAlignment of input password</summary>
         [Description("Specifies how the input password is vertically aligned within the control")]
-        public VerticalAlignment VerticalTextAlignment { get => (VerticalAlignment)this.GetValue(WpfPasswordBox.VerticalTextAlignmentProperty); set => this.SetValue(WpfPasswordBox.VerticalTextAlignmentProperty, (object)value); }
+        public VerticalAlignment VerticalTextAlignment { get => (VerticalAlignment)this.GetValue(WpfPasswordBox.VerticalTextAlignmentProperty); set => this.SetValue(WpfPasswordBox.VerticalTextAlignmentProperty, value); }
 
         /// <summary>PasswordChanged</summary>
         public event Action<WpfPasswordBoxTextChanged> PasswordChanged {
@@ -1051,7 +1051,7 @@ namespace Selvinex.WPF {
                 Action<WpfPasswordBoxTextChanged> comparand;
                 do {
                     comparand = action;
-                    Action<WpfPasswordBoxTextChanged> source = (Action<WpfPasswordBoxTextChanged>)Delegate.Combine((Delegate)comparand, (Delegate)value);
+                    Action<WpfPasswordBoxTextChanged> source = (Action<WpfPasswordBoxTextChanged>)Delegate.Combine(comparand, value);
                     action = Interlocked.CompareExchange<Action<WpfPasswordBoxTextChanged>>(ref this.passwordChangedHandler, source, comparand);
                 } while ((object)action != (object)comparand);
             }
@@ -1060,7 +1060,7 @@ namespace Selvinex.WPF {
                 Action<WpfPasswordBoxTextChanged> comparand;
                 do {
                     comparand = action;
-                    Action<WpfPasswordBoxTextChanged> source = (Action<WpfPasswordBoxTextChanged>)Delegate.Remove((Delegate)comparand, (Delegate)value);
+                    Action<WpfPasswordBoxTextChanged> source = (Action<WpfPasswordBoxTextChanged>)Delegate.Remove(comparand, value);
                     action = Interlocked.CompareExchange<Action<WpfPasswordBoxTextChanged>>(ref this.passwordChangedHandler, source, comparand);
                 } while ((object)action != (object)comparand);
             }
@@ -1073,7 +1073,7 @@ namespace Selvinex.WPF {
                 Action<WpfPasswordBoxEnterKeyDown> comparand;
                 do {
                     comparand = action;
-                    Action<WpfPasswordBoxEnterKeyDown> source = (Action<WpfPasswordBoxEnterKeyDown>)Delegate.Combine((Delegate)comparand, (Delegate)value);
+                    Action<WpfPasswordBoxEnterKeyDown> source = (Action<WpfPasswordBoxEnterKeyDown>)Delegate.Combine(comparand, value);
                     action = Interlocked.CompareExchange<Action<WpfPasswordBoxEnterKeyDown>>(ref this.enterKeyDownHandler, source, comparand);
                 } while ((object)action != (object)comparand);
             }
@@ -1082,7 +1082,7 @@ namespace Selvinex.WPF {
                 Action<WpfPasswordBoxEnterKeyDown> comparand;
                 do {
                     comparand = action;
-                    Action<WpfPasswordBoxEnterKeyDown> source = (Action<WpfPasswordBoxEnterKeyDown>)Delegate.Remove((Delegate)comparand, (Delegate)value);
+                    Action<WpfPasswordBoxEnterKeyDown> source = (Action<WpfPasswordBoxEnterKeyDown>)Delegate.Remove(comparand, value);
                     action = Interlocked.CompareExchange<Action<WpfPasswordBoxEnterKeyDown>>(ref this.enterKeyDownHandler, source, comparand);
                 } while ((object)action != (object)comparand);
             }
@@ -1095,7 +1095,7 @@ namespace Selvinex.WPF {
                 Action<WpfPasswordBoxEscapeKeyDown> comparand;
                 do {
                     comparand = action;
-                    Action<WpfPasswordBoxEscapeKeyDown> source = (Action<WpfPasswordBoxEscapeKeyDown>)Delegate.Combine((Delegate)comparand, (Delegate)value);
+                    Action<WpfPasswordBoxEscapeKeyDown> source = (Action<WpfPasswordBoxEscapeKeyDown>)Delegate.Combine(comparand, value);
                     action = Interlocked.CompareExchange<Action<WpfPasswordBoxEscapeKeyDown>>(ref this.escapeKeyDownHandler, source, comparand);
                 } while ((object)action != (object)comparand);
             }
@@ -1104,7 +1104,7 @@ namespace Selvinex.WPF {
                 Action<WpfPasswordBoxEscapeKeyDown> comparand;
                 do {
                     comparand = action;
-                    Action<WpfPasswordBoxEscapeKeyDown> source = (Action<WpfPasswordBoxEscapeKeyDown>)Delegate.Remove((Delegate)comparand, (Delegate)value);
+                    Action<WpfPasswordBoxEscapeKeyDown> source = (Action<WpfPasswordBoxEscapeKeyDown>)Delegate.Remove(comparand, value);
                     action = Interlocked.CompareExchange<Action<WpfPasswordBoxEscapeKeyDown>>(ref this.escapeKeyDownHandler, source, comparand);
                 } while ((object)action != (object)comparand);
             }
@@ -1112,15 +1112,15 @@ namespace Selvinex.WPF {
 
         private void OnPasswordChanged(object sender, RoutedEventArgs e) {
             this.IsPasswordEmpty = string.IsNullOrEmpty(this.Password);
-            this.passwordChangedHandler(new WpfPasswordBoxTextChanged((WpfPasswordBox)this, new string(this.PasswordChar, this.Password.Length)));
+            this.passwordChangedHandler(new WpfPasswordBoxTextChanged(this, new string(this.PasswordChar, this.Password.Length)));
             e.Handled = true;
         }
 
         private void OnKeyDown(object sender, KeyEventArgs e) {
             if (e.Key == Key.Return)
-                this.enterKeyDownHandler(new WpfPasswordBoxEnterKeyDown((WpfPasswordBox)this));
+                this.enterKeyDownHandler(new WpfPasswordBoxEnterKeyDown(this));
             else if (e.Key == Key.Escape)
-                this.escapeKeyDownHandler(new WpfPasswordBoxEscapeKeyDown((WpfPasswordBox)this));
+                this.escapeKeyDownHandler(new WpfPasswordBoxEscapeKeyDown(this));
         }
 
         private void OnGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e) {

@@ -5,25 +5,25 @@ namespace Selvinex.WPF
 {
 	internal class WpfPasswordBoxTextChanged : TimeEvent
 	{
-		private string password;
+		private string maskedPassword;
 		
 		
-		public string Password
+		public string MaskedPassword
 		{
-			get { return password; }
-			private set { password = value; }
+			get { return maskedPassword; }
+			private set { maskedPassword = value; }
 		}
 		
 		
-		public WpfPasswordBoxTextChanged(object sender, string password) : base(sender)
+		public WpfPasswordBoxTextChanged(object sender, string maskedPassword) : base(sender)
 		{
-			Password = password;
+			MaskedPassword = maskedPassword;
 		}
 		
 		
 		public override string ToString()
 		{
-			return Strings.WordSequence(base.ToString(), Password);
+			return Strings.WordSequence(base.ToString(), MaskedPassword);
 		}
 	}
 }

@@ -65,14 +65,14 @@ namespace Selvinex.WPF
 		private void OnSearchFinished()
 		{
 			wpfComboBoxInterface.HintEmpty = Localizer.GetString(LocalizerCaption.HintNoneFound);
-			foreach (WpfPortDialogItem i in task.Items)
+			foreach (WpfPortDialogItem item in task.Items)
 			{
-				if (wpfComboBoxInterface.Items.Contains(i.Port.Name))
+				if (wpfComboBoxInterface.Items.Contains(item.Port.Name))
 				{
 					continue;
 				}
-				wpfComboBoxInterface.Items.Add(i.Port.Name);
-				if (preselection.StartsWith(i.Port.Name))
+				wpfComboBoxInterface.Items.Add(item.Port.Name);
+				if (preselection.StartsWith(item.Port.Name))
 				{
 					wpfComboBoxInterface.SelectLast();
 				}
@@ -85,10 +85,10 @@ namespace Selvinex.WPF
 			wpfComboBoxRate.Items.Clear();
 			List<WpfPortDialogItem> items = task.Items.FindAll(i => e.Item.Equals(i.Port.Name));
 			items.ForEach(i => wpfComboBoxRate.Items.Add(i));
-			WpfPortDialogItem selection = items.Find(i => i.Port.ToString() == preselection);
-			if ((selection != null) || ((selection = items.Find(i => i.IsDefault)) != null))
+			WpfPortDialogItem itemToSelect = items.Find(i => i.Port.ToString() == preselection);
+			if ((itemToSelect != null) || ((itemToSelect = items.Find(i => i.IsDefault)) != null))
 			{
-				wpfComboBoxRate.SelectedItem = selection;
+				wpfComboBoxRate.SelectedItem = itemToSelect;
 			}
 			else
 			{

@@ -103,8 +103,7 @@ namespace Selvinex.WPF
 			{
 				foreach (ushort deviceNumber in HilscherProfibus.Find())
 				{
-					byte index = (byte) deviceNumber;
-					Items.Add(new WpfPortDialogItem(new HilscherProfibus(index)));
+					Items.Add(new WpfPortDialogItem(new HilscherProfibus((byte) deviceNumber)));
 				}
 			}
 			if ((filter & WpfPortDialogFilter.SiemensProfibus) == WpfPortDialogFilter.SiemensProfibus)

@@ -2714,7 +2714,6 @@ namespace Selvinex.WPF
 
     private static void MinimumChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      double newValue = (double)e.NewValue;
       d.CoerceValue(MaximumProperty);
 
       d.CoerceValue(ValueProperty);
@@ -2722,8 +2721,7 @@ namespace Selvinex.WPF
 
     private static object MinimumCoerceCallback(DependencyObject d, object value)
     {
-      double newValue = (double)value;
-      if (newValue > (d as WpfSlider).Maximum)
+      if ((double)value > (d as WpfSlider).Maximum)
       {
         return (d as WpfSlider).Maximum;
       }
@@ -2747,7 +2745,6 @@ namespace Selvinex.WPF
 
     private static void MaximumChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-      double newValue = (double)e.NewValue;
       d.CoerceValue(MinimumProperty);
 
       d.CoerceValue(ValueProperty);
@@ -2755,8 +2752,7 @@ namespace Selvinex.WPF
 
     private static object MaximumCoerceCallback(DependencyObject d, object value)
     {
-      double newValue = (double)value;
-      if (newValue < (d as WpfSlider).Minimum)
+      if ((double)value < (d as WpfSlider).Minimum)
       {
         return (d as WpfSlider).Minimum;
       }
