@@ -49,7 +49,7 @@ namespace Selvinex.Common
 			lock (groups)
 			{
 				group = groups.Find(
-					(Predicate<LocalizerGroup>)delegate(LocalizerGroup i)
+					delegate(LocalizerGroup i)
 					{
 						return i.Enumeration == entry.GetType() && i.Culture == culture;
 					});
@@ -66,7 +66,7 @@ namespace Selvinex.Common
 			if (text == null)
 				return entry.ToString();
 			if (args != null && args.Length > 0)
-				return (String)string.Format(text, args);
+				return string.Format(text, args);
 
 			return text;
 		}

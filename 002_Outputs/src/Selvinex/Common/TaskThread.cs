@@ -46,15 +46,13 @@ namespace Selvinex.Common {
         }
 
         public void Idle(int delay) {
-            DateTime start = DateTime.Now;
-            DateTime until = start.AddMilliseconds(delay);
+            DateTime until = DateTime.Now.AddMilliseconds(delay);
             while (until > DateTime.Now && !Terminating) {
                 Thread.Sleep(Math.Min(delay / 100, 1000));
             }
         }
 
         void Execute() {
-            Exception fault = null;
             Running = true;
             try {
                 OnStart(new StartEvent(this));
@@ -64,8 +62,7 @@ namespace Selvinex.Common {
                 Thread.ResetAbort();
                 OnAbort(new AbortEvent(this));
             } catch (Exception exception) {
-                fault = exception;
-                OnFail(new FailEvent(this, fault));
+                OnFail(new FailEvent(this, exception));
             }
             Running = false;
         }

@@ -72,10 +72,10 @@ namespace Selvinex.Common
         /// <returns>The application icon.</returns>
         public static Icon GetAppIcon()
         {
-            IntPtr icon, handle;
-            Shell32.ExtractIconEx(System.Windows.Forms.Application.ExecutablePath, 0, out icon, out handle, 1);
-            if (handle == IntPtr.Zero) return null;
-            return Icon.FromHandle(handle);
+            IntPtr largeIcon, smallIcon;
+            Shell32.ExtractIconEx(System.Windows.Forms.Application.ExecutablePath, 0, out largeIcon, out smallIcon, 1);
+            if (smallIcon == IntPtr.Zero) return null;
+            return Icon.FromHandle(smallIcon);
         }
 
         /// <summary>
@@ -383,20 +383,20 @@ namespace Selvinex.Common
         public static string[] ListDevices(Guid guid, bool existing)
         {
             var result = new List<string>();
-            IntPtr h = Setupapi.SetupDiGetClassDevs(ref guid, IntPtr.Zero, IntPtr.Zero, existing ? 0x12 : 0x10);
+            IntPtr deviceInfoSet = Setupapi.SetupDiGetClassDevs(ref guid, IntPtr.Zero, IntPtr.Zero, existing ? 0x12 : 0x10);
             int index = 0; var info = new SetupapiDeviceInterfaceData();
             info.Size = Marshal.SizeOf(info);
-            while (Setupapi.SetupDiEnumDeviceInterfaces(h, IntPtr.Zero, ref guid, index++, ref info))
+            while (Setupapi.SetupDiEnumDeviceInterfaces(deviceInfoSet, IntPtr.Zero, ref guid, index++, ref info))
             {
                 // this call will always fail in order to get the correct allocation size
-                int size = 0; Setupapi.SetupDiGetDeviceInterfaceDetail(h, ref info, IntPtr.Zero, size, ref size, IntPtr.Zero);
-                IntPtr infoPtr = Marshal.AllocHGlobal(size);
-                Marshal.WriteInt32(infoPtr, IntPtr.Size == 4 ? (IntPtr.Size + Marshal.SystemDefaultCharSize) : 8);
-                if (Setupapi.SetupDiGetDeviceInterfaceDetail(h, ref info, infoPtr, size, ref size, IntPtr.Zero))
-                    result.Add(Marshal.PtrToStringAuto(IntPtr.Add(infoPtr, 4)));
-                Marshal.FreeHGlobal(infoPtr);
+                int size = 0; Setupapi.SetupDiGetDeviceInterfaceDetail(deviceInfoSet, ref info, IntPtr.Zero, size, ref size, IntPtr.Zero);
+                IntPtr detailPtr = Marshal.AllocHGlobal(size);
+                Marshal.WriteInt32(detailPtr, IntPtr.Size == 4 ? (IntPtr.Size + Marshal.SystemDefaultCharSize) : 8);
+                if (Setupapi.SetupDiGetDeviceInterfaceDetail(deviceInfoSet, ref info, detailPtr, size, ref size, IntPtr.Zero))
+                    result.Add(Marshal.PtrToStringAuto(IntPtr.Add(detailPtr, 4)));
+                Marshal.FreeHGlobal(detailPtr);
             }
-            Setupapi.SetupDiDestroyDeviceInfoList(h);
+            Setupapi.SetupDiDestroyDeviceInfoList(deviceInfoSet);
             return result.ToArray();
         }
 
@@ -460,10 +460,9 @@ namespace Selvinex.Common
                 string[] keys = subkey.GetSubKeyNames();
                 for (int i = 0; i < keys.Length; i++)
                 {
-                    string name2 = keys[i];
-                    using (RegistryKey _key = subkey.OpenSubKey(name2))
+                    using (RegistryKey entry = subkey.OpenSubKey(keys[i]))
                     {
-                        if (Convert.ToString(_key.GetValue("DisplayName")).IndexOf(name, StringComparison.InvariantCultureIgnoreCase) >= 0)
+                        if (Convert.ToString(entry.GetValue("DisplayName")).IndexOf(name, StringComparison.InvariantCultureIgnoreCase) >= 0)
                             return true;
                         else continue;
                     }

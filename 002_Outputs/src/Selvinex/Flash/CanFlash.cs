@@ -25,14 +25,14 @@ namespace Selvinex.Flash
 
         protected override void SendData(byte[] data)
         {
-            int bytes = data.Length;
+            int remaining = data.Length;
             do
             {
-                int count = Math.Min(bytes, 8);
-                (Port as CanPort).Send(new CanFrame(Outgoing, data, data.Length - bytes, count));
-                bytes -= count;
+                int count = Math.Min(remaining, CanFrame.MAX_LENGTH);
+                (Port as CanPort).Send(new CanFrame(Outgoing, data, data.Length - remaining, count));
+                remaining -= count;
             }
-            while (bytes > 0);
+            while (remaining > 0);
         }
 
         protected override bool ReceiveData(out byte[] data)

@@ -124,9 +124,7 @@ namespace Selvinex.Flash
 
         public override void CopyFrom(FirmwareSettings settings)
         {
-            byte[] buffer = (settings as DdfiSettings).data;
-            int offset = (settings as DdfiSettings).offset + 6;
-            Buffer.BlockCopy(buffer, offset, this.data, this.offset + 6, 144);
+            Buffer.BlockCopy((settings as DdfiSettings).data, (settings as DdfiSettings).offset + 6, this.data, this.offset + 6, 144);
         }
 
         #endregion
@@ -247,9 +245,7 @@ namespace Selvinex.Flash
 
         public override void CopyFrom(FirmwareSettings settings)
         {
-            byte[] buffer = (settings as EamvSettings).data;
-            int offset = (settings as EamvSettings).offset + 6;
-            Buffer.BlockCopy(buffer, offset, this.data, this.offset + 6, 144);
+            Buffer.BlockCopy((settings as EamvSettings).data, (settings as EamvSettings).offset + 6, this.data, this.offset + 6, 144);
         }
 
         #endregion

@@ -182,7 +182,7 @@ namespace Selvinex.Flash {
                     for (int i = 0; i < GetSectorCount(Processor); i++) {
                         uint sectorAddress = GetSectorAddress(Processor, i);
                         uint sectorLength = GetSectorLength(Processor, i);
-                        if ((section.Address + offset - section.Offset >= sectorAddress) && (section.Address + offset - section.Offset + 214 <= sectorAddress + (sectorLength * 2))) {
+                        if ((section.Address + offset - section.Offset >= sectorAddress) && (section.Address + offset - section.Offset + InfoView.DATA_LENGTH <= sectorAddress + (sectorLength * 2))) {
                             return new InfoView(Data, offset, i);
                         }
                     }
@@ -192,17 +192,17 @@ namespace Selvinex.Flash {
         }
 
         public static byte[] CreateBootloader(FlashProgramTargetProcessor processor) {
-            var asm = typeof(FlashProgram);
-            var flash = new FlashProgram(Utils.FindResource(Assembly.GetAssembly(typeof(FlashProgram)), asm.FullName.Replace(asm.Name, string.Format("Selvinex.Flash.Bootloader.{0}.coff", processor.ToString().ToUpper()))));
+            var type = typeof(FlashProgram);
+            var flash = new FlashProgram(Utils.FindResource(type.Assembly, type.FullName.Replace(type.Name, string.Format("Selvinex.Flash.Bootloader.{0}.coff", processor.ToString().ToUpper()))));
 
             byte[] data = new byte[flash.Length + flash.Sections.Length * 6 + 24];
             BinaryWriter writer = new BinaryWriter(new MemoryStream(data, true));
             writer.Write((ushort)0x8AA);
             writer.Seek(16, SeekOrigin.Current);
-            writer.Write((uint)(flash.EntryPoint >> 16 | flash.EntryPoint << 16));
+            writer.Write(flash.EntryPoint >> 16 | flash.EntryPoint << 16);
             foreach (FlashProgramSection section in flash.Sections) {
                 writer.Write((ushort)(section.Length / 2));
-                writer.Write((uint)(section.Address >> 16 | section.Address << 16));
+                writer.Write(section.Address >> 16 | section.Address << 16);
                 writer.Write(Bytes.Extract(flash.Data, section.Offset, section.Length));
             }
             return data;

@@ -40,8 +40,7 @@ namespace Selvinex.Flash {
             // Kommandoabschluss festlegen
             this.Port.Flush();
 
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddMilliseconds(duration);
+            DateTime recoveryDeadline = DateTime.Now.AddMilliseconds(duration);
 
             while (true) {
                 // Kommando + Dummyargument senden
@@ -61,7 +60,7 @@ namespace Selvinex.Flash {
                 }
 
                 // Lauschintervall älter Timeout
-                if (recoverationEnd <= DateTime.Now) {
+                if (recoveryDeadline <= DateTime.Now) {
                     return (receiveBuffer != null);
                 }
             }
@@ -70,9 +69,7 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Löschen des Flash-Speichers senden</summary>
         public FlashProtocolCommandResult Erase(UInt32 mask, UInt16 count) {
             Port.Flush();
-            FlashProtocolCommandResult result = this.ExecuteErase(new CommandHeader(CommandHeaderFlashCode.Erase, 0, mask, 0), (Bytes.CountBits(BitConverter.GetBytes(mask)) * 12 * 1000 + 1000) * count);
-
-            return result;
+            return this.ExecuteErase(new CommandHeader(CommandHeaderFlashCode.Erase, 0, mask, 0), (Bytes.CountBits(BitConverter.GetBytes(mask)) * 12 * 1000 + 1000) * count);
         }
 
         /// <summary>Kommando zum Löschen des Flash-Speichers senden</summary>
@@ -84,10 +81,8 @@ namespace Selvinex.Flash {
         private FlashProtocolCommandResult ExecuteErase(CommandHeader header, Int32 duration) {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
 
-            DateTime commandStart = DateTime.Now;
-            DateTime commandEnd = commandStart.AddMilliseconds(duration);
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime commandEnd = DateTime.Now.AddMilliseconds(duration);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
@@ -134,7 +129,7 @@ namespace Selvinex.Flash {
                     } 
                 } else {
                     // Nur Fehlerbedingungen, wenn die Ausführung noch nicht rückgespiegelt wurde
-                    if (((returnResult & FlashProtocolCommandResult.HeaderSuccess) != FlashProtocolCommandResult.HeaderSuccess) && (recoverationEnd < DateTime.Now)) {
+                    if (((returnResult & FlashProtocolCommandResult.HeaderSuccess) != FlashProtocolCommandResult.HeaderSuccess) && (replyDeadline < DateTime.Now)) {
                         return returnResult;
                     }
 
@@ -149,15 +144,15 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Programmierung des Flash-Chips</summary>
         public FlashProtocolCommandResult Program(UInt32 address, Byte[] data, Int32 offset, Int32 length, ref UInt16 index, UInt16 count) {
             this.Port.Flush();
-            Int32 dataLength = length;
+            Int32 remaining = length;
 
             FlashProtocolCommandResult result = FlashProtocolCommandResult.NoResult;
 
             do {
-                Int32 minDataLength = Math.Min(dataLength, 512);
-                CommandHeader header = new CommandHeader(CommandHeaderFlashCode.Program, index, (UInt32)(address + (UInt32)(length - dataLength) / 2), (UInt16)(minDataLength / 2));
-                Byte[] sendData = new Byte[minDataLength + 2];
-                Buffer.BlockCopy(data, offset + length - dataLength, sendData, 0, minDataLength);
+                Int32 chunkLength = Math.Min(remaining, 512);
+                CommandHeader header = new CommandHeader(CommandHeaderFlashCode.Program, index, address + (UInt32)(length - remaining) / 2, (UInt16)(chunkLength / 2));
+                Byte[] sendData = new Byte[chunkLength + 2];
+                Buffer.BlockCopy(data, offset + length - remaining, sendData, 0, chunkLength);
 
                 // Datenframe mit einer Prüfsumme versehen
                 Buffer.BlockCopy(BitConverter.GetBytes(Bytes.Crc16(sendData, 0, sendData.Length - 2)), 0, sendData, sendData.Length - 2, 2);
@@ -176,8 +171,8 @@ namespace Selvinex.Flash {
 
                 // Blockweiterzählung
                 index += 1;
-                dataLength -= minDataLength;
-            } while ((dataLength > 0) && ((result & FlashProtocolCommandResult.FlashSuccess) == FlashProtocolCommandResult.FlashSuccess));
+                remaining -= chunkLength;
+            } while ((remaining > 0) && ((result & FlashProtocolCommandResult.FlashSuccess) == FlashProtocolCommandResult.FlashSuccess));
 
             return result;
         }
@@ -191,10 +186,8 @@ namespace Selvinex.Flash {
         private FlashProtocolCommandResult ExecuteProgram(CommandHeader header, Byte[] data, Int32 duration) {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
 
-            DateTime commandStart = DateTime.Now;
-            DateTime commandEnd = commandStart.AddMilliseconds(duration);
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime commandEnd = DateTime.Now.AddMilliseconds(duration);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
@@ -253,7 +246,7 @@ namespace Selvinex.Flash {
                     }
                 } else {
                     // Nur Fehlerbedingungen, wenn die Ausführung noch nicht rückgespiegelt wurde
-                    if (((returnResult & FlashProtocolCommandResult.HeaderSuccess) != FlashProtocolCommandResult.HeaderSuccess) && ((returnResult & FlashProtocolCommandResult.DataSuccess) != FlashProtocolCommandResult.DataSuccess) && (recoverationEnd < DateTime.Now)) {
+                    if (((returnResult & FlashProtocolCommandResult.HeaderSuccess) != FlashProtocolCommandResult.HeaderSuccess) && ((returnResult & FlashProtocolCommandResult.DataSuccess) != FlashProtocolCommandResult.DataSuccess) && (replyDeadline < DateTime.Now)) {
                         return returnResult;
                     }
 
@@ -268,9 +261,7 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Abbrechen der Flashprogrammierung</summary>
         public FlashProtocolCommandResult Abort(UInt16 count) {
             Port.Flush();
-            FlashProtocolCommandResult result = this.ExecuteAbort(new CommandHeader(CommandHeaderFlashCode.Abort, 0xffff, 0xffffffff, 0), 1000 * count);
-
-            return result;
+            return this.ExecuteAbort(new CommandHeader(CommandHeaderFlashCode.Abort, 0xffff, 0xffffffff, 0), 1000 * count);
         }
 
         /// <summary>Kommando zum Abbrechen der Flashprogrammierung</summary>
@@ -282,8 +273,7 @@ namespace Selvinex.Flash {
         private FlashProtocolCommandResult ExecuteAbort(CommandHeader header, Int32 duration) {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
 
-            DateTime commandStart = DateTime.Now;
-            DateTime commandEnd = commandStart.AddMilliseconds(duration);
+            DateTime commandEnd = DateTime.Now.AddMilliseconds(duration);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
@@ -320,9 +310,7 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Auslesen des Speichers</summary>
         public FlashProtocolCommandResult GetMemory(UInt32 address, UInt16 words, out Byte[] data) {
             Port.Flush();
-            FlashProtocolCommandResult result = this.ExecuteGetMemory(new CommandHeader(CommandHeaderFlashCode.GetMemory, 0, address, words), out data);
-
-            return result;
+            return this.ExecuteGetMemory(new CommandHeader(CommandHeaderFlashCode.GetMemory, 0, address, words), out data);
         }
 
         /// <summary>Kommando zum Auslesen des Speichers</summary>
@@ -330,10 +318,8 @@ namespace Selvinex.Flash {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
             data = null;
 
-            DateTime commandStart = DateTime.Now;
-            DateTime commandEnd = commandStart.AddMilliseconds(header.Length * 4 + 1000);
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime commandEnd = DateTime.Now.AddMilliseconds(header.Length * 4 + 1000);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
@@ -379,7 +365,7 @@ namespace Selvinex.Flash {
                     }
                 } else {
                     // Nur Fehlerbedingungen, wenn die Ausführung noch nicht rückgespiegelt wurde
-                    if (((returnResult & FlashProtocolCommandResult.HeaderSuccess) != FlashProtocolCommandResult.HeaderSuccess) && (recoverationEnd < DateTime.Now)) {
+                    if (((returnResult & FlashProtocolCommandResult.HeaderSuccess) != FlashProtocolCommandResult.HeaderSuccess) && (replyDeadline < DateTime.Now)) {
                         return returnResult;
                     }
 
@@ -414,14 +400,13 @@ namespace Selvinex.Flash {
             revision = 0;
             processor = 0;
 
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
             Byte[] totalBuffer = null;
 
-            while (recoverationEnd > DateTime.Now) {
+            while (replyDeadline > DateTime.Now) {
                 Byte[] receiveBuffer;
 
                 // Daten empfangen?
@@ -465,9 +450,7 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Auslesen der Selvinex-Version</summary>
         public FlashProtocolCommandResult GetVersionSelvinex(out UInt32 version) {
             Port.Flush();
-            FlashProtocolCommandResult result = this.ExecuteGetVersionSelvinex(new CommandHeader(CommandHeaderFlashCode.GetVersionSelvinex, 0, 0, 0), out version);
-
-            return result;
+            return this.ExecuteGetVersionSelvinex(new CommandHeader(CommandHeaderFlashCode.GetVersionSelvinex, 0, 0, 0), out version);
         }
 
         /// <summary>Kommando zum Auslesen der Selvinex-Version</summary>
@@ -475,14 +458,13 @@ namespace Selvinex.Flash {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
             version = 0;
 
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
             Byte[] totalBuffer = null;
 
-            while (recoverationEnd > DateTime.Now) {
+            while (replyDeadline > DateTime.Now) {
                 Byte[] receiveBuffer;
 
                 // Daten empfangen?
@@ -525,9 +507,7 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Auslesen der TI-Version</summary>
         public FlashProtocolCommandResult GetVersionTi(out UInt32 version) {
             Port.Flush();
-            FlashProtocolCommandResult result = this.ExecuteGetVersionTi(new CommandHeader(CommandHeaderFlashCode.GetVersionTi, 0, 0, 0), out version);
-
-            return result;
+            return this.ExecuteGetVersionTi(new CommandHeader(CommandHeaderFlashCode.GetVersionTi, 0, 0, 0), out version);
         }
 
         /// <summary>Kommando zum Auslesen der TI-Version</summary>
@@ -535,14 +515,13 @@ namespace Selvinex.Flash {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
             version = 0;
 
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
             Byte[] totalBuffer = null;
 
-            while (recoverationEnd > DateTime.Now) {
+            while (replyDeadline > DateTime.Now) {
                 Byte[] receiveBuffer;
 
                 // Daten empfangen?
@@ -585,9 +564,7 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Auslesen der Hardware-ID</summary>
         public FlashProtocolCommandResult GetHardwareId(out UInt16 id) {
             Port.Flush();
-            FlashProtocolCommandResult result = this.ExecuteGetHardwareId(new CommandHeader(CommandHeaderFlashCode.GetHardwareId, 0, 0, 0), out id);
-
-            return result;
+            return this.ExecuteGetHardwareId(new CommandHeader(CommandHeaderFlashCode.GetHardwareId, 0, 0, 0), out id);
         }
 
         /// <summary>Kommando zum Auslesen der Hardware-ID</summary>
@@ -595,14 +572,13 @@ namespace Selvinex.Flash {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
             id = 0;
 
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
             Byte[] totalBuffer = null;
 
-            while (recoverationEnd > DateTime.Now) {
+            while (replyDeadline > DateTime.Now) {
                 Byte[] receiveBuffer;
 
                 // Daten empfangen?
@@ -645,9 +621,7 @@ namespace Selvinex.Flash {
         /// <summary>Kommando zum Auslesen der Anzahl von Bauteilen</summary>
         public FlashProtocolCommandResult GetCpuCount(out UInt16 count) {
             Port.Flush();
-            FlashProtocolCommandResult result = this.ExecuteGetCpuCount(new CommandHeader(CommandHeaderFlashCode.GetCpuCount, 0, 0, 0), out count);
-
-            return result;
+            return this.ExecuteGetCpuCount(new CommandHeader(CommandHeaderFlashCode.GetCpuCount, 0, 0, 0), out count);
         }
 
         /// <summary>Kommando zum Auslesen der Anzahl von Bauteilen</summary>
@@ -655,14 +629,13 @@ namespace Selvinex.Flash {
             FlashProtocolCommandResult returnResult = FlashProtocolCommandResult.NoResult;
             count = 0;
 
-            DateTime recoverationStart = DateTime.Now;
-            DateTime recoverationEnd = recoverationStart.AddSeconds(2);
+            DateTime replyDeadline = DateTime.Now.AddSeconds(2);
 
             // Kommandoheader absenden
             this.SendData(header.GetSequence());
             Byte[] totalBuffer = null;
 
-            while (recoverationEnd > DateTime.Now) {
+            while (replyDeadline > DateTime.Now) {
                 Byte[] receiveBuffer;
 
                 // Daten empfangen?

@@ -148,7 +148,7 @@ namespace Selvinex.Flash
         /// <returns>True if an info view start sign was found in the incoming data stream</returns>
         public static bool FindOffset(byte[] data, int start, int amount, out int offset)
         {
-            offset = Bytes.Search(data, System.Text.Encoding.ASCII.GetBytes("Tom_Carlos_DEFAULT"), start, amount);
+            offset = Bytes.Search(data, System.Text.Encoding.ASCII.GetBytes(START_SIGN), start, amount);
 
             // start sign + custom data fit inside data
             if (offset >= 0 && (data.Length - offset >= InfoView.START_SIGN.Length + InfoView.DATA_LENGTH))

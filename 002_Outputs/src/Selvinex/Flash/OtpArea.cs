@@ -117,8 +117,7 @@ namespace Selvinex.Flash
             this.BuildWeek = week;
             this.BoardVersion = board;
             this.FlashTimestamp = DateTime.Now;
-            NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
-            foreach (NetworkInterface nic in nics)
+            foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
             {
                 if (nic.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
                 {

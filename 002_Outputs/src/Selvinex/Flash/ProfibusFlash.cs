@@ -56,8 +56,7 @@ namespace Selvinex.Flash
                 (Port as ProfibusPort).Send(slave, send);
 
                 // get acknowledge answer
-                DateTime now = DateTime.Now;
-                DateTime end = now.AddSeconds(1);
+                DateTime end = DateTime.Now.AddSeconds(1);
 
                 byte[] recvd;
 

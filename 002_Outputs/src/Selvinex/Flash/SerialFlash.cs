@@ -31,12 +31,12 @@ namespace Selvinex.Flash
             Byte[] send = new Byte[] { (Byte)'\xf2' };
             SendData(send);
             Thread.Sleep(100);
-            Byte[] rev;
-            if (ReceiveData(out rev))
+            Byte[] received;
+            if (ReceiveData(out received))
             {
-                if (rev[rev.Length - 1] == (Byte)'\xf2')
+                if (received[received.Length - 1] == (Byte)'\xf2')
                     return true;
-                else if (Strings.FromNullTerminated(rev).Contains("\xf2"))
+                else if (Strings.FromNullTerminated(received).Contains("\xf2"))
                 {
                     raw = true;
                     return true;
@@ -48,28 +48,27 @@ namespace Selvinex.Flash
 
         public bool TransmitBootloader(Byte[] bootloader)
         {
-            Int32 e = bootloader.Length; // remaining length of data to be sent over serial port
+            Int32 remaining = bootloader.Length; // remaining length of data to be sent over serial port
 
             do
             {
                 // limit data length to maximum length of host serial port
-                Int32 l = Math.Min(e, 100);
+                Int32 pending = Math.Min(remaining, 100);
 
                 // slice data
-                Byte[] dataHost = Selvinex.Common.Bytes.Extract(bootloader, bootloader.Length - e, l);
+                Byte[] dataHost = Selvinex.Common.Bytes.Extract(bootloader, bootloader.Length - remaining, pending);
 
                 // send
                 SendData(dataHost);
 
-                e -= l;
+                remaining -= pending;
 
                 // calculate end of timeout
-                DateTime timeout = DateTime.Now;
-                timeout = timeout.AddMilliseconds((Port as SerialPort).TransferTime(dataHost.Length) + 1000);
+                DateTime timeout = DateTime.Now.AddMilliseconds((Port as SerialPort).TransferTime(dataHost.Length) + 1000);
                 while (true)
                 {
                     if (ReceiveData(out dataHost))
-                        l -= dataHost.Length;
+                        pending -= dataHost.Length;
                     else
                     {
                         if (timeout < DateTime.Now)
@@ -77,10 +76,10 @@ namespace Selvinex.Flash
                         Thread.Sleep(1);
                     }
 
-                    if (l <= 0)
+                    if (pending <= 0)
                         break;
                 }
-            } while (e > 0);
+            } while (remaining > 0);
             return true;
         }
     }

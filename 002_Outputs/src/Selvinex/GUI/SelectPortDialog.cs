@@ -324,8 +324,7 @@ namespace Selvinex.GUI
         {
           foreach (ushort index in HilscherProfibus.Find())
           {
-            byte number = (byte)index;
-            ports.Add(new HilscherProfibus(number));
+            ports.Add(new HilscherProfibus((byte)index));
           }
         }
 

@@ -18,7 +18,7 @@ namespace Selvinex.GUI
 
 		private SelvinexButton[] buttons;
 
-		private SelvinexDialog(string text, string caption, Control control, byte button,
+		private SelvinexDialog(string text, string caption, Control control, byte defaultButton,
 			SelvinexDialogPicture picture, SelvinexButton[] buttons)
 		{
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -27,25 +27,24 @@ namespace Selvinex.GUI
 			Text = caption;
 			this.text = text;
 			this.picture = picture;
-			Screen screen = ((control == null) ? Screen.FromPoint(Cursor.Position) : Screen.FromControl(control));
-			Rectangle bounds = screen.Bounds;
-			Size size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)((double)bounds.Width * 0.6), int.MaxValue), TextFormatFlags.WordBreak);
+			Rectangle bounds = ((control == null) ? Screen.FromPoint(Cursor.Position) : Screen.FromControl(control)).Bounds;
+			Size size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)(bounds.Width * 0.6), int.MaxValue), TextFormatFlags.WordBreak);
 			while (size.Height > 0 && size.Width / size.Height > 20)
 			{
 				Size previous = size;
-				size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)((double)size.Width * 0.8), int.MaxValue), TextFormatFlags.WordBreak);
+				size = TextRenderer.MeasureText(text, SelvinexGraphics.STANDARD_FONT, new Size((int)(size.Width * 0.8), int.MaxValue), TextFormatFlags.WordBreak);
 				if (size.Width >= previous.Width)
 				{
 					break;
 				}
 			}
-			size.Width += ((picture != 0) ? 60 : 0) + 12 * 2;
-			size.Height = Math.Max(48, size.Height + SelvinexGraphics.FONT_HEIGHT) + buttons[0].Height + 12 * 3;
+			size.Width += ((picture != SelvinexDialogPicture.None) ? 60 : 0) + INDENT * 2;
+			size.Height = Math.Max(PICTURE, size.Height + SelvinexGraphics.FONT_HEIGHT) + buttons[0].Height + INDENT * 3;
 			base.ClientSize = new Size(Math.Max((buttons.Length + 1) * buttons[0].Width, size.Width), size.Height);
 			for (int i = 0; i < (this.buttons = buttons).Length; i++)
 			{
-				buttons[i].Location = new Point((base.ClientSize.Width - buttons[0].Width * buttons.Length - (buttons.Length - 1) * 6) / 2 + (buttons[i].Width + 6) * i, base.ClientSize.Height - buttons[i].Height - 12);
-				buttons[button++ % buttons.Length].TabIndex = i;
+				buttons[i].Location = new Point((base.ClientSize.Width - buttons[0].Width * buttons.Length - (buttons.Length - 1) * 6) / 2 + (buttons[i].Width + 6) * i, base.ClientSize.Height - buttons[i].Height - INDENT);
+				buttons[defaultButton++ % buttons.Length].TabIndex = i;
 				Controls.Add(buttons[i]);
 				if (CancelButton == null || (buttons[i].DialogResult == DialogResult.No && CancelButton.DialogResult != DialogResult.Cancel) || buttons[i].DialogResult == DialogResult.Cancel)
 				{
@@ -62,18 +61,14 @@ namespace Selvinex.GUI
 		{
 			SelvinexGraphics selvinexGraphics = new SelvinexGraphics(e.Graphics);
 			selvinexGraphics.Clear();
-			Point point = ((picture == SelvinexDialogPicture.None) ? new Point(12, 12) : new Point(72, 12));
-			Point location = point;
-			Size clientSize = base.ClientSize;
-			Size clientSize2 = base.ClientSize;
-			Rectangle bounds = new Rectangle(location, new Size(clientSize.Width - point.X - 12, clientSize2.Height - point.Y - buttons[0].Height - 24));
+			Point point = ((picture == SelvinexDialogPicture.None) ? new Point(INDENT, INDENT) : new Point(72, INDENT));
+			Rectangle bounds = new Rectangle(point, new Size(base.ClientSize.Width - point.X - INDENT, base.ClientSize.Height - point.Y - buttons[0].Height - 24));
 			selvinexGraphics.DrawText(text, SelvinexColor.TextColor(true, false), ContentAlignment.MiddleLeft, bounds, wrap: true);
 			e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
-			Rectangle rect = new Rectangle(12, 12 + (bounds.Height - 48) / 2, 48, 48);
+			Rectangle rect = new Rectangle(INDENT, INDENT + (bounds.Height - PICTURE) / 2, PICTURE, PICTURE);
 			if (picture == SelvinexDialogPicture.Info)
 			{
-				SelvinexColor selvinexColor = new SelvinexColor(SelvinexColorBrandDye.PrimaryDarkBlue);
-				Brush brush = new SolidBrush(selvinexColor.Color);
+				Brush brush = new SolidBrush(new SelvinexColor(SelvinexColorBrandDye.PrimaryDarkBlue).Color);
 				try
 				{
 					e.Graphics.FillEllipse(brush, rect);
@@ -85,13 +80,10 @@ namespace Selvinex.GUI
 						brush.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor2 = SelvinexColor.TextColor(true, true);
-				Pen pen = new Pen(selvinexColor2.Color, 8f);
+				Pen pen = new Pen(SelvinexColor.TextColor(true, true).Color, 8f);
 				try
 				{
 					e.Graphics.DrawLine(pen, rect.X + rect.Width / 2, rect.Y + 6, rect.X + rect.Width / 2, rect.Y + 14);
-					Graphics graphics = e.Graphics;
-					Pen pen2 = pen;
 					Point[] points = new Point[5]
 					{
 						new Point(rect.X + rect.Width / 2, rect.Y + 18),
@@ -100,7 +92,7 @@ namespace Selvinex.GUI
 						new Point(rect.X + rect.Width / 2 + 4, rect.Y + rect.Height - 13),
 						new Point(rect.X + rect.Width / 2, rect.Y + 20)
 					};
-					graphics.DrawLines(pen2, points);
+					e.Graphics.DrawLines(pen, points);
 				}
 				finally
 				{
@@ -112,8 +104,7 @@ namespace Selvinex.GUI
 			}
 			else if (picture == SelvinexDialogPicture.Question)
 			{
-				SelvinexColor selvinexColor3 = new SelvinexColor(SelvinexColorBrandDye.SecondaryDeepGreen);
-				Brush brush2 = new SolidBrush(selvinexColor3.Color);
+				Brush brush2 = new SolidBrush(new SelvinexColor(SelvinexColorBrandDye.SecondaryDeepGreen).Color);
 				try
 				{
 					e.Graphics.FillEllipse(brush2, rect);
@@ -125,12 +116,9 @@ namespace Selvinex.GUI
 						brush2.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor4 = SelvinexColor.TextColor(true, true);
-				Pen pen3 = new Pen(selvinexColor4.Color, 8f);
+				Pen pen3 = new Pen(SelvinexColor.TextColor(true, true).Color, 8f);
 				try
 				{
-					Graphics graphics2 = e.Graphics;
-					Pen pen4 = pen3;
 					Point[] points2 = new Point[5]
 					{
 						new Point(rect.X + rect.Width / 2 - 6, rect.Y + 22),
@@ -139,7 +127,7 @@ namespace Selvinex.GUI
 						new Point(rect.X + rect.Width / 2, rect.Y + rect.Height - 22),
 						new Point(rect.X + rect.Width / 2, rect.Y + rect.Height - 18)
 					};
-					graphics2.DrawLines(pen4, points2);
+					e.Graphics.DrawLines(pen3, points2);
 					e.Graphics.DrawLine(pen3, rect.X + rect.Width / 2, rect.Y + rect.Height - 14, rect.X + rect.Width / 2, rect.Y + rect.Height - 6);
 				}
 				finally
@@ -152,8 +140,7 @@ namespace Selvinex.GUI
 			}
 			else if (picture == SelvinexDialogPicture.Warning)
 			{
-				SelvinexColor selvinexColor5 = new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkOrange);
-				Brush brush3 = new SolidBrush(selvinexColor5.Color);
+				Brush brush3 = new SolidBrush(new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkOrange).Color);
 				try
 				{
 					e.Graphics.FillEllipse(brush3, rect);
@@ -165,12 +152,9 @@ namespace Selvinex.GUI
 						brush3.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor6 = SelvinexColor.TextColor(true, true);
-				Pen pen5 = new Pen(selvinexColor6.Color, 8f);
+				Pen pen5 = new Pen(SelvinexColor.TextColor(true, true).Color, 8f);
 				try
 				{
-					Graphics graphics3 = e.Graphics;
-					Pen pen6 = pen5;
 					Point[] points3 = new Point[5]
 					{
 						new Point(rect.X + rect.Width / 2, rect.Y + rect.Height - 20),
@@ -179,7 +163,7 @@ namespace Selvinex.GUI
 						new Point(rect.X + rect.Width / 2, rect.Y + rect.Height - 20),
 						new Point(rect.X + rect.Width / 2, rect.Y + rect.Height - 18)
 					};
-					graphics3.DrawLines(pen6, points3);
+					e.Graphics.DrawLines(pen5, points3);
 					e.Graphics.DrawLine(pen5, rect.X + rect.Width / 2, rect.Y + rect.Height - 14, rect.X + rect.Width / 2, rect.Y + rect.Height - 6);
 				}
 				finally
@@ -192,8 +176,7 @@ namespace Selvinex.GUI
 			}
 			else if (picture == SelvinexDialogPicture.Error)
 			{
-				SelvinexColor selvinexColor7 = new SelvinexColor(SelvinexColorBrandDye.SecondaryMaroon);
-				Brush brush4 = new SolidBrush(selvinexColor7.Color);
+				Brush brush4 = new SolidBrush(new SelvinexColor(SelvinexColorBrandDye.SecondaryMaroon).Color);
 				try
 				{
 					e.Graphics.FillEllipse(brush4, rect);
@@ -205,8 +188,7 @@ namespace Selvinex.GUI
 						brush4.Dispose();
 					}
 				}
-				SelvinexColor selvinexColor8 = SelvinexColor.TextColor(true, true);
-				Pen pen7 = new Pen(selvinexColor8.Color, 8f);
+				Pen pen7 = new Pen(SelvinexColor.TextColor(true, true).Color, 8f);
 				try
 				{
 					e.Graphics.DrawLine(pen7, rect.X + 12, rect.Y + 12, rect.X + rect.Width - 12, rect.Y + rect.Height - 12);
@@ -220,10 +202,9 @@ namespace Selvinex.GUI
 					}
 				}
 			}
-			if (picture != 0)
+			if (picture != SelvinexDialogPicture.None)
 			{
-				SelvinexColor selvinexColor9 = new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkGray);
-				Pen pen8 = new Pen(selvinexColor9.Color);
+				Pen pen8 = new Pen(new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkGray).Color);
 				try
 				{
 					e.Graphics.DrawEllipse(pen8, rect);
@@ -302,32 +283,32 @@ namespace Selvinex.GUI
 			ShowOkError(text, caption, null);
 		}
 
-		private static SelvinexDialog CreateOkCancel(string text, string caption, Control control, byte button, SelvinexDialogPicture picture)
+		private static SelvinexDialog CreateOkCancel(string text, string caption, Control control, byte defaultButton, SelvinexDialogPicture picture)
 		{
 			SelvinexButton[] buttons = new SelvinexButton[2]
 			{
 				new SelvinexButton(Localizer.GetString(LocalizerCaption.ButtonOk), DialogResult.OK, SelvinexButtonColorScheme.Azure),
 				new SelvinexButton(Localizer.GetString(LocalizerCaption.ButtonCancel), DialogResult.Cancel, SelvinexButtonColorScheme.Azure)
 			};
-			return new SelvinexDialog(text, caption, control, button, picture, buttons);
+			return new SelvinexDialog(text, caption, control, defaultButton, picture, buttons);
 		}
 
-		public static SelvinexDialog CreateOkCancelWarning(string text, string caption, Control control, byte button)
+		public static SelvinexDialog CreateOkCancelWarning(string text, string caption, Control control, byte defaultButton)
 		{
-			return CreateOkCancel(text, caption, control, button, SelvinexDialogPicture.Warning);
+			return CreateOkCancel(text, caption, control, defaultButton, SelvinexDialogPicture.Warning);
 		}
 
-		private static DialogResult ShowOkCancel(string text, string caption, Control control, byte button, SelvinexDialogPicture picture)
+		private static DialogResult ShowOkCancel(string text, string caption, Control control, byte defaultButton, SelvinexDialogPicture picture)
 		{
-			using (SelvinexDialog selvinexDialog = CreateOkCancel(text, caption, control, button, picture))
+			using (SelvinexDialog selvinexDialog = CreateOkCancel(text, caption, control, defaultButton, picture))
 			{
 				return selvinexDialog.ShowDialog();
 			}
 		}
 
-		public static DialogResult ShowOkCancelWarning(string text, string caption, Control control, byte button)
+		public static DialogResult ShowOkCancelWarning(string text, string caption, Control control, byte defaultButton)
 		{
-			return ShowOkCancel(text, caption, control, button, SelvinexDialogPicture.Warning);
+			return ShowOkCancel(text, caption, control, defaultButton, SelvinexDialogPicture.Warning);
 		}
 
 		public static DialogResult ShowOkCancelWarning(string text, string caption, Control control)
@@ -335,45 +316,45 @@ namespace Selvinex.GUI
 			return ShowOkCancelWarning(text, caption, control, 0);
 		}
 
-		private static SelvinexDialog CreateYesNo(string text, string caption, Control control, byte button, SelvinexDialogPicture picture)
+		private static SelvinexDialog CreateYesNo(string text, string caption, Control control, byte defaultButton, SelvinexDialogPicture picture)
 		{
 			SelvinexButton[] buttons = new SelvinexButton[2]
 			{
 				new SelvinexButton(Localizer.GetString(LocalizerCaption.ButtonYes), DialogResult.Yes, SelvinexButtonColorScheme.Azure),
 				new SelvinexButton(Localizer.GetString(LocalizerCaption.ButtonNo), DialogResult.No, SelvinexButtonColorScheme.Azure)
 			};
-			return new SelvinexDialog(text, caption, control, button, picture, buttons);
+			return new SelvinexDialog(text, caption, control, defaultButton, picture, buttons);
 		}
 
-		public static SelvinexDialog CreateYesNoQuestion(string text, string caption, Control control, byte button)
+		public static SelvinexDialog CreateYesNoQuestion(string text, string caption, Control control, byte defaultButton)
 		{
-			return CreateYesNo(text, caption, control, button, SelvinexDialogPicture.Question);
+			return CreateYesNo(text, caption, control, defaultButton, SelvinexDialogPicture.Question);
 		}
 
-		public static SelvinexDialog CreateYesNoWarning(string text, string caption, Control control, byte button)
+		public static SelvinexDialog CreateYesNoWarning(string text, string caption, Control control, byte defaultButton)
 		{
-			return CreateYesNo(text, caption, control, button, SelvinexDialogPicture.Warning);
+			return CreateYesNo(text, caption, control, defaultButton, SelvinexDialogPicture.Warning);
 		}
 
-		private static DialogResult ShowYesNo(string text, string caption, Control control, byte button, SelvinexDialogPicture picture)
+		private static DialogResult ShowYesNo(string text, string caption, Control control, byte defaultButton, SelvinexDialogPicture picture)
 		{
-			using (SelvinexDialog selvinexDialog = CreateYesNo(text, caption, control, button, picture))
+			using (SelvinexDialog selvinexDialog = CreateYesNo(text, caption, control, defaultButton, picture))
 			{
 				return selvinexDialog.ShowDialog();
 			}
 		}
 
-		public static DialogResult ShowYesNoQuestion(string text, string caption, Control control, byte button)
+		public static DialogResult ShowYesNoQuestion(string text, string caption, Control control, byte defaultButton)
 		{
-			return ShowYesNo(text, caption, control, button, SelvinexDialogPicture.Question);
+			return ShowYesNo(text, caption, control, defaultButton, SelvinexDialogPicture.Question);
 		}
 
-		public static DialogResult ShowYesNoWarning(string text, string caption, Control control, byte button)
+		public static DialogResult ShowYesNoWarning(string text, string caption, Control control, byte defaultButton)
 		{
-			return ShowYesNo(text, caption, control, button, SelvinexDialogPicture.Warning);
+			return ShowYesNo(text, caption, control, defaultButton, SelvinexDialogPicture.Warning);
 		}
 
-		private static SelvinexDialog CreateYesNoCancel(string text, string caption, Control control, byte button, SelvinexDialogPicture picture)
+		private static SelvinexDialog CreateYesNoCancel(string text, string caption, Control control, byte defaultButton, SelvinexDialogPicture picture)
 		{
 			SelvinexButton[] buttons = new SelvinexButton[3]
 			{
@@ -381,12 +362,12 @@ namespace Selvinex.GUI
 				new SelvinexButton(Localizer.GetString(LocalizerCaption.ButtonNo), DialogResult.No, SelvinexButtonColorScheme.Azure),
 				new SelvinexButton(Localizer.GetString(LocalizerCaption.ButtonCancel), DialogResult.Cancel, SelvinexButtonColorScheme.Azure)
 			};
-			return new SelvinexDialog(text, caption, control, button, picture, buttons);
+			return new SelvinexDialog(text, caption, control, defaultButton, picture, buttons);
 		}
 
-		private static DialogResult ShowYesNoCancel(string text, string caption, Control control, byte button, SelvinexDialogPicture picture)
+		private static DialogResult ShowYesNoCancel(string text, string caption, Control control, byte defaultButton, SelvinexDialogPicture picture)
 		{
-			using (SelvinexDialog selvinexDialog = CreateYesNoCancel(text, caption, control, button, picture))
+			using (SelvinexDialog selvinexDialog = CreateYesNoCancel(text, caption, control, defaultButton, picture))
 			{
 				return selvinexDialog.ShowDialog();
 			}

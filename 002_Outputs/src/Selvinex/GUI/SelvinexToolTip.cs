@@ -148,9 +148,7 @@ namespace Selvinex.GUI
 
         private void OnDraw(object sender, DrawToolTipEventArgs e)
         {
-            int x = 0;
-            int y = 0;
-            Rectangle rect = new Rectangle(x, y, e.Bounds.Width - 1, e.Bounds.Height - 1);
+            Rectangle rect = new Rectangle(0, 0, e.Bounds.Width - 1, e.Bounds.Height - 1);
 
             SelvinexGraphics g = new SelvinexGraphics(e.Graphics);
             g.DrawBox(rect,

@@ -11,20 +11,20 @@ namespace Selvinex.GUI
     protected override void OnPaint(PaintEventArgs e)
     {
       int offset = 100;
-      int width = 56;
-      SelvinexColor laavenderColor = new SelvinexColor(SelvinexColorBrandDye.LayoutLavender, Enabled);
-      using (SolidBrush laavenderBrush = new SolidBrush(laavenderColor.Color))
+      int bandHeight = 56;
+      SelvinexColor lavenderColor = new SelvinexColor(SelvinexColorBrandDye.LayoutLavender, Enabled);
+      using (SolidBrush lavenderBrush = new SolidBrush(lavenderColor.Color))
       {
-        e.Graphics.FillRectangle(laavenderBrush, 0, offset, ClientRectangle.Width - 1, width);
-        e.Graphics.FillRectangle(laavenderBrush, 0,
-          ClientRectangle.Height - 1 - width, ClientRectangle.Width - 1, width);
+        e.Graphics.FillRectangle(lavenderBrush, 0, offset, ClientRectangle.Width - 1, bandHeight);
+        e.Graphics.FillRectangle(lavenderBrush, 0,
+          ClientRectangle.Height - 1 - bandHeight, ClientRectangle.Width - 1, bandHeight);
       }
-      SelvinexColor darkGrayColorColor = new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkGray, Enabled);
-      using (Pen pen = new Pen(darkGrayColorColor.Color))
+      SelvinexColor darkGrayColor = new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkGray, Enabled);
+      using (Pen pen = new Pen(darkGrayColor.Color))
       {
-        e.Graphics.DrawLine(pen, 0, offset + width, ClientRectangle.Width - 1, offset + width);
+        e.Graphics.DrawLine(pen, 0, offset + bandHeight, ClientRectangle.Width - 1, offset + bandHeight);
         e.Graphics.DrawLine(pen, 0,
-          ClientRectangle.Height - 1 - width, ClientRectangle.Width - 1, ClientRectangle.Height - 1 - width);
+          ClientRectangle.Height - 1 - bandHeight, ClientRectangle.Width - 1, ClientRectangle.Height - 1 - bandHeight);
       }
     }
   }
