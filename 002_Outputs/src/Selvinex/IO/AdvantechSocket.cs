@@ -54,16 +54,15 @@ namespace Selvinex.IO
 
                 Biodaq.Assert(Biodaq.AdxDeviceGetModuleHandle(this.device, 
                     BiodaqModuleType.Dio, 0, out this.dio));
-                BiodaqReturnCode analogEx = Biodaq.AdxDeviceGetModuleHandle(this.device, 
+                BiodaqReturnCode result = Biodaq.AdxDeviceGetModuleHandle(this.device, 
                     BiodaqModuleType.Ai, 0, out this.ai);
-                BiodaqReturnCode analogIn = analogEx;
-                if (analogIn == BiodaqReturnCode.ErrorFunctionNotSupported)
+                if (result == BiodaqReturnCode.ErrorFunctionNotSupported)
                 {
                     this.ai = IntPtr.Zero;
                 }
                 else
                 {
-                    Biodaq.Assert(analogEx);
+                    Biodaq.Assert(result);
                     int max;
                     Biodaq.Assert(Biodaq.GetProperty(this.ai, BiodaqDeviceProperty.FeatureChannelNumberMax, out max));
                     var types = new int[max + 1];
@@ -75,14 +74,14 @@ namespace Selvinex.IO
                     Biodaq.Assert(Biodaq.SetProperty(this.ai, BiodaqDeviceProperty.VrgTypeOfChannels, types.Length, types));
                 }
 
-                if ((analogEx = Biodaq.AdxDeviceGetModuleHandle(this.device, 
+                if ((result = Biodaq.AdxDeviceGetModuleHandle(this.device, 
                     BiodaqModuleType.Ao, 0, out this.ao)) == BiodaqReturnCode.ErrorFunctionNotSupported)
                 {
                     this.ao = IntPtr.Zero;
                 }
                 else
                 {
-                    Biodaq.Assert(analogEx);
+                    Biodaq.Assert(result);
                     int max;
                     Biodaq.Assert(Biodaq.GetProperty(this.ao, BiodaqDeviceProperty.FeatureChannelNumberMax, out max));
                     var types = new int[max + 1];
@@ -237,9 +236,7 @@ namespace Selvinex.IO
         /// </exception>
         public void SetDigital(byte data)
         {
-            var buffer = new byte[1];
-            buffer[0] = data;
-            this.SetDigital(buffer);
+            this.SetDigital(new[] { data });
         }
 
         #endregion

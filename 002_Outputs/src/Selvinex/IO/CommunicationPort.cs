@@ -36,16 +36,16 @@ internal abstract partial class CommunicationPort
 
   public static bool TryParse(string s, out CommunicationPort result) {
     result = null;
-    if (FlowPort.TryParse(s, out var a))
-      result = a;
-    else if (CanPort.TryParse(s, out var b))
-      result = b;
-    else if (ProfibusPort.TryParse(s, out var c))
-      result = c;
-    else if (SingleUsbPort.TryParse(s, out var d))
-      result = d;
-    else if (MultiUsbPort.TryParse(s, out var e))
-      result = e;
+    if (FlowPort.TryParse(s, out var flow))
+      result = flow;
+    else if (CanPort.TryParse(s, out var can))
+      result = can;
+    else if (ProfibusPort.TryParse(s, out var profibus))
+      result = profibus;
+    else if (SingleUsbPort.TryParse(s, out var singleUsb))
+      result = singleUsb;
+    else if (MultiUsbPort.TryParse(s, out var multiUsb))
+      result = multiUsb;
     return result != null;
   }
 

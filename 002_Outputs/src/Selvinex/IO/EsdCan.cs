@@ -30,8 +30,8 @@ internal partial class EsdCan : CanPort {
     result = null;
     var words = Common.Strings.GetWords(s);
     if (words.Length == 4)
-      if (words[0] == CommunicationPortInterfaceType.CAN.ToString() && words[1] == CommunicationPortInterfaceVendor.ESD.ToString() && words[2].StartsWith("Net") && byte.TryParse(words[2].Substring(3), out byte a) && words[3].StartsWith(BAUD_PREFIX) && Enum.TryParse(words[3].Substring(1), out CanPortBaudRate b))
-        result = new EsdCan(a, b);
+      if (words[0] == CommunicationPortInterfaceType.CAN.ToString() && words[1] == CommunicationPortInterfaceVendor.ESD.ToString() && words[2].StartsWith(NET_PREFIX) && byte.TryParse(words[2].Substring(NET_PREFIX.Length), out byte net) && words[3].StartsWith(BAUD_PREFIX) && Enum.TryParse(words[3].Substring(BAUD_PREFIX.Length), out CanPortBaudRate rate))
+        result = new EsdCan(net, rate);
     return result != null;
   }
 
@@ -161,7 +161,7 @@ internal partial class EsdCan : CanPort {
           if ((messages[0].Flags & RTR_FRAME) == 0) {
             frame = new CanFrame(
                 messages[0].Identifier,
-                Math.Min((messages[0].Flags & 0x0F), 8),
+                Math.Min((messages[0].Flags & 0x0F), CanFrame.MAX_LENGTH),
                 (messages[0].Flags & 0x0F),
                 messages[0].Frame);
           }
@@ -204,7 +204,7 @@ internal class EsdCanScan : Common.TaskThread {
                         -1,
                         0,
                         0,
-                        out handle) == 0) {
+                        out handle) == NtcanReturnCode.NTCAN_SUCCESS) {
         found.Add(net);
         Ntcan.canClose(handle);
       }

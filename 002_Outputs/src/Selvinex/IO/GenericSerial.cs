@@ -130,10 +130,10 @@ namespace Selvinex.IO {
     }
     #region Static Methods
     public static byte[] Find() {
-      var result=new GenericSerialScan();
-      result.Launch();
-      result.Terminate(3000);
-      return result.Result;
+      var scan=new GenericSerialScan();
+      scan.Launch();
+      scan.Terminate(3000);
+      return scan.Result;
     }
     #endregion
   }

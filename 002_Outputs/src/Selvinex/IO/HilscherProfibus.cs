@@ -47,7 +47,7 @@ namespace Selvinex.IO
 			if (words.Length == 3)
 			{
 				byte card;
-				if ((words[0] == CommunicationPortInterfaceType.Profibus.ToString()) && (words[1] == INTERFACE_VENDOR.ToString()) && words[2].StartsWith(CARD_PREFIX) && byte.TryParse(words[2].Substring(4), out card))
+				if ((words[0] == CommunicationPortInterfaceType.Profibus.ToString()) && (words[1] == INTERFACE_VENDOR.ToString()) && words[2].StartsWith(CARD_PREFIX) && byte.TryParse(words[2].Substring(CARD_PREFIX.Length), out card))
 				{
 					result = new HilscherProfibus(card);
 				}
@@ -150,7 +150,7 @@ namespace Selvinex.IO
 					//Lesen des Puffers
 					if (Cif32dll.DevExchangeIO(this.Card, 0, 0, null, slave.InputOffset, slave.InputLength, slave.Buffer, 0) == Cif32dllReturnCode.NotifyDeviceOk)
 					{
-						slave.Data = Bytes.Extract(slave.Buffer, (int)slave.InputLength);
+						slave.Data = Bytes.Extract(slave.Buffer, slave.InputLength);
 					}
 				}
 			}
@@ -188,10 +188,10 @@ namespace Selvinex.IO
 			Cif32dll.Assert(Cif32dll.DevGetTaskState(this.Card, 2, (ushort)Marshal.SizeOf(typeof(Cif32dllDpmState)), out state));
 			if (state.Mode == Cif32dllOperationMode.Operate)
 			{
-				bool exception = (state.Operations[slave.Address / 8] & (0x01 << (slave.Address % 8))) != 0;
+				bool exchanging = (state.Operations[slave.Address / 8] & (0x01 << (slave.Address % 8))) != 0;
 				if ((state.Diagnostics[slave.Address / 8] & (0x01 << (slave.Address % 8))) != 0)
 				{
-					if(exception || ((HilscherProfibusSlave)slave).Diagnostics == null || (((HilscherProfibusSlave)slave).Diagnostics.State & ProfibusDiagnosticsSlaveState.NonExistent) != ProfibusDiagnosticsSlaveState.NonExistent)
+					if(exchanging || ((HilscherProfibusSlave)slave).Diagnostics == null || (((HilscherProfibusSlave)slave).Diagnostics.State & ProfibusDiagnosticsSlaveState.NonExistent) != ProfibusDiagnosticsSlaveState.NonExistent)
 					{
 						byte[] message = new byte[] { 3, 16, 8, 0, 0, 0, 66, 0, 0, 0, 0, 0, 0, 0, 10, 1 };
 						message[3] = slave.Address;
@@ -205,7 +205,7 @@ namespace Selvinex.IO
 							{
 								if((diagnostics.State & ProfibusDiagnosticsSlaveState.NonExistent) == ProfibusDiagnosticsSlaveState.NonExistent || (diagnostics.State & ProfibusDiagnosticsSlaveState.NotReady) == ProfibusDiagnosticsSlaveState.NotReady)
 								{
-									exception = false;
+									exchanging = false;
 								}
 								((HilscherProfibusSlave)slave).Diagnostics = diagnostics;
 							}
@@ -216,7 +216,7 @@ namespace Selvinex.IO
 						}
 					}
 				}
-				if (exception)
+				if (exchanging)
 				{
 					//Lesen des Puffers
 					Cif32dll.DevExchangeIO(this.Card, 0, 0, null, ((HilscherProfibusSlave)slave).InputOffset, slave.InputLength, ((HilscherProfibusSlave)slave).Buffer, 0);
@@ -230,12 +230,12 @@ namespace Selvinex.IO
 					{
 						if (((HilscherProfibusSlave)slave).Data == null)
 						{
-							((HilscherProfibusSlave)slave).Data = Bytes.Extract(((HilscherProfibusSlave)slave).Buffer, (int)slave.InputLength);
+							((HilscherProfibusSlave)slave).Data = Bytes.Extract(((HilscherProfibusSlave)slave).Buffer, slave.InputLength);
 							data = ((HilscherProfibusSlave)slave).Data;
 						}
 						else if (!Bytes.Identical(((HilscherProfibusSlave)slave).Data, ((HilscherProfibusSlave)slave).Buffer))
 						{
-							Buffer.BlockCopy(((HilscherProfibusSlave)slave).Buffer, 0, ((HilscherProfibusSlave)slave).Data, 0, (int)slave.InputLength);
+							Buffer.BlockCopy(((HilscherProfibusSlave)slave).Buffer, 0, ((HilscherProfibusSlave)slave).Data, 0, slave.InputLength);
 							data = ((HilscherProfibusSlave)slave).Data;
 						}
 					}
@@ -255,19 +255,19 @@ namespace Selvinex.IO
 		/// <returns>True bei Übertragung.</returns>
 		private bool BoardQuery(ref Cif32dllBoardMessage message)
 		{
-			ushort unreaded, receivedMessages;
-			Cif32dllBoardMessage bm;
+			ushort deviceMailboxState, receivedMessages;
+			Cif32dllBoardMessage discarded;
 
 			//Entleeren der Nachrichtenschlangen
-			while (Cif32dll.DevGetMBXState(this.Card, out unreaded, out receivedMessages) == Cif32dllReturnCode.NotifyDeviceOk && receivedMessages != 0)
+			while (Cif32dll.DevGetMBXState(this.Card, out deviceMailboxState, out receivedMessages) == Cif32dllReturnCode.NotifyDeviceOk && receivedMessages != 0)
 			{
-				Cif32dll.Assert(Cif32dll.DevGetMessage(this.Card, (ushort)Marshal.SizeOf(typeof(Cif32dllBoardMessage)), out bm, 0));
+				Cif32dll.Assert(Cif32dll.DevGetMessage(this.Card, (ushort)Marshal.SizeOf(typeof(Cif32dllBoardMessage)), out discarded, 0));
 			}
 
 			Cif32dll.Assert(Cif32dll.DevPutMessage(this.Card, ref message, 100));
-			byte mid = message.Header[0], did = message.Header[1];
+			byte receiver = message.Header[0], transmitter = message.Header[1];
 			Cif32dll.Assert(Cif32dll.DevGetMessage(this.Card, (ushort)Marshal.SizeOf(typeof(Cif32dllBoardMessage)), out message, 1000));
-			if (message.Header[0] == did && message.Header[1] == mid)
+			if (message.Header[0] == transmitter && message.Header[1] == receiver)
 			{
 				if (message.Header[5] == 0)
 				{

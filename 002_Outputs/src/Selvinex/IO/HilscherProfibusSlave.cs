@@ -14,8 +14,8 @@ namespace Selvinex.IO
 		private ProfibusDiagnostics diagnostics;
 
 		/// <summary>Erstellt den Profibus-Teilnehmer mit seinen Speicherbereichen.</summary>
-		public HilscherProfibusSlave(byte address, ushort unique, byte outputOffset, byte outputLength, byte inputOffset, byte inputLength)
-			: base(address, unique, outputLength, inputLength)
+		public HilscherProfibusSlave(byte address, ushort identNumber, byte outputOffset, byte outputLength, byte inputOffset, byte inputLength)
+			: base(address, identNumber, outputLength, inputLength)
 		{
 			OutputOffset = outputOffset;
 			InputOffset = inputOffset;

@@ -170,8 +170,7 @@ namespace Selvinex.IO
             Send(request);
 
             // 応答に対応する時間は1秒しかない
-            DateTime begin = DateTime.Now;
-            DateTime limit = begin.AddSeconds(1);
+            DateTime limit = DateTime.Now.AddSeconds(1);
 
             // 応答を受けるかタイムアウトするまで。
             do

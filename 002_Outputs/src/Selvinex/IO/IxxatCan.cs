@@ -34,8 +34,8 @@ namespace Selvinex.IO
                 CanPortBaudRate rate;
                 if (words[0] == CommunicationPortInterfaceType.CAN.ToString()
                     && words[1] == CommunicationPortInterfaceVendor.IXXAT.ToString()
-                    && words[2].StartsWith(ID_PREFIX) && long.TryParse(words[2].Substring(2), out id)
-                    && words[3].StartsWith(BAUD_PREFIX) && Enum.TryParse<CanPortBaudRate>(words[3].Substring(1), out rate))
+                    && words[2].StartsWith(ID_PREFIX) && long.TryParse(words[2].Substring(ID_PREFIX.Length), out id)
+                    && words[3].StartsWith(BAUD_PREFIX) && Enum.TryParse<CanPortBaudRate>(words[3].Substring(BAUD_PREFIX.Length), out rate))
                 {
                     result = new IxxatCan(id, rate);
                 }
@@ -123,18 +123,18 @@ namespace Selvinex.IO
         /// </summary>
         protected override void FlushPort()
         {
-            VcinplCanMessage data;
-            VcinplReturnCode r;
+            VcinplCanMessage message;
+            VcinplReturnCode result;
             do
             {
                 // 受信キュー中のメッセージを読み捨てる。
-                r = Vcinpl.canChannelPeekMessage(channel, out data);
+                result = Vcinpl.canChannelPeekMessage(channel, out message);
             }
-            while (r == VcinplReturnCode.VCI_OK);
+            while (result == VcinplReturnCode.VCI_OK);
 
             // 受信キューが空の時以外はエラー。
-            if (r != VcinplReturnCode.VCI_E_RXQUEUE_EMPTY)
-                Vcinpl.Assert(r);
+            if (result != VcinplReturnCode.VCI_E_RXQUEUE_EMPTY)
+                Vcinpl.Assert(result);
         }
 
         /// <summary>
@@ -174,13 +174,13 @@ namespace Selvinex.IO
             VcinplCanMessage message;
             VcinplReturnCode result = Vcinpl.canChannelPeekMessage(channel, out message);
 
-            if (result == 0)
+            if (result == VcinplReturnCode.VCI_OK)
             {
                 switch (message.Type)
                 {
                     // 通常データ送信の場合
                     case VcinplMessageType.DataFrame:
-                        frame = new CanFrame(message.Identifier, Math.Min(message.Flags & 15, 8), message.Flags & 15, message.Frame);
+                        frame = new CanFrame(message.Identifier, Math.Min(message.Flags & 15, CanFrame.MAX_LENGTH), message.Flags & 15, message.Frame);
                         break;
 
                     // ステータスを受信した場合
@@ -203,12 +203,12 @@ namespace Selvinex.IO
         /// </summary>
         protected override void AcceptRange(uint first, uint last)
         {
-            uint max = 0;
+            uint varyingBits = 0;
             for (uint i = first + 1; i <= last; i++)
-                max |= first ^ i;
+                varyingBits |= first ^ i;
 
             Vcinpl.Assert(Vcinpl.canControlStart(controller, false));
-            Vcinpl.Assert(Vcinpl.canControlAddFilterIds(controller, false, first << 1, (~max << 1) | 1));
+            Vcinpl.Assert(Vcinpl.canControlAddFilterIds(controller, false, first << 1, (~varyingBits << 1) | 1));
             Vcinpl.Assert(Vcinpl.canControlStart(controller, true));
         }
 
@@ -257,14 +257,14 @@ namespace Selvinex.IO
 
             IntPtr enumerator;
 
-            if (Vcinpl.vciEnumDeviceOpen(out enumerator) == 00000000)
+            if (Vcinpl.vciEnumDeviceOpen(out enumerator) == VcinplReturnCode.VCI_OK)
             {
-                if (Vcinpl.vciEnumDeviceReset(enumerator) == 00000000)
+                if (Vcinpl.vciEnumDeviceReset(enumerator) == VcinplReturnCode.VCI_OK)
                 {
-                    VcinplDeviceInfo di;
-                    while (Vcinpl.vciEnumDeviceNext(enumerator, out di) == 0x00000000)
+                    VcinplDeviceInfo info;
+                    while (Vcinpl.vciEnumDeviceNext(enumerator, out info) == VcinplReturnCode.VCI_OK)
                     {
-                        result.Add(di.ObjectIdentifier);
+                        result.Add(info.ObjectIdentifier);
                     }
 
                     Vcinpl.vciEnumDeviceClose(enumerator);

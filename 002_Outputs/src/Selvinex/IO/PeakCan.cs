@@ -21,7 +21,7 @@ namespace Selvinex.IO {
       if(splitted.Length == 4 && splitted[0] == CommunicationPortInterfaceType.CAN.ToString() && splitted[1] == CommunicationPortInterfaceVendor.PEAK.ToString() && splitted[3].StartsWith(BAUD_PREFIX)) {
         PcanbasicCanDevice device;
         CanPortBaudRate baudrate;
-        if(Enum.TryParse(splitted[2], out device) && Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
+        if(Enum.TryParse(splitted[2], out device) && Enum.TryParse(splitted[3].Substring(BAUD_PREFIX.Length), out baudrate)) {
           result = new PeakCan(device, baudrate);
         }
       }
@@ -102,7 +102,7 @@ namespace Selvinex.IO {
           state = CanPortBusState.Active;
         }
       } else if((message.Type & PcanbasicMessageType.PCAN_MESSAGE_RTR) == 0) {
-        frame = new CanFrame(message.Identifier, Math.Min(message.Length & 0xF, 8), message.Length & 0xF, message.Frame);
+        frame = new CanFrame(message.Identifier, Math.Min(message.Length & 0xF, CanFrame.MAX_LENGTH), message.Length & 0xF, message.Frame);
       }
     }
 

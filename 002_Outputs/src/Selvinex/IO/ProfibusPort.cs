@@ -45,7 +45,7 @@ namespace Selvinex.IO
         /// </summary>
         /// <param name="vendor">Hersteller</param>
         /// <param name="channel">Kanal</param>
-        protected ProfibusPort(CommunicationPortInterfaceVendor vendor, string channel): base(CommunicationPortInterfaceType.Profibus, vendor, channel){}
+        protected ProfibusPort(CommunicationPortInterfaceVendor vendor, string channel): base(INTERFACE_TYPE, vendor, channel){}
 
         /// <summary>
         /// Konfiguration

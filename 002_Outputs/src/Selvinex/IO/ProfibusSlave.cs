@@ -11,19 +11,19 @@ namespace Selvinex.IO
         /// Instanzvariablen
         /// </summary>
         byte address, outputLength, inputLength;
-        ushort unique;
+        ushort identNumber;
 
         /// <summary>
         /// Konstruktor
         /// </summary>
         /// <param name="address">Adresse</param>
-        /// <param name="unique">Ident-Nummer</param>
+        /// <param name="identNumber">Ident-Nummer</param>
         /// <param name="outputLength">Ausgangslänge</param>
         /// <param name="inputLength">Eingangslänge</param>
-        public ProfibusSlave(byte address, ushort unique, byte outputLength, byte inputLength)
+        public ProfibusSlave(byte address, ushort identNumber, byte outputLength, byte inputLength)
         {
             Address = address;
-            Unique = unique;
+            IdentNumber = identNumber;
             OutputLength = outputLength;
             InputLength = inputLength;
         }
@@ -40,10 +40,10 @@ namespace Selvinex.IO
         /// <summary>
         /// Eindeutiger Identifizier
         /// </summary>
-        public ushort Unique
+        public ushort IdentNumber
         {
-            get { return unique; }
-            private set { unique = value; }
+            get { return identNumber; }
+            private set { identNumber = value; }
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Selvinex.IO
         /// <returns>Zeichenkette</returns>
         public override string ToString()
         {
-            return Common.Strings.WordSequence(Address, Unique.ToString("X4"), OutputLength, InputLength);
+            return Common.Strings.WordSequence(Address, IdentNumber.ToString("X4"), OutputLength, InputLength);
         }
     }
 }

@@ -52,12 +52,12 @@ namespace Selvinex.IO
             result = null;
 
             // Zerlegen
-            string[] s2 = Common.Strings.GetWords(s);
-            if (4 == s2.Length)
+            string[] words = Common.Strings.GetWords(s);
+            if (4 == words.Length)
             {
                 // Parse
                 byte usb; SerialPortBaudRate rate;
-                if ((CommunicationPortInterfaceType.Serial.ToString() == s2[0]) && (INTERFACE_VENDOR.ToString() == s2[1]) && s2[2].StartsWith(USB_PREFIX) && byte.TryParse(s2[2].Substring(3), out usb) && s2[3].StartsWith(BAUD_PREFIX) && System.Enum.TryParse(s2[3].Substring(1), out rate)) result = new SelvinexSerial(usb, rate);
+                if ((CommunicationPortInterfaceType.Serial.ToString() == words[0]) && (INTERFACE_VENDOR.ToString() == words[1]) && words[2].StartsWith(USB_PREFIX) && byte.TryParse(words[2].Substring(USB_PREFIX.Length), out usb) && words[3].StartsWith(BAUD_PREFIX) && System.Enum.TryParse(words[3].Substring(BAUD_PREFIX.Length), out rate)) result = new SelvinexSerial(usb, rate);
             }
 
             // Erfolg

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Common = Selvinex.Common;
-using Linux = System.Linq;
+using Linq = System.Linq;
 using Wrapping = Selvinex.Wrapping;
 
 namespace Selvinex.IO
@@ -22,9 +22,9 @@ namespace Selvinex.IO
         /// </summary>
         protected override void ExecuteTask()
         {
-            List<byte> card = new List<byte>();
-            foreach (FtdiDeviceSummary device in FtdiDevice.GetDeviceList()) if (SelvinexSerial.SELVINEX_PID == device.Pid) card.Add(device.Index);
-            Result = card.ToArray();
+            List<byte> indices = new List<byte>();
+            foreach (FtdiDeviceSummary device in FtdiDevice.GetDeviceList()) if (SelvinexSerial.SELVINEX_PID == device.Pid) indices.Add(device.Index);
+            Result = indices.ToArray();
         }
     }
 }

@@ -62,15 +62,15 @@ namespace Selvinex.IO
             result = null;
 
             // Zerlegen
-            string[] s2 = Common.Strings.GetWords(s);
-            if (3 == s2.Length)
+            string[] words = Common.Strings.GetWords(s);
+            if (3 == words.Length)
             {
                 // Prüfen
-                if ((CommunicationPortInterfaceType.USB.ToString() == s2[0]) && (INTERFACE_VENDOR.ToString() == s2[1]))
+                if ((CommunicationPortInterfaceType.USB.ToString() == words[0]) && (INTERFACE_VENDOR.ToString() == words[1]))
                 {
                     // Parse
                     byte number;
-                    result = s2[2].StartsWith(HARDWARE_PREFIX) && byte.TryParse(s2[2].Substring(3), out number) ? new SelvinexUsb(number) : new SelvinexUsb(s2[2]);
+                    result = words[2].StartsWith(HARDWARE_PREFIX) && byte.TryParse(words[2].Substring(HARDWARE_PREFIX.Length), out number) ? new SelvinexUsb(number) : new SelvinexUsb(words[2]);
                 }
             }
 
@@ -136,7 +136,7 @@ namespace Selvinex.IO
             Wrapping.Lmdfu.Assert(Wrapping.Lmdfu.LMDFUDeviceOpen(index, out information, out handle));
             if (information.DfuMode) return true;
             Wrapping.Lmdfu.Assert(Wrapping.Lmdfu.LMDFUModeSwitch(handle));
-            DateTime now = DateTime.Now, end = now.AddSeconds(duration);
+            DateTime end = DateTime.Now.AddSeconds(duration);
             do
             {
                 if (Wrapping.Lmdfu.LMDFUDeviceOpen(index, out information, out handle) == Wrapping.LmdfuReturnCode.LMDFU_OK) return information.DfuMode;

@@ -25,8 +25,8 @@ namespace Selvinex.IO
             foreach (string source in Selvinex.Common.Utils.ListDevices(SelvinexUsb.CLASS_GUID, true))
             {
                 // Prüfen
-                ushort id, vendor; string serial; Guid guid;
-                if (SingleUsbPort.SplitPath(source, out id, out vendor, out serial, out guid)) result.Add(serial);
+                ushort vid, pid; string serial; Guid guid;
+                if (SingleUsbPort.SplitPath(source, out vid, out pid, out serial, out guid)) result.Add(serial);
             }
 
             // Finder

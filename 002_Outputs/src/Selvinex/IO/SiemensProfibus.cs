@@ -39,15 +39,15 @@ namespace Selvinex.IO
         {
             result = null;
 
-            string[] w = Strings.GetWords(s);
+            string[] words = Strings.GetWords(s);
 
-            if (w.Length == 3)
+            if (words.Length == 3)
             {
-                if (w[0] == CommunicationPortInterfaceType.Profibus.ToString() && w[1] == CommunicationPortInterfaceVendor.Siemens.ToString() && w[2].StartsWith(CARD_PREFIX))
+                if (words[0] == CommunicationPortInterfaceType.Profibus.ToString() && words[1] == CommunicationPortInterfaceVendor.Siemens.ToString() && words[2].StartsWith(CARD_PREFIX))
                 {
                     // Parse the card number
                     byte card;
-                    if (byte.TryParse(w[2].Substring(CARD_PREFIX.Length), out card))
+                    if (byte.TryParse(words[2].Substring(CARD_PREFIX.Length), out card))
                     {
                         // Instantiate
                         result = new SiemensProfibus(card);
@@ -61,7 +61,7 @@ namespace Selvinex.IO
 
         protected override ProfibusConfiguration OpenProfibus()
         {
-            List<SiemensProfibusSlave> list = new List<SiemensProfibusSlave>();
+            List<SiemensProfibusSlave> slaves = new List<SiemensProfibusSlave>();
             uint baudrate = 0;
 
             // Initialize the card
@@ -95,16 +95,16 @@ namespace Selvinex.IO
             byte[] config = Bytes.Extract(this.buffer.Data, this.buffer.Length);
 
             // Check the online slaves from the configuration
-            for (byte a = 0; a < config.Length; a++)
+            for (byte address = 0; address < config.Length; address++)
             {
-                if (config[a] == 0x00)
+                if (config[address] == 0x00)
                 {
-                    // Get the watchdog
-                    this.buffer.Address = a;
+                    // Get the ident number
+                    this.buffer.Address = address;
                     this.buffer.Length = 0xff;
                     this.buffer.Slave = DplibSlaveState.NotActive;
                     Dplib.Assert(Dplib.dpn_read_slv_par(ref this.buffer));
-                    ushort watchdog = (ushort)(this.buffer.Data[4] << 8 | this.buffer.Data[5]);
+                    ushort identNumber = (ushort)(this.buffer.Data[4] << 8 | this.buffer.Data[5]);
 
                     // Check the exchange lengths
                     this.buffer.Length = 0xff;
@@ -127,12 +127,12 @@ namespace Selvinex.IO
                     }
 
                     // Add new slave
-                    list.Add(new SiemensProfibusSlave(a, watchdog, ioInput, ioOutput));
-                    config[a] = 0x02;
+                    slaves.Add(new SiemensProfibusSlave(address, identNumber, ioInput, ioOutput));
+                    config[address] = 0x02;
                 }
                 else
                 {
-                    config[a] = 0x00;
+                    config[address] = 0x00;
                 }
             }
 
@@ -148,21 +148,21 @@ namespace Selvinex.IO
             System.Threading.Thread.Sleep(100);
 
             // Read data once to verify the connection
-            foreach (SiemensProfibusSlave s in list)
+            foreach (SiemensProfibusSlave slave in slaves)
             {
-                if (s.InputLength > 0)
+                if (slave.InputLength > 0)
                 {
-                    this.buffer.Address = s.Address;
+                    this.buffer.Address = slave.Address;
                     this.buffer.Length = 0xff;
-                    if ((short)Dplib.dpn_in_slv(ref this.buffer) == 0)
+                    if (Dplib.dpn_in_slv(ref this.buffer) == DplibReturnCode.Ok)
                     {
-                        s.Data = Bytes.Extract(this.buffer.Data, s.InputLength);
+                        slave.Data = Bytes.Extract(this.buffer.Data, slave.InputLength);
                     }
                 }
             }
 
             // Done
-            return new ProfibusConfiguration(list.ToArray(), baudrate);
+            return new ProfibusConfiguration(slaves.ToArray(), baudrate);
         }
 
         protected override void ClosePort()

@@ -16,14 +16,14 @@ namespace Selvinex.IO
         {
             List<byte> result = new List<byte>();
 
-            for (byte a = 1; a <= 2; a++)
+            for (byte card = 1; card <= 2; card++)
             {
                 DplibExchangeBuffer buffer = new DplibExchangeBuffer();
-                buffer.Reference = a;
+                buffer.Reference = card;
                 buffer.Rights = DplibAccessRights.SystemNotCentral | DplibAccessRights.RoleNotCentral;
-                if ((short)Dplib.dpn_init(ref buffer) == 0)
+                if (Dplib.dpn_init(ref buffer) == DplibReturnCode.Ok)
                 {
-                    result.Add(a);
+                    result.Add(card);
                 }
 
                 Dplib.dpn_reset(ref buffer);

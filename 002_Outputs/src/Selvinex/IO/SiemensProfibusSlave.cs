@@ -6,8 +6,8 @@ namespace Selvinex.IO
     {
         private byte[] data;
 
-        public SiemensProfibusSlave(byte address, ushort unique, byte inputLength, byte outputLength)
-            : base(address, unique, outputLength, inputLength)
+        public SiemensProfibusSlave(byte address, ushort identNumber, byte inputLength, byte outputLength)
+            : base(address, identNumber, outputLength, inputLength)
         {
         }
 

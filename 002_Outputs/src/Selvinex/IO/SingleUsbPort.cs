@@ -234,14 +234,14 @@ namespace Selvinex.IO
         {
         }
 
-        public static bool SplitPath(string path, out ushort vid, out ushort pid, out string unique, out Guid guid)
+        public static bool SplitPath(string path, out ushort vid, out ushort pid, out string serial, out Guid guid)
         {
             try
             {
                 string[] words = path.Split(PATH_SEPARATOR);
                 vid = ushort.Parse(words[1].Substring(words[1].IndexOf(VID_PREFIX, StringComparison.InvariantCultureIgnoreCase) + VID_PREFIX.Length, 4), NumberStyles.HexNumber);
                 pid = ushort.Parse(words[1].Substring(words[1].IndexOf(PID_PREFIX, StringComparison.InvariantCultureIgnoreCase) + PID_PREFIX.Length, 4), NumberStyles.HexNumber);
-                unique = words[2];
+                serial = words[2];
                 guid = Guid.Parse(words[3]);
                 return true;
             }
@@ -249,7 +249,7 @@ namespace Selvinex.IO
             {
                 vid = 0;
                 pid = 0;
-                unique = string.Empty;
+                serial = string.Empty;
                 guid = new Guid();
                 return false;
             }

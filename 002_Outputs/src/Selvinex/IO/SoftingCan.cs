@@ -14,7 +14,7 @@ namespace Selvinex.IO {
 
     private List<ulong> filter;
 
-    public SoftingCan(string channel, CanPortBaudRate rate) : base(CommunicationPortInterfaceVendor.Softing, channel, rate) {
+    public SoftingCan(string channel, CanPortBaudRate rate) : base(INTERFACE_VENDOR, channel, rate) {
       settings = new Canl2InitializationSettings();
 
       if(Rate == CanPortBaudRate.KBaud50) {
@@ -61,7 +61,7 @@ namespace Selvinex.IO {
       string[] splitted = s.GetWords();
       if(splitted.Length == 4 && splitted[0] == CommunicationPortInterfaceType.CAN.ToString() && splitted[1] == CommunicationPortInterfaceVendor.Softing.ToString() && splitted[3].StartsWith(BAUD_PREFIX)) {
         CanPortBaudRate baudrate;
-        if(Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
+        if(Enum.TryParse(splitted[3].Substring(BAUD_PREFIX.Length), out baudrate)) {
           result = new SoftingCan(splitted[2], baudrate);
         }
       }
@@ -99,19 +99,19 @@ namespace Selvinex.IO {
     protected override void ReceiveFrame(out CanFrame frame, ref CanPortBusState state) {
       frame = null;
 
-      Canl2ReturnCode size = Canl2.CANL2_read_rcv_fifo_level(handle);
-      Canl2.Assert(size);
+      Canl2ReturnCode result = Canl2.CANL2_read_rcv_fifo_level(handle);
+      Canl2.Assert(result);
 
-      if(size > 0) {
+      if(result > 0) {
         Canl2CanMessage message = new Canl2CanMessage();
-        ushort i = (ushort)size;
+        ushort level = (ushort)result;
 
-        for(ushort j = 0; j < i; j++) {
-          Canl2.Assert(size = Canl2.CANL2_read_ac(handle, message));
-          if(size == Canl2ReturnCode.Fifo_CAN_MESSAGE_RECEIVED) {
-            frame = new CanFrame(message.Identifier, Math.Min(message.DataLength & 0xF, 8), message.DataLength & 0xF, message.Frame);
+        for(ushort i = 0; i < level; i++) {
+          Canl2.Assert(result = Canl2.CANL2_read_ac(handle, message));
+          if(result == Canl2ReturnCode.Fifo_CAN_MESSAGE_RECEIVED) {
+            frame = new CanFrame(message.Identifier, Math.Min(message.DataLength & 0xF, CanFrame.MAX_LENGTH), message.DataLength & 0xF, message.Frame);
             return;
-          } else if(size == Canl2ReturnCode.Fifo_CAN_STATE_MESSAGE_RECEIVED) {
+          } else if(result == Canl2ReturnCode.Fifo_CAN_STATE_MESSAGE_RECEIVED) {
             switch(message.BusState) {
             case 0:
               state = CanPortBusState.Active;
@@ -131,27 +131,27 @@ namespace Selvinex.IO {
     protected override void AcceptRange(uint first, uint last) {
       filter.Add((ulong)first << 32 | last);
 
-      uint c = 0;
-      foreach(ulong f in filter) {
-        if(c < (uint)f) {
-          c = (uint)f;
+      uint highest = 0;
+      foreach(ulong range in filter) {
+        if(highest < (uint)range) {
+          highest = (uint)range;
         }
       }
 
       uint mask = 0;
-      foreach(ulong f in filter) {
-        for(uint j = (uint)(f >> 32); j <= (uint)f; j++) {
-          mask |= c ^ j;
+      foreach(ulong range in filter) {
+        for(uint j = (uint)(range >> 32); j <= (uint)range; j++) {
+          mask |= highest ^ j;
         }
       }
       mask = ~mask;
 
-      if(c <= 0x7FF) {
-        settings.AccCodeStd = (int)c & (settings.AccMaskStd = (int)(mask & 0x7FF));
+      if(highest <= 0x7FF) {
+        settings.AccCodeStd = (int)highest & (settings.AccMaskStd = (int)(mask & 0x7FF));
         settings.AccCodeExt = settings.AccMaskExt = -1;
       } else {
         settings.AccCodeStd = settings.AccMaskStd = -1;
-        settings.AccCodeExt = (int)c & (settings.AccMaskExt = (int)mask);
+        settings.AccCodeExt = (int)highest & (settings.AccMaskExt = (int)mask);
       }
 
       Canl2.Assert(Canl2.CANL2_reinitialize(handle));

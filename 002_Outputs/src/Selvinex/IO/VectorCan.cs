@@ -29,7 +29,7 @@ namespace Selvinex.IO {
       if(splitted.Length == 4 && splitted[0] == CommunicationPortInterfaceType.CAN.ToString() && splitted[1] == CommunicationPortInterfaceVendor.Vector.ToString() && splitted[2].StartsWith(CHANNEL_PREFIX)) {
         CanPortBaudRate baudrate;
         byte channel;
-        if(Byte.TryParse(splitted[2].Substring(CHANNEL_PREFIX.Length), out channel) && splitted[3].StartsWith(BAUD_PREFIX) && Enum.TryParse(splitted[3].Substring(1), out baudrate)) {
+        if(Byte.TryParse(splitted[2].Substring(CHANNEL_PREFIX.Length), out channel) && splitted[3].StartsWith(BAUD_PREFIX) && Enum.TryParse(splitted[3].Substring(BAUD_PREFIX.Length), out baudrate)) {
           result = new VectorCan(channel, baudrate);
         }
       }
@@ -82,8 +82,8 @@ namespace Selvinex.IO {
         message.Data.Can.Frame = frame.Value;
       }
 
-      uint i = 1;
-      Vxlapi.Assert(Vxlapi.xlCanTransmit(handle, Access, ref i, new VxlapiBusMessage[] { message }));
+      uint count = 1;
+      Vxlapi.Assert(Vxlapi.xlCanTransmit(handle, Access, ref count, new VxlapiBusMessage[] { message }));
     }
 
     protected override void ReceiveFrame(out CanFrame frame, ref CanPortBusState state) {
@@ -98,7 +98,7 @@ namespace Selvinex.IO {
           Vxlapi.Assert(Vxlapi.xlReceive(handle, ref count, messages));
           if(count > 0) {
             if(messages[0].Type == VxlapiMessageType.ReceiveMessage && (UInt16)messages[0].Data.Can.Flags == 0) {
-              frame = new CanFrame(messages[0].Data.Can.Identifier, (int)Math.Min(messages[0].Data.Can.Length, (ushort)8), (int)Math.Min(messages[0].Data.Can.Length, (ushort)15), messages[0].Data.Can.Frame);
+              frame = new CanFrame(messages[0].Data.Can.Identifier, Math.Min(messages[0].Data.Can.Length, CanFrame.MAX_LENGTH), Math.Min(messages[0].Data.Can.Length, CanFrame.MAX_DLC), messages[0].Data.Can.Frame);
               return;
             }
             if(messages[0].Type == VxlapiMessageType.ChipState) {

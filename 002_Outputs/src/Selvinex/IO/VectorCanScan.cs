@@ -13,7 +13,7 @@ namespace Selvinex.IO {
     protected override void ExecuteTask() {
       List<byte> result = new List<byte>();
 
-      if((int)Vxlapi.xlOpenDriver() == 0) {
+      if(Vxlapi.xlOpenDriver() == VxlapiReturnCode.XL_SUCCESS) {
         VxlapiDriverConfiguration configuration = new VxlapiDriverConfiguration();
         if((int)Vxlapi.xlGetDriverConfig(ref configuration) == 0) {
           foreach(VxlapiChannelInfo channel in configuration.Channels) {

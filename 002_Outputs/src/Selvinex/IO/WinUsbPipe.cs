@@ -56,14 +56,14 @@ namespace Selvinex.IO
         /// <summary>
         /// Конструктор класса.
         /// </summary>
-        /// <param name="path">Путь, полученный через WinUsbPipeDescriptor.</param>
+        /// <param name="path">Путь, полученный через Utils.ListDevices.</param>
         public WinUsbPipe(string path)
         {
             Path = path;
             string[] parts = path.Split('#');
             Vid = ushort.Parse(parts[1].Substring(parts[1].IndexOf("VID_", StringComparison.InvariantCultureIgnoreCase) + 4, 4), System.Globalization.NumberStyles.HexNumber);
             Pid = ushort.Parse(parts[1].Substring(parts[1].IndexOf("PID_", StringComparison.InvariantCultureIgnoreCase) + 4, 4), System.Globalization.NumberStyles.HexNumber);
-            Unique = parts[2];
+            Serial = parts[2];
             Guid = System.Guid.Parse(parts[3]);
         }
         /// <summary>
@@ -93,7 +93,7 @@ namespace Selvinex.IO
         ///<sumary>
         ///Синтетический серийный номер устройства.
         /// </summary>
-        public string Unique
+        public string Serial
         {
             get;
             private set;
@@ -146,19 +146,18 @@ namespace Selvinex.IO
         /// <returns>Сводка устройства.</returns>
         public WinUsbPipeDeviceSummary Open(bool launch)
         {
-            IntPtr handle;
-            String testPath = Path;
-            byte querry;
-            if (Unique.StartsWith("DEV"))
+            String openPath = Path;
+            byte index;
+            if (Serial.StartsWith(DEVICE_PREFIX))
             {
-                if (byte.TryParse(Unique.Substring(3), out querry))
+                if (byte.TryParse(Serial.Substring(DEVICE_PREFIX.Length), out index))
                 {
                     string[] devices = Utils.ListDevices(this.Guid, true);
-                    if (devices.Length > querry) testPath = devices[querry];
+                    if (devices.Length > index) openPath = devices[index];
                     else throw new Win32Exception(ERROR_DEV_NOT_EXIST);
                 }
             }
-            if ((handle = device = Kernel32.CreateFile(testPath, Winusb.GENERIC_READ | Winusb.GENERIC_WRITE,
+            if ((device = Kernel32.CreateFile(openPath, Winusb.GENERIC_READ | Winusb.GENERIC_WRITE,
                 0, IntPtr.Zero, Winusb.OPEN_EXISTING, Winusb.FILE_FLAG_OVERLAPPED,
                 IntPtr.Zero)).ToInt32() == -1) throw new Win32Exception(System.Runtime.InteropServices.Marshal.GetLastWin32Error());
 
@@ -174,9 +173,9 @@ namespace Selvinex.IO
                     summary.ProductName = GetStringDescriptor(summary.DeviceDescriptor.ProductStringIndex);
                     summary.SerialNumber = GetStringDescriptor(summary.DeviceDescriptor.SerialStringIndex);
 
-                    WinusbInterfaceDescriptor id; if (Winusb.WinUsb_QueryInterfaceSettings(usb, 0, out id) == false)
+                    WinusbInterfaceDescriptor interfaceDescriptor; if (Winusb.WinUsb_QueryInterfaceSettings(usb, 0, out interfaceDescriptor) == false)
                         throw new Win32Exception(System.Runtime.InteropServices.Marshal.GetLastWin32Error());
-                    WinusbPipeInformation info; for (int i = 0; i < id.EndPoints; i++)
+                    WinusbPipeInformation info; for (int i = 0; i < interfaceDescriptor.EndPoints; i++)
                         if (Winusb.WinUsb_QueryPipe(usb, 0, (byte)i, out info) && info.Type == WinusbPipeType.Bulk)
                         {
                             int timeout;
@@ -191,11 +190,11 @@ namespace Selvinex.IO
                                 timeout = 200;
                             }
                             Winusb.WinUsb_SetPipePolicy(this.usb, info.Id, WinusbPolicyType.PipeTransferTimeout, 4, System.BitConverter.GetBytes(timeout));
-                            Winusb.WinUsb_SetPipePolicy(this.usb, info.Id, WinusbPolicyType.RawIo, 1, System.BitConverter.GetBytes((bool)true));
+                            Winusb.WinUsb_SetPipePolicy(this.usb, info.Id, WinusbPolicyType.RawIo, 1, System.BitConverter.GetBytes(true));
                         }
                     if (output.Id == 0 || input.Id == 0) throw new Win32Exception(ERROR_PIPE_NOT_CONNECTED);
-                    byte[] filler = new byte[input.MaxPacketSize];
-                    while (Winusb.WinUsb_ReadPipe(usb, input.Id, filler, filler.Length, out length, IntPtr.Zero)) ;
+                    byte[] discarded = new byte[input.MaxPacketSize];
+                    while (Winusb.WinUsb_ReadPipe(usb, input.Id, discarded, discarded.Length, out length, IntPtr.Zero)) ;
                     if (launch)
                     {
                         Launch();
@@ -229,7 +228,7 @@ namespace Selvinex.IO
         /// </summary>
         public void Flush()
         {
-            for (byte[] crap; Receive(byte.MaxValue, out crap);) System.Threading.Thread.Sleep(1);
+            for (byte[] discarded; Receive(byte.MaxValue, out discarded);) System.Threading.Thread.Sleep(1);
         }
         /// <summary>
         /// Передаёт данные устройству WinUsb.

@@ -25,7 +25,7 @@ namespace Selvinex.SMP
       // Look for available slaves
       foreach (var slave in ((ProfibusPort)Port).Configuration.Slaves)
         if (slave.OutputLength >= 8 && slave.InputLength >= 16)
-          if (Array.Exists(new UInt16[] { 0xb11, 0xd05, 0xd93, 0xec0 }, i => i == slave.Unique))
+          if (Array.Exists(new UInt16[] { 0xb11, 0xd05, 0xd93, 0xec0 }, i => i == slave.IdentNumber))
             devices.Add(new ProfibusSocketDevice(slave));
 
       if (devices.Count == 0)
@@ -90,7 +90,7 @@ namespace Selvinex.SMP
           if (written == 0)
           {
             data[0] = (byte)(request.Data.Length + 1);  // NFC + CMD + Params
-            data[1] = 0x84;                             // PNO: Fragmentierter PKW-Auftrag (FFIV = 9)
+            data[1] = (byte)SmpCmdCode.FRAG_START;                             // PNO: Fragmentierter PKW-Auftrag (FFIV = 9)
             data[2] = (byte)request.Command;            // SMP: Kommando
 
             Buffer.BlockCopy(request.Data, written, data, 3, data.Length - 3);
@@ -101,7 +101,7 @@ namespace Selvinex.SMP
           else if (request.Data.Length - written > data.Length - 2)
           {
             data[0] = (byte)(request.Data.Length - written);  // CMD + Params
-            data[1] = 0x85;                                   // PNO: Fragmentierter PKW-Auftrag (FFIV = 10)
+            data[1] = (byte)SmpCmdCode.FRAG_MIDDLE;                                   // PNO: Fragmentierter PKW-Auftrag (FFIV = 10)
 
             Buffer.BlockCopy(request.Data, written, data, 2, data.Length - 2);
             written += data.Length - 2;
@@ -111,7 +111,7 @@ namespace Selvinex.SMP
           else
           {
             data[0] = (byte)(request.Data.Length - written);  // CMD + Params
-            data[1] = 0x86;                                   // PNO: Fragmentierter PKW-Auftrag (FFIV = 11)
+            data[1] = (byte)SmpCmdCode.FRAG_END;                                   // PNO: Fragmentierter PKW-Auftrag (FFIV = 11)
 
             Buffer.BlockCopy(request.Data, written, data, 2, request.Data.Length - written);
             written = request.Data.Length;
@@ -122,7 +122,7 @@ namespace Selvinex.SMP
           device.Output = data;
 
           // wait for ack unless last fragment
-          if (data[1] != 0x86)
+          if (data[1] != (byte)SmpCmdCode.FRAG_END)
           {
             for (var now = DateTime.Now; ; )
             {
@@ -171,7 +171,7 @@ namespace Selvinex.SMP
             if (ValidFragment(data, device.Slave.InputLength))
             {
               // fragment start
-              if (data[1] == 0x84)
+              if (data[1] == (byte)SmpCmdCode.FRAG_START)
               {
                 FlushFragmentation(device);
                 device.Fragments.Add((byte[])data.Clone());
@@ -181,7 +181,7 @@ namespace Selvinex.SMP
               }
 
               // fragment next
-              else if (data[1] == 0x85)
+              else if (data[1] == (byte)SmpCmdCode.FRAG_MIDDLE)
               {
                 if (device.Fragments.Count > 0 && device.Fragments[device.Fragments.Count - 1][0] - data[0] == (device.Fragments[device.Fragments.Count - 1].Length - 2))
                 {
@@ -198,7 +198,7 @@ namespace Selvinex.SMP
               }
 
               // fragment stop
-              else if (data[1] == 0x86)
+              else if (data[1] == (byte)SmpCmdCode.FRAG_END)
               {
                 if (device.Fragments.Count > 0 && device.Fragments[device.Fragments.Count - 1][0] - data[0] == device.Fragments[device.Fragments.Count - 1].Length - 2)
                 {
