@@ -163,17 +163,17 @@ namespace Selvinex.SMP.Configuration
     /// </summary>
     public static string[][] ReadData(Stream stream, out ModuleConfigurationFileHeader header, out SixSettings flash, out uint checksum)
     {
-      // The flash data.
-      byte[] flashData = new byte[stream.Length];
+      // The file data.
+      byte[] fileData = new byte[stream.Length];
       stream.Position = 0;
-      stream.Read(flashData, 0, flashData.Length);
-      header = (ModuleConfigurationFileHeader)Bytes.ToStructure(flashData, typeof(ModuleConfigurationFileHeader));
+      stream.Read(fileData, 0, fileData.Length);
+      header = (ModuleConfigurationFileHeader)Bytes.ToStructure(fileData, typeof(ModuleConfigurationFileHeader));
 
       // The SELVINEX-SMP flash settings.
-      flash = (flashData.Length >= 229 && flashData[14] == (byte)Manufacturer.Selvinex ? new SixSettings(flashData, 15) : null);
+      flash = (fileData.Length >= 229 && fileData[14] == (byte)Manufacturer.Selvinex ? new SixSettings(fileData, 15) : null);
 
       List<string[]> result = new List<string[]>();   // The resulting list of parameters.
-      byte[][] blocks = Bytes.Split(flashData, new byte[] { 13, 10 }, false);
+      byte[][] blocks = Bytes.Split(fileData, new byte[] { 13, 10 }, false);
 
       foreach (byte[] i in blocks)
       {
@@ -206,9 +206,9 @@ namespace Selvinex.SMP.Configuration
 
       // Calculate checksum of the actually read data.
       checksum = 0;
-      for (int i = 12; i < flashData.Length; i++)
+      for (int i = 12; i < fileData.Length; i++)
       {
-        checksum += flashData[i];
+        checksum += fileData[i];
       }
       return result.ToArray();
     }
@@ -245,7 +245,7 @@ namespace Selvinex.SMP.Configuration
               // Handle the hexadecimal SELVINEX-SMP option format.
               if (p.Descriptor.Code == SmpAdiParamCode.SerialOptionConnect && i[1].Contains("SND0"))
               {
-                p.NumericValue = (double)uint.MaxValue;
+                p.NumericValue = uint.MaxValue;
               }
               // SMP 64 bit integers are cast wrongly to double and must be handled separately.
               else if (p.Descriptor.Type == SmpDataType.DT_UINT64 || p.Descriptor.Type == SmpDataType.DT_INT64)
@@ -310,19 +310,19 @@ namespace Selvinex.SMP.Configuration
     /// </summary>
     public static void SaveParameters(String file, ModuleParameter[] parameters, SmpSwType firmware, ushort software, ushort hardware, string password, uint serial)
     {
-      ushort code = 0x0A0D;                                 // Line break (CR LF)
-      byte[] header = BitConverter.GetBytes(code);
+      ushort lineBreak = 0x0A0D;                            // Line break (CR LF)
+      byte[] content = BitConverter.GetBytes(lineBreak);
       ushort swType = (ushort)((byte)firmware << 8 | 2);    // According to SMP Format v1.0
 
       if (!string.IsNullOrWhiteSpace(password))
       {
-        ushort extendedHardware = (hardware / 10 % 2 == 1 ? (ushort)(hardware - 10) : hardware);
+        ushort keyHardwareVersion = (hardware / 10 % 2 == 1 ? (ushort)(hardware - 10) : hardware);
 
         // Initialize the 12 bytes containing module data in little-endian and big-endian format.
         byte[][] fields = new byte[][]
         { 
-          BitConverter.GetBytes(swType), BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION), BitConverter.GetBytes(extendedHardware),
-          Bytes.SwapPairs(BitConverter.GetBytes(swType)), Bytes.SwapPairs(BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION)), Bytes.SwapPairs(BitConverter.GetBytes(extendedHardware))
+          BitConverter.GetBytes(swType), BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION), BitConverter.GetBytes(keyHardwareVersion),
+          Bytes.SwapPairs(BitConverter.GetBytes(swType)), Bytes.SwapPairs(BitConverter.GetBytes(ModuleConfiguration.FORMAT_VERSION)), Bytes.SwapPairs(BitConverter.GetBytes(keyHardwareVersion))
         };
 
         // Combine the common 12 bytes with either the software type and format version or the serial number in little-endian format.
@@ -335,11 +335,11 @@ namespace Selvinex.SMP.Configuration
         byte[] passwordBlock = new byte[16];
         Strings.ToNullTerminated(password, passwordBlock);
 
-        header = Bytes.Combine(new byte[][] {
-          header,
+        content = Bytes.Combine(new byte[][] {
+          content,
           Encoding.ASCII.GetBytes(String.Format("//Parameter {0}\r\n", ((ushort)SmpAdiParamCode.Password).ToString("X"))),
           new Aes16(moduleData).Encrypt(passwordBlock),
-          BitConverter.GetBytes(code)});
+          BitConverter.GetBytes(lineBreak)});
       }
 
       foreach (ModuleParameter i in parameters)
@@ -348,7 +348,7 @@ namespace Selvinex.SMP.Configuration
         {
           string value = (i.IsValid ? (i.Descriptor.Type == SmpDataType.DT_BOOL ? (i.NumericValue != 0).ToString().ToLower() : (i.IsNumeric ? i.NumericValue.ToString("0.############", CultureInfo.InvariantCulture) : i.TextValue)) : String.Empty);
 
-          header = Bytes.Combine(header, Encoding.ASCII.GetBytes(String.Format("0x{0}={1}\r\n", ((ushort)i.Descriptor.Code).ToString("X"), value, i.Descriptor.Code.ToString())), BitConverter.GetBytes(code));
+          content = Bytes.Combine(content, Encoding.ASCII.GetBytes(String.Format("0x{0}={1}\r\n", ((ushort)i.Descriptor.Code).ToString("X"), value, i.Descriptor.Code.ToString())), BitConverter.GetBytes(lineBreak));
         }
       }
 
@@ -362,9 +362,9 @@ namespace Selvinex.SMP.Configuration
 
       // Calculate the module flash checksum.
       // See {D22A9731-50EE-41e4-8A9B-4CFB6081B571}_Beschreibung SMP Datenformat OBMENO.pdf
-      Array.ForEach(header, delegate(byte i) { fileHeader.Checksum += i; });
+      Array.ForEach(content, delegate(byte i) { fileHeader.Checksum += i; });
 
-      File.WriteAllBytes(file, Bytes.Combine(Bytes.FromStructure(fileHeader), header));
+      File.WriteAllBytes(file, Bytes.Combine(Bytes.FromStructure(fileHeader), content));
     }
 
     /// <summary>
@@ -389,15 +389,15 @@ namespace Selvinex.SMP.Configuration
     public static void SaveParameters(String file, ModuleParameter[] parameters)
     {
       // Get the firmware type.
-      ModuleParameter p = Array.Find(parameters, delegate(ModuleParameter i) { return (i.Descriptor.Code == SmpAdiParamCode.SwType); });
+      ModuleParameter firmwareParameter = Array.Find(parameters, delegate(ModuleParameter i) { return (i.Descriptor.Code == SmpAdiParamCode.SwType); });
 
       // Get the software version.
-      ModuleParameter q = Array.Find(parameters, delegate(ModuleParameter i) { return (i.Descriptor.Code == SmpAdiParamCode.SwVersionOptionConnect); });
+      ModuleParameter softwareParameter = Array.Find(parameters, delegate(ModuleParameter i) { return (i.Descriptor.Code == SmpAdiParamCode.SwVersionOptionConnect); });
 
       // Get the hardware version.
-      ModuleParameter r = Array.Find(parameters, delegate(ModuleParameter i) { return (i.Descriptor.Code == SmpAdiParamCode.HwVersionOptionConnect); });
+      ModuleParameter hardwareParameter = Array.Find(parameters, delegate(ModuleParameter i) { return (i.Descriptor.Code == SmpAdiParamCode.HwVersionOptionConnect); });
 
-      SaveParameters(file, parameters, (SmpSwType)(byte)p.NumericValue, (ushort)q.NumericValue, (ushort)r.NumericValue);
+      SaveParameters(file, parameters, (SmpSwType)(byte)firmwareParameter.NumericValue, (ushort)softwareParameter.NumericValue, (ushort)hardwareParameter.NumericValue);
     }
 
     /// <summary>
@@ -428,24 +428,24 @@ namespace Selvinex.SMP.Configuration
     /// </summary>
     public int CompareByWritingOrder(ModuleParameter parameter1, ModuleParameter parameter2)
     {
-      int c1 = Array.FindIndex(Specification.WritingOrderStart, delegate(SmpAdiParamCode i) { return (i == parameter1.Descriptor.Code); });
-      int c2 = Array.FindIndex(Specification.WritingOrderStart, delegate(SmpAdiParamCode i) { return (i == parameter2.Descriptor.Code); });
-      int c3 = Array.FindIndex(Specification.WritingOrderEnd, delegate(SmpAdiParamCode i) { return (i == parameter1.Descriptor.Code); });
-      int c4 = Array.FindIndex(Specification.WritingOrderEnd, delegate(SmpAdiParamCode i) { return (i == parameter2.Descriptor.Code); });
+      int index1First = Array.FindIndex(Specification.WritingOrderStart, delegate(SmpAdiParamCode i) { return (i == parameter1.Descriptor.Code); });
+      int index2First = Array.FindIndex(Specification.WritingOrderStart, delegate(SmpAdiParamCode i) { return (i == parameter2.Descriptor.Code); });
+      int index1Last = Array.FindIndex(Specification.WritingOrderEnd, delegate(SmpAdiParamCode i) { return (i == parameter1.Descriptor.Code); });
+      int index2Last = Array.FindIndex(Specification.WritingOrderEnd, delegate(SmpAdiParamCode i) { return (i == parameter2.Descriptor.Code); });
 
-      if (c1 >= 0 && c2 >= 0)
+      if (index1First >= 0 && index2First >= 0)
       {
-        return (c1.CompareTo(c2));
+        return (index1First.CompareTo(index2First));
       }
-      else if (c3 >= 0 && c4 >= 0)
+      else if (index1Last >= 0 && index2Last >= 0)
       {
-        return (c3.CompareTo(c4));
+        return (index1Last.CompareTo(index2Last));
       }
-      else if (c1 >= 0 || c4 >= 0)
+      else if (index1First >= 0 || index2Last >= 0)
       {
         return (-1);
       }
-      else if (c2 >= 0 || c3 >= 0)
+      else if (index2First >= 0 || index1Last >= 0)
       {
         return (1);
       }

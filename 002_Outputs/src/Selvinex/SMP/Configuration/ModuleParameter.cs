@@ -346,7 +346,7 @@ namespace Selvinex.SMP.Configuration
                 break;
 
             case SmpDataType.DT_UINT16:
-                Data = BitConverter.GetBytes((ushort)Convert.ToUInt16(value));
+                Data = BitConverter.GetBytes(Convert.ToUInt16(value));
                 break;
 
             case SmpDataType.DT_INT16:
@@ -354,7 +354,7 @@ namespace Selvinex.SMP.Configuration
                 break;
 
             case SmpDataType.DT_UINT32:
-                Data = BitConverter.GetBytes((uint)Convert.ToUInt32(value));
+                Data = BitConverter.GetBytes(Convert.ToUInt32(value));
                 break;
 
             case SmpDataType.DT_INT32:
@@ -362,7 +362,7 @@ namespace Selvinex.SMP.Configuration
                 break;
 
             case SmpDataType.DT_UINT64:
-                Data = BitConverter.GetBytes((ulong)Convert.ToUInt64(value));
+                Data = BitConverter.GetBytes(Convert.ToUInt64(value));
                 break;
 
             case SmpDataType.DT_INT64:
@@ -382,7 +382,7 @@ namespace Selvinex.SMP.Configuration
                 break;
 
             case SmpDataType.DT_ENUM:
-                Data = BitConverter.GetBytes((ushort)Convert.ToUInt16(value));
+                Data = BitConverter.GetBytes(Convert.ToUInt16(value));
                 break;
 
             case SmpDataType.DT_VAR32:

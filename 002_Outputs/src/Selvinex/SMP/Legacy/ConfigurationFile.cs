@@ -55,10 +55,10 @@ namespace Selvinex.SMP.Legacy
                     ushort code;
 
                     // Constructs identifier text, from which segmentation is obtained.
-                    string identifier = Strings.FromNullTerminated(line, 2, line.Length - 2);
+                    string text = Strings.FromNullTerminated(line, 2, line.Length - 2);
 
                     // Divides the identifier text into segments at its separators.
-                    string[] segments = identifier.Split(new string[] { ",", "#", "^" }, System.StringSplitOptions.None);
+                    string[] segments = text.Split(new string[] { ",", "#", "^" }, System.StringSplitOptions.None);
 
                     if (segments.Length >= 2 && ushort.TryParse(segments[0].Trim(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out code))
                     {
@@ -70,11 +70,11 @@ namespace Selvinex.SMP.Legacy
                             parameter.Tag = string.Empty;
 
                             // Check for error code extension.
-                            byte number;
+                            byte error;
 
                             if (segments[1].IndexOf(".Status", System.StringComparison.InvariantCultureIgnoreCase) >= 0 &&
-                                byte.TryParse(segments[1].Substring(segments[1].IndexOf("Bit.") + 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out number))
-                                parameter.Tag = ((SmpErrorCode)number).ToString();
+                                byte.TryParse(segments[1].Substring(segments[1].IndexOf("Bit.") + 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out error))
+                                parameter.Tag = ((SmpErrorCode)error).ToString();
                             else
                             {
                                 // Take over the stored value.
@@ -91,8 +91,8 @@ namespace Selvinex.SMP.Legacy
 
                                 // Check for error code extension.
                                 if (segments.Length > 2 && segments[2].IndexOf(".Valid", System.StringComparison.InvariantCultureIgnoreCase) >= 0 &&
-                                    byte.TryParse(segments[2].Substring(segments[2].IndexOf("Bit.") + 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out number))
-                                    parameter.Tag = ((SmpErrorCode)number).ToString();
+                                    byte.TryParse(segments[2].Substring(segments[2].IndexOf("Bit.") + 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out error))
+                                    parameter.Tag = ((SmpErrorCode)error).ToString();
                                 else if (parameter.Validity != ConfigurationParameterDataValidity.Ok)
                                     parameter.Tag = segments[1].Trim();
                             }
@@ -172,39 +172,36 @@ namespace Selvinex.SMP.Legacy
             byte[] content = System.BitConverter.GetBytes(LINE_BREAK);
 
             // Prepare the version set from the sw-type release.
-            ushort versions = (ushort)(2 | ((byte)release << 8));
+            ushort swType = (ushort)(2 | ((byte)release << 8));
 
             if (password != null)
             {
                 // Build the data set from the versions and the hardware revision, encrypt it
                 // and write it as the first line of the content.
-                ushort obscured = hardware / 10 % 2 == 1 ? (ushort)(hardware - 10) : hardware;
+                ushort keyHardwareVersion = hardware / 10 % 2 == 1 ? (ushort)(hardware - 10) : hardware;
 
-                byte[] set = Bytes.Combine(new byte[][]
+                byte[] moduleData = Bytes.Combine(new byte[][]
                     {
                         // Write according to Intel notation.
-                        BitConverter.GetBytes(versions), BitConverter.GetBytes(format), BitConverter.GetBytes(obscured),
+                        BitConverter.GetBytes(swType), BitConverter.GetBytes(format), BitConverter.GetBytes(keyHardwareVersion),
                         // Write with swapped byte pairs.
-                        Bytes.SwapPairs(BitConverter.GetBytes(versions)), Bytes.SwapPairs(BitConverter.GetBytes(format)), Bytes.SwapPairs(BitConverter.GetBytes(obscured))
+                        Bytes.SwapPairs(BitConverter.GetBytes(swType)), Bytes.SwapPairs(BitConverter.GetBytes(format)), Bytes.SwapPairs(BitConverter.GetBytes(keyHardwareVersion))
                     });
 
                 if (serial != 0)
                     // Bind the data set to the serial number.
-                    set = Bytes.Combine(set, BitConverter.GetBytes(serial)); else
-                    set = Bytes.Combine(set, BitConverter.GetBytes(versions), BitConverter.GetBytes(format));
+                    moduleData = Bytes.Combine(moduleData, BitConverter.GetBytes(serial)); else
+                    moduleData = Bytes.Combine(moduleData, BitConverter.GetBytes(swType), BitConverter.GetBytes(format));
 
                 // Create a 128-bit block from the password.
-                byte[] key = new byte[16];
+                byte[] passwordBlock = new byte[16];
 
-                Strings.ToNullTerminated(password, key);
+                Strings.ToNullTerminated(password, passwordBlock);
 
-                // Create the encrypted block line.
-                byte[] block = Bytes.Combine(content,
-                    Encoding.ASCII.GetBytes(string.Format(@"0x{0},-046010,64802", ((ushort)32218).ToString("x4"))),
-                    new Aes16(set).Encrypt(key), BitConverter.GetBytes(LINE_BREAK));
-
-                // Start the content with the encrypted block.
-                content = block;
+                // Start the content with the encrypted block line.
+                content = Bytes.Combine(content,
+                    Encoding.ASCII.GetBytes(string.Format(@"0x{0},-046010,64802", ((ushort)SmpAdiParamCode.User).ToString("x4"))),
+                    new Aes16(moduleData).Encrypt(passwordBlock), BitConverter.GetBytes(LINE_BREAK));
             }
 
             foreach (ConfigurationParameter parameter in parameters)

@@ -21,8 +21,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				UInt32 val = value;
-				this.Data = BitConverter.GetBytes(val);
+				this.Data = BitConverter.GetBytes(value);
 			}
 		}
 
@@ -38,8 +37,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Value = UInt32.Parse(str);
+				this.Value = UInt32.Parse(value);
 			}
 		}
 
@@ -64,12 +62,11 @@ namespace Selvinex.SMP.Legacy
 		{
 			get
 			{
-				return (Decimal) this.Value;
+				return this.Value;
 			}
 			set
 			{
-				Decimal val = value;
-				this.Value = Convert.ToUInt32(val);
+				this.Value = Convert.ToUInt32(value);
 			}
 		}
 

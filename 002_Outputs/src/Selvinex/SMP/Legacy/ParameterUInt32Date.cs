@@ -71,8 +71,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Date = DateTime.Parse(str);
+				this.Date = DateTime.Parse(value);
 			}
 		}
 
@@ -83,8 +82,7 @@ namespace Selvinex.SMP.Legacy
 				if (base.Validity != ConfigurationParameterDataValidity.Ok)
 					{ return base.Validity; }
 
-				Int32 year = this.Year;
-				if (!Utils.IsValidDate(year, this.Month, this.Day))
+				if (!Utils.IsValidDate(this.Year, this.Month, this.Day))
 					{ return ConfigurationParameterDataValidity.InvalidValue; }
 
 				return base.Validity;
@@ -99,8 +97,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				base.Text = str;
+				base.Text = value;
 			}
 		}
 

@@ -69,8 +69,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Time = TimeSpan.Parse(str);
+				this.Time = TimeSpan.Parse(value);
 			}
 		}
 
@@ -81,8 +80,7 @@ namespace Selvinex.SMP.Legacy
 				if (base.Validity != ConfigurationParameterDataValidity.Ok)
 					{ return base.Validity; }
 
-				Int32 hours = this.Hours;
-				if (!Selvinex.Common.Utils.IsValidTime(hours, this.Minutes, this.Seconds))
+				if (!Selvinex.Common.Utils.IsValidTime(this.Hours, this.Minutes, this.Seconds))
 					{ return ConfigurationParameterDataValidity.InvalidValue; }
 
 				return base.Validity;
@@ -97,8 +95,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				base.Text = str;
+				base.Text = value;
 			}
 		}
 

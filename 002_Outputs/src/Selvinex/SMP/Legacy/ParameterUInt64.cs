@@ -21,8 +21,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				UInt64 val = value;
-				this.Data = BitConverter.GetBytes(val);
+				this.Data = BitConverter.GetBytes(value);
 			}
 		}
 
@@ -38,8 +37,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Value = UInt64.Parse(str);
+				this.Value = UInt64.Parse(value);
 			}
 		}
 
@@ -64,12 +62,11 @@ namespace Selvinex.SMP.Legacy
 		{
 			get
 			{
-				return (Decimal) this.Value;
+				return this.Value;
 			}
 			set
 			{
-				Decimal val = value;
-				this.Value = Convert.ToUInt64(val);
+				this.Value = Convert.ToUInt64(value);
 			}
 		}
 

@@ -19,8 +19,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Value = UInt64.Parse(str.Replace("0x", String.Empty), NumberStyles.HexNumber);
+				this.Value = UInt64.Parse(value.Replace("0x", String.Empty), NumberStyles.HexNumber);
 			}
 		}
 
@@ -32,8 +31,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				base.Text = str;
+				base.Text = value;
 			}
 		}
 

@@ -55,8 +55,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Mac = PhysicalAddress.Parse(str.Replace("-", String.Empty));
+				this.Mac = PhysicalAddress.Parse(value.Replace("-", String.Empty));
 			}
 		}
 
@@ -68,8 +67,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Value = UInt64.Parse(str.Replace("0x", String.Empty), System.Globalization.NumberStyles.HexNumber);
+				this.Value = UInt64.Parse(value.Replace("0x", String.Empty), System.Globalization.NumberStyles.HexNumber);
 			}
 		}
 

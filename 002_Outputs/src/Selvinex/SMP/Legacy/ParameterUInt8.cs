@@ -21,8 +21,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				Byte[] unkown = new[] { value };
-				this.Data = unkown; 
+				this.Data = new[] { value };
 			}
 		}
 
@@ -38,8 +37,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Value = Byte.Parse(str);
+				this.Value = Byte.Parse(value);
 			}
 		}
 
@@ -64,12 +62,11 @@ namespace Selvinex.SMP.Legacy
 		{
 			get
 			{
-				return (Decimal) this.Value;
+				return this.Value;
 			}
 			set
 			{
-				Decimal val = value;
-				this.Value = Convert.ToByte(val);
+				this.Value = Convert.ToByte(value);
 			}
 		}
 

@@ -20,10 +20,10 @@ namespace Selvinex.SMP.Legacy
 		public ParameterUInt8Error(SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group)
 			: base(SmpDataType.DT_UINT8, code, read, write, group, new Enum[0])
 		{
-			var tmp = new List<KeyParameterValueKey>();
-			foreach (SmpErrorCode c in Enum.GetValues(typeof(SmpErrorCode)))
-				{ tmp.Add(new KeyParameterValueKey(Convert.ToDecimal(c), c.ToString())); }
-			Keys = tmp.ToArray();
+			var keys = new List<KeyParameterValueKey>();
+			foreach (SmpErrorCode error in Enum.GetValues(typeof(SmpErrorCode)))
+				{ keys.Add(new KeyParameterValueKey(Convert.ToDecimal(error), error.ToString())); }
+			Keys = keys.ToArray();
 		}
 
 		#endregion
@@ -58,12 +58,11 @@ namespace Selvinex.SMP.Legacy
 		{
 			get
 			{
-				return (Decimal) this.Data[0];
+				return this.Data[0];
 			}
 			set
 			{
-				Byte[] tmp = new[] { Convert.ToByte(value) };
-				this.Data = tmp; 
+				this.Data = new[] { Convert.ToByte(value) };
 			}
 		}
 

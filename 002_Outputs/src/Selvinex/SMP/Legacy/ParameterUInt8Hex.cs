@@ -18,8 +18,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				this.Value = Byte.Parse(str.Replace("0x", String.Empty), NumberStyles.HexNumber);
+				this.Value = Byte.Parse(value.Replace("0x", String.Empty), NumberStyles.HexNumber);
 			}
 		}
 
@@ -31,8 +30,7 @@ namespace Selvinex.SMP.Legacy
 			}
 			set
 			{
-				String str = value;
-				base.Text = str;
+				base.Text = value;
 			}
 		}
 

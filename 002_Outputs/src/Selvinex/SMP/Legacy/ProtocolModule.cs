@@ -96,7 +96,7 @@ namespace Selvinex.SMP.Legacy
 				if (InfoView.ParseBoardType(summary.FirmwareIdentifier) == InfoViewBoardType.Pta)
 				{
 					// Try to read the basic configuration state.
-					request = new RequestMessage(address, (SmpCmdCode)128, new byte[] { 254 });
+					request = new RequestMessage(address, SmpCmdCode.GET_CONFIG, new byte[] { (byte)SmpParamList.SECT_CONFIG });
 					if (!socket.Query(request, out response))
 					{
 						throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.NoResponse, new object[] { request.Address, request.Command }), new string[0]);
@@ -137,7 +137,7 @@ namespace Selvinex.SMP.Legacy
 			{
 				if (command != SmpCmdCode.CMD_FAST_STOP)
 				{
-					if (command != SmpCmdCode.CMD_HWTEST || request.Length != 2 || global::System.BitConverter.ToUInt16(request, 0) != 0xFFFF)
+					if (command != SmpCmdCode.CMD_HWTEST || request.Length != 2 || global::System.BitConverter.ToUInt16(request, 0) != (ushort)SmpTestCode.TEST_END)
 					{
 						throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, new object[] { Address, command, (response as ErrorNotification).Error }), new string[0]);
 					}
@@ -260,12 +260,12 @@ namespace Selvinex.SMP.Legacy
 		/// <exception cref="ErrorInfo" />
 		public byte[] HardwareTest(SmpTestCode code, byte[] parameters, byte response)
 		{
-			byte[] data = this.Execute((SmpCmdCode)241, Bytes.Combine(new byte[][] { global::System.BitConverter.GetBytes((ushort)code), parameters }), (byte)(response + 2));
+			byte[] data = this.Execute(SmpCmdCode.CMD_HWTEST, Bytes.Combine(new byte[][] { global::System.BitConverter.GetBytes((ushort)code), parameters }), (byte)(response + 2));
 			if (data[data.Length - 2] != (int)code)
 			{
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, new object[] { Address, code, (SmpTestCode)data[data.Length - 2] }), new string[0]);
 			}
-			return Bytes.Extract(data, (int)response);
+			return Bytes.Extract(data, response);
 		}
 
 		/// <exception cref="ErrorInfo" />
@@ -277,7 +277,7 @@ namespace Selvinex.SMP.Legacy
 		{
 			if (code == SmpTestCode.TEST_END)
 			{
-				this.Execute((SmpCmdCode)241, global::System.BitConverter.GetBytes((ushort)code));
+				this.Execute(SmpCmdCode.CMD_HWTEST, global::System.BitConverter.GetBytes((ushort)code));
 				return;
 			}
 			this.HardwareTest(code, 2);
@@ -352,7 +352,7 @@ namespace Selvinex.SMP.Legacy
 		{
 			byte[] request = new byte[5];
 			request[4] = 0x07;
-			byte[] response = this.Execute((SmpCmdCode)149, request, 14);
+			byte[] response = this.Execute(SmpCmdCode.GET_STATE, request, 14);
 			position = (this.Configuration.IntegerUnits == false) ? global::System.BitConverter.ToSingle(response, 0) : global::System.BitConverter.ToInt32(response, 0);
 			velocity = (this.Configuration.IntegerUnits == false) ? global::System.BitConverter.ToSingle(response, 4) : global::System.BitConverter.ToInt32(response, 4);
 			current = (this.Configuration.IntegerUnits == false) ? global::System.BitConverter.ToSingle(response, 8) : global::System.BitConverter.ToInt32(response, 8);
@@ -364,8 +364,8 @@ namespace Selvinex.SMP.Legacy
 		public void SetConfiguration(PtaConfiguration configuration)
 		{
 			configuration.AdjustChecksums(this.Summary.FirmwareVersion);
-			byte[] response = this.Execute((SmpCmdCode)129, Bytes.Combine(new byte[][] { new byte[] { 0xFE }, configuration.ToBytes() }), 3);
-			if (response[response.Length - 1] != 0xFE)
+			byte[] response = this.Execute(SmpCmdCode.SET_CONFIG, Bytes.Combine(new byte[][] { new byte[] { (byte)SmpParamList.SECT_CONFIG }, configuration.ToBytes() }), 3);
+			if (response[response.Length - 1] != (byte)SmpParamList.SECT_CONFIG)
 			{
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, new object[] { this.Address, SmpParamList.SECT_CONFIG, (SmpParamList)response[response.Length - 1] }), new string[0]);
 			}
@@ -374,7 +374,7 @@ namespace Selvinex.SMP.Legacy
 
 		/// <exception cref="ErrorInfo" />
 		public void RefreshConfiguration()
-		{ this.Configuration = PtaConfiguration.Create(this.Execute((SmpCmdCode)128, new byte[] { 0xFE }, (byte)(PtaConfiguration.DATA_LENGTH + 1)), 1); }
+		{ this.Configuration = PtaConfiguration.Create(this.Execute(SmpCmdCode.GET_CONFIG, new byte[] { (byte)SmpParamList.SECT_CONFIG }, (byte)(PtaConfiguration.DATA_LENGTH + 1)), 1); }
 
 		/// <exception cref="ErrorInfo" />
 		public void CalibrateSensors(out ushort a, out ushort b)
@@ -395,7 +395,7 @@ namespace Selvinex.SMP.Legacy
 		/// <exception cref="ErrorInfo" />
 		public void SetParameter(SmpParamList code, SmpDataType type, byte[] value)
 		{
-			byte[] response = this.Execute((SmpCmdCode)131, Bytes.Combine(new byte[][] { global::System.BitConverter.GetBytes((ushort)code), new byte[] { (byte)type }, value }), 4);
+			byte[] response = this.Execute(SmpCmdCode.SET_CONFIG_EXT, Bytes.Combine(new byte[][] { global::System.BitConverter.GetBytes((ushort)code), new byte[] { (byte)type }, value }), 4);
 			if (response[2] != (int)code)
 			{
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, new object[] { this.Address, code, (SmpParamList)response[2] }), new string[0]);

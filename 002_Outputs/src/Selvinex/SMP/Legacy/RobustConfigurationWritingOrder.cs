@@ -48,16 +48,14 @@ namespace Selvinex.SMP.Legacy
 			};
 		public int Compare(ConfigurationParameter parameter1, ConfigurationParameter parameter2)
 		{
-			Boolean ShouldBeFirst1(SmpAdiParamCode i) => i == parameter1.Code;
-			Boolean ShouldBeFirst2(SmpAdiParamCode i) => i == parameter2.Code;
-			Boolean ShouldBeLast1(SmpAdiParamCode i) => i == parameter1.Code;
-			Boolean ShouldBeLast2(SmpAdiParamCode i) => i == parameter2.Code;
+			Boolean IsCodeOfParameter1(SmpAdiParamCode i) => i == parameter1.Code;
+			Boolean IsCodeOfParameter2(SmpAdiParamCode i) => i == parameter2.Code;
 
 			// Get the ordinal positions of the parameters, if they exist.
-			Int32 index1First = Array.FindIndex(writingFirst, ShouldBeFirst1),
-			      index2First = Array.FindIndex(writingFirst, ShouldBeFirst2),
-			      index1Last = Array.FindIndex(writingLast, ShouldBeLast1),
-			      index2Last = Array.FindIndex(writingLast, ShouldBeLast2);
+			Int32 index1First = Array.FindIndex(writingFirst, IsCodeOfParameter1),
+			      index2First = Array.FindIndex(writingFirst, IsCodeOfParameter2),
+			      index1Last = Array.FindIndex(writingLast, IsCodeOfParameter1),
+			      index2Last = Array.FindIndex(writingLast, IsCodeOfParameter2);
 
 			// If both parameters need to be written first, sort them accordingly.
 			if(index1First >= 0 && index2First >= 0) return index1First.CompareTo(index2First);

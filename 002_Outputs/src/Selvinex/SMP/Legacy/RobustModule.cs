@@ -133,23 +133,23 @@ namespace Selvinex.SMP.Legacy
 		}
 		public void SetParameter(ConfigurationParameter parameter)
 		{
-			Byte[] header = Bytes.Combine(BitConverter.GetBytes((UInt16) parameter.Code), new[] { (Byte) parameter.Type });
+			Byte[] request = Bytes.Combine(BitConverter.GetBytes((UInt16) parameter.Code), new[] { (Byte) parameter.Type });
 
 			// If the parameter data size constant (then the data length does not have to be specified).
 			Int32 expectedDataSize;
 			if(ParameterData.HasConstantValueSize(parameter.Type, out expectedDataSize))
 			{
-				header = Bytes.Combine(header, parameter.Data);
+				request = Bytes.Combine(request, parameter.Data);
 			}
 			else // Otherwise, specify the data length before appending the data.
 			{
-				header = Bytes.Combine(header, new Byte[] { (Byte) parameter.Data.Length }, parameter.Data);
+				request = Bytes.Combine(request, new Byte[] { (Byte) parameter.Data.Length }, parameter.Data);
 			}
 
 			Thread.Sleep(10);
 			ResponseMessage response;
 
-			if(!this.Socket.Query(new RequestMessage(this.Address, SmpCmdCode.SET_CONFIG_EXT, header), out response))
+			if(!this.Socket.Query(new RequestMessage(this.Address, SmpCmdCode.SET_CONFIG_EXT, request), out response))
 			{
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.NoResponse, this.Address, parameter.Code));
 			}

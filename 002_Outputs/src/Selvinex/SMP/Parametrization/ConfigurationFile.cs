@@ -141,25 +141,25 @@ namespace Selvinex.SMP.Parametrization
         {
             // encode the data lines
             string xml = @"<?xml version=""1.0"" encoding=""{0}""?>";
-            ushort header = 0x0A0D;
-            byte[] headerbytes = BitConverter.GetBytes(header);
+            ushort lineBreak = 0x0A0D;
+            byte[] content = BitConverter.GetBytes(lineBreak);
             ushort releaseWord = (ushort)(2 | (byte)release << 8);
 
             // create password state line if needed
             if (password != null)
             {
                 // calculate encryption key (hardware version 3.1 uses 2.1's key)
-                ushort findHardware = hardware / 10 % 2 == 1 ? (ushort)(hardware - 10) : hardware;
+                ushort keyHardwareVersion = hardware / 10 % 2 == 1 ? (ushort)(hardware - 10) : hardware;
                 byte[] key = Bytes.Combine(
                     // big endian version of data
                     BitConverter.GetBytes(releaseWord),
                     BitConverter.GetBytes(format),
-                    BitConverter.GetBytes(findHardware),
+                    BitConverter.GetBytes(keyHardwareVersion),
 
                     // little endian version of data
                     Bytes.SwapPairs(BitConverter.GetBytes(releaseWord)),
                     Bytes.SwapPairs(BitConverter.GetBytes(format)),
-                    Bytes.SwapPairs(BitConverter.GetBytes(findHardware))
+                    Bytes.SwapPairs(BitConverter.GetBytes(keyHardwareVersion))
                 );
 
                 // append serial if exists
@@ -169,30 +169,30 @@ namespace Selvinex.SMP.Parametrization
                     key = Bytes.Combine(key, BitConverter.GetBytes(releaseWord), BitConverter.GetBytes(format));
 
                 // encrypt with key
-                byte[] checker = new byte[16];
-                Strings.ToNullTerminated(password, checker);
-                headerbytes = Bytes.Combine(
-                    headerbytes,
-                    Encoding.ASCII.GetBytes(string.Format(xml, ((ushort)0x7DDA).ToString("X4"))),
-                    new Aes16(key).Encrypt(checker),
-                    BitConverter.GetBytes(header)
+                byte[] passwordBlock = new byte[16];
+                Strings.ToNullTerminated(password, passwordBlock);
+                content = Bytes.Combine(
+                    content,
+                    Encoding.ASCII.GetBytes(string.Format(xml, ((ushort)SmpAdiParamCode.User).ToString("X4"))),
+                    new Aes16(key).Encrypt(passwordBlock),
+                    BitConverter.GetBytes(lineBreak)
                 );
             }
 
             // create parameter lines
             foreach (ConfigurationParameter i in parameters)
             {
-                headerbytes = Bytes.Combine(
-                    headerbytes,
+                content = Bytes.Combine(
+                    content,
                     Encoding.ASCII.GetBytes(string.Format("0x{0}, Data: {1} -> {2}", ((ushort)i.Code).ToString("X4"), i.Storage, i.Code.ToString())),
-                    BitConverter.GetBytes(header)
+                    BitConverter.GetBytes(lineBreak)
                 );
             }
 
             // calculate checksum and write file
-            uint crc = 0;
-            Array.ForEach(headerbytes, i => crc += i);
-            File.WriteAllBytes(file, Bytes.Combine(Bytes.FromStructure(new ConfigurationFileHeader(ConfigurationFileType.SetConfig, release, format, software, hardware, crc)), headerbytes));
+            uint checksum = 0;
+            Array.ForEach(content, i => checksum += i);
+            File.WriteAllBytes(file, Bytes.Combine(Bytes.FromStructure(new ConfigurationFileHeader(ConfigurationFileType.SetConfig, release, format, software, hardware, checksum)), content));
         }
 
         /// <summary>

@@ -23,10 +23,10 @@ namespace Selvinex.SMP.Parametrization
         protected KeyParameter(SmpDataType type, SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group, Enum[] items)
             : base(type, code, read, write, group)
         {
-            List<KeyParameterValueKey> t = new List<KeyParameterValueKey>();
+            List<KeyParameterValueKey> keys = new List<KeyParameterValueKey>();
             foreach (Enum i in items)
-                t.Add(new KeyParameterValueKey(Convert.ToDecimal(i), Localizer.GetString(i)));
-            this.Keys = t.ToArray();
+                keys.Add(new KeyParameterValueKey(Convert.ToDecimal(i), Localizer.GetString(i)));
+            this.Keys = keys.ToArray();
         }
 
         #endregion Constructors

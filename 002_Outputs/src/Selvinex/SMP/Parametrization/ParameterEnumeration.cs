@@ -26,7 +26,7 @@ namespace Selvinex.SMP.Parametrization
         /// </summary>
         public override decimal Number
         {
-            get { return (Decimal)BitConverter.ToUInt16(this.Data, 0); }
+            get { return BitConverter.ToUInt16(this.Data, 0); }
             set { this.Data = BitConverter.GetBytes(Convert.ToUInt16(value)); }
         }
 

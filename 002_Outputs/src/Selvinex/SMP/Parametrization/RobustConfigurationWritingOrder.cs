@@ -43,21 +43,21 @@ namespace Selvinex.SMP.Parametrization
 		};
 		public int Compare(ConfigurationParameter parameter1, ConfigurationParameter parameter2)
 		{
-			int index1 = Array.FindIndex(writingFirst, i => i == parameter1.Code);
-			int index2 = Array.FindIndex(writingFirst, i => i == parameter2.Code);
-			int index3 = Array.FindIndex(writingLast, i => i == parameter1.Code);
-			int index4 = Array.FindIndex(writingLast, i => i == parameter2.Code);
+			int index1First = Array.FindIndex(writingFirst, i => i == parameter1.Code);
+			int index2First = Array.FindIndex(writingFirst, i => i == parameter2.Code);
+			int index1Last = Array.FindIndex(writingLast, i => i == parameter1.Code);
+			int index2Last = Array.FindIndex(writingLast, i => i == parameter2.Code);
 
-			if (index1 >= 0 && index2 >= 0)
-				return index1.CompareTo(index2);
-			if (index3 >= 0 && index4 >= 0)
-				return index3.CompareTo(index4);
-			if (index1 >= 0 || index4 >= 0)
+			if (index1First >= 0 && index2First >= 0)
+				return index1First.CompareTo(index2First);
+			if (index1Last >= 0 && index2Last >= 0)
+				return index1Last.CompareTo(index2Last);
+			if (index1First >= 0 || index2Last >= 0)
 				return -1;
-			if (index2 >= 0 || index3 >= 0)
+			if (index2First >= 0 || index1Last >= 0)
 				return 1;
 
-			return ((System.Enum)parameter1.Code).CompareTo(parameter2.Code);
+			return parameter1.Code.CompareTo(parameter2.Code);
 		}
 	}
 }
