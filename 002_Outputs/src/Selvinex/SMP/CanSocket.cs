@@ -167,13 +167,13 @@ namespace Selvinex.SMP
                 if (ValidFragment(frame.Data, CanPort.LENGTH))
                 {
                     List<CanFrame> frames = buffer[(byte)frame.Identifier];
-                    if (frame.Data[1] == 0x84)
+                    if (frame.Data[1] == (byte)SmpCmdCode.FRAG_START)
                     {
                         FlushFragmentation(frames);
                         frames.Add(frame);
                         expiration = DateTime.Now.AddSeconds(1);
                     }
-                    else if (frame.Data[1] == 0x85)
+                    else if (frame.Data[1] == (byte)SmpCmdCode.FRAG_MIDDLE)
                     {
                         if (frames.Count > 0 && (frames[frames.Count - 1].Data[0] - frame.Data[0]) == (frames[frames.Count - 1].Data.Length - 2))
                         {
@@ -186,18 +186,18 @@ namespace Selvinex.SMP
                             FlushFragmentation(frames);
                         }
                     }
-                    else if (frame.Data[1] == 0x86)
+                    else if (frame.Data[1] == (byte)SmpCmdCode.FRAG_END)
                     {
                         if (frames.Count > 0 && (frames[frames.Count - 1].Data[0] - frame.Data[0]) == (frames[frames.Count - 1].Data.Length - 2))
                         {
-                            byte[] data = new byte[(byte)frames[0].Data[0] - 1]; int length = frames[0].Data.Length - 3;
+                            byte[] data = new byte[frames[0].Data[0] - 1]; int length = frames[0].Data.Length - 3;
                             Buffer.BlockCopy(frames[0].Data, 3, data, 0, length);
                             for (int i = 1; i < frames.Count; i++)
                             {
                                 Buffer.BlockCopy(frames[i].Data, 2, data, length, frames[i].Data.Length - 2);
                                 length += frames[i].Data.Length - 2;
                             }
-                            Buffer.BlockCopy(frame.Data, 2, data, length, (byte)frame.Data[0]);
+                            Buffer.BlockCopy(frame.Data, 2, data, length, frame.Data[0]);
                             response = ResponseMessage.Interpret((byte)frame.Identifier, (SmpCmdCode)frames[0].Data[2], data);
                             frames.Clear();
                         }
@@ -210,7 +210,7 @@ namespace Selvinex.SMP
                     else
                     {
                         FlushFragmentation(frames);
-                        response = ResponseMessage.Interpret((byte)frame.Identifier, (SmpCmdCode)frame.Data[1], frame.Data, 2, (byte)frame.Data[0] - 1);
+                        response = ResponseMessage.Interpret((byte)frame.Identifier, (SmpCmdCode)frame.Data[1], frame.Data, 2, frame.Data[0] - 1);
                     }
                 }
                 else
@@ -260,7 +260,7 @@ namespace Selvinex.SMP
         protected override void QueryCommand(RequestMessage request, out ResponseMessage response)
         {
             Send(request);
-            DateTime started = DateTime.Now; DateTime ended = started.AddMilliseconds(Math.Max(request.Processing, 1000));
+            DateTime ended = DateTime.Now.AddMilliseconds(Math.Max(request.Processing, 1000));
             while (ended > DateTime.Now)
             {
                 if (Receive(out response) && request.CanTrigger(response)) return;
@@ -279,8 +279,8 @@ namespace Selvinex.SMP
             foreach (List<CanFrame> frames in buffer) frames.Clear();
             try { (Port as CanPort).Send(new CanFrame(0, 0)); }
             catch { System.Threading.Thread.Sleep(1000); }              //Кнопка сброса на подсос
-            for (uint token = 0; token <= byte.MaxValue; token++) (Port as CanPort).Send(new CanFrame(0x500 | token, new byte[] { 1, (byte)command }));
-            DateTime started = DateTime.Now; DateTime ended = started.AddSeconds(1);
+            for (uint address = 0; address <= byte.MaxValue; address++) (Port as CanPort).Send(new CanFrame(0x500 | address, new byte[] { 1, (byte)command }));
+            DateTime ended = DateTime.Now.AddSeconds(1);
             while (ended > DateTime.Now)
             {
                 System.Threading.Thread.Sleep(100);          //Ожидание сетевой задержки
@@ -388,7 +388,7 @@ namespace Selvinex.SMP
                     {
                         frame = new CanFrame(identifier, CanPort.LENGTH);
                         frame.Data[0] = (byte)(request.Data.Length + 1);
-                        frame.Data[1] = 0x84;
+                        frame.Data[1] = (byte)SmpCmdCode.FRAG_START;
                         frame.Data[2] = (byte)request.Command;
                         Buffer.BlockCopy(request.Data, i, frame.Data, 3, frame.Data.Length - 3);
                         i = i + frame.Data.Length - 3;
@@ -397,7 +397,7 @@ namespace Selvinex.SMP
                     {
                         frame = new CanFrame(identifier, CanPort.LENGTH);
                         frame.Data[0] = (byte)(request.Data.Length - i);
-                        frame.Data[1] = 0x85;
+                        frame.Data[1] = (byte)SmpCmdCode.FRAG_MIDDLE;
                         Buffer.BlockCopy(request.Data, i, frame.Data, 2, frame.Data.Length - 2);
                         i = i + frame.Data.Length - 2;
                     }
@@ -405,7 +405,7 @@ namespace Selvinex.SMP
                     {
                         frame = new CanFrame(identifier, (request.Data.Length - i + 2));
                         frame.Data[0] = (byte)(request.Data.Length - i);
-                        frame.Data[1] = 0x86;
+                        frame.Data[1] = (byte)SmpCmdCode.FRAG_END;
                         Buffer.BlockCopy(request.Data, i, frame.Data, 2, request.Data.Length - i);
                         i = request.Data.Length;
                     }

@@ -185,14 +185,14 @@ namespace Selvinex.SMP
                                     value = attribute.Value.StartsWith( "0x", StringComparison.InvariantCultureIgnoreCase ) ? UInt32.Parse( attribute.Value.Substring( 2 ), NumberStyles.HexNumber ) : UInt32.Parse( attribute.Value );
                                 }
 
-                                // Parse the comment
-                                String Comment = ((attribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_D]) != null) ? attribute.Value : String.Empty;
+                                // Parse the English name
+                                String English = ((attribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_D]) != null) ? attribute.Value : String.Empty;
 
-                                // Parse the unit
-                                String Unit = ((attribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_E]) != null) ? attribute.Value : String.Empty;
+                                // Parse the German name
+                                String German = ((attribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_E]) != null) ? attribute.Value : String.Empty;
 
                                 // Register an enumeration
-                                parsed.Add( new NamedValue<double>( value++, nickname, Comment, Unit, group ) );
+                                parsed.Add( new NamedValue<double>( value++, nickname, English, German, group ) );
                             }
                             catch( Exception )
                             {
@@ -236,7 +236,7 @@ namespace Selvinex.SMP
                             try
                             {
                                 // Parse all required informations
-                                SmpAdiParamCode difference = (SmpAdiParamCode)UInt16.Parse( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_A].Value.Substring( 2 ), NumberStyles.HexNumber );
+                                SmpAdiParamCode reference = (SmpAdiParamCode)UInt16.Parse( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_A].Value.Substring( 2 ), NumberStyles.HexNumber );
                                 SmpAdiParamCode subject = (SmpAdiParamCode)UInt16.Parse( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_B].Value.Substring( 2 ), NumberStyles.HexNumber );
                                 NumericalConditionComparisonType compare = ParseComparison( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_C].Value );
                                 List<Double> parameters = new List<Double>();
@@ -250,7 +250,7 @@ namespace Selvinex.SMP
                                 }
 
                                 // Register the parsed condition
-                                parsed.Add( new ConfigurationSpecificationCondition( difference, subject, compare, parameters.ToArray() ) );
+                                parsed.Add( new ConfigurationSpecificationCondition( reference, subject, compare, parameters.ToArray() ) );
                             }
                             catch( Exception )
                             {
@@ -355,27 +355,27 @@ namespace Selvinex.SMP
                             {
                                 SmpAdiParamCode code = (SmpAdiParamCode)UInt16.Parse( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_A].Value.Substring( 2 ), NumberStyles.HexNumber );
                                 String Nickname = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_B].Value;
-                                String Description = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_C]) != null) ? nameAttribute.Value : String.Empty;
-                                String Summary = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_D]) != null) ? nameAttribute.Value : String.Empty;
+                                String English = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_C]) != null) ? nameAttribute.Value : String.Empty;
+                                String German = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_D]) != null) ? nameAttribute.Value : String.Empty;
                                 SmpDataType DataType = ParseType( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_E].Value );
                                 SmpUserType ReadUser = ParseUser( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_F].Value );
                                 SmpUserType WriteUser = ParseUser( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_G].Value );
                                 Double LowerBoundary = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_H]) != null) ? ParseLimit( nameAttribute.Value, DataType, Double.MinValue ) : Double.MinValue;
                                 Double UpperBoundary = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_I]) != null) ? ParseLimit( nameAttribute.Value, DataType, Double.MaxValue ) : Double.MaxValue;
-                                SmpParamDisplayFormat Format = (SmpParamDisplayFormat)(((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_K]) != null) ? (Int32)ParseFormat( nameAttribute.Value ) : 0);
+                                SmpParamDisplayFormat Format = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_K]) != null) ? ParseFormat( nameAttribute.Value ) : SmpParamDisplayFormat.Default;
                                 SmpParamRuntimeType Runtime = ParseRuntime( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_L].Value );
                                 SmpParamGroup Group = ParseGroup( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_M].Value );
-                                SmpParamUnitFormat lowerUnit = ParseUnit( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_N].Value );
-                                SmpParamUnitFormat upperUnit = ParseUnit( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_O].Value );
-                                Boolean IsAssignable = ParseBoolean( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_P].Value );
-                                SmpParamBlacklist Hiding = (SmpParamBlacklist)(((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_Q]) != null) ? (Int32)ParseBlacklist( nameAttribute.Value ) : 0);
+                                SmpParamUnitFormat FloatingUnit = ParseUnit( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_N].Value );
+                                SmpParamUnitFormat IntegerUnit = ParseUnit( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_O].Value );
+                                Boolean IsGearDependent = ParseBoolean( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_P].Value );
+                                SmpParamBlacklist Blacklist = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_Q]) != null) ? ParseBlacklist( nameAttribute.Value ) : SmpParamBlacklist.None;
                                 NamedValue<double>[] Values = ((nameAttribute = subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_R]) != null) ? Array.FindAll( enumerations, delegate( NamedValue<double> i ) { return i.Group == nameAttribute.Value; } ) : new NamedValue<double>[0];
                                 Boolean IsReset = ParseBoolean( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_S].Value );
                                 Boolean IsReadOnlyFlash = ParseBoolean( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_T].Value );
                                 Boolean IsReadOnlyOtp = ParseBoolean( subnode.Attributes[ConfigurationSpecification.ATTRIBUTE_U].Value );
                                 NumericalCondition[] Irrelevancies = Array.FindAll( irrelevancies, delegate( ConfigurationSpecificationCondition i ) { return i.Subject == code; } );
 
-                                parsed.Add( new ParameterDescriptor( code, Nickname, Description, Summary, DataType, ReadUser, WriteUser, Group, LowerBoundary, UpperBoundary, Format, Runtime, lowerUnit, upperUnit, IsAssignable, Hiding, IsReset, IsReadOnlyFlash, IsReadOnlyOtp, isExternal, Values, Irrelevancies ) );
+                                parsed.Add( new ParameterDescriptor( code, Nickname, English, German, DataType, ReadUser, WriteUser, Group, LowerBoundary, UpperBoundary, Format, Runtime, FloatingUnit, IntegerUnit, IsGearDependent, Blacklist, IsReset, IsReadOnlyFlash, IsReadOnlyOtp, isExternal, Values, Irrelevancies ) );
                             }
                             catch( Exception )
                             {

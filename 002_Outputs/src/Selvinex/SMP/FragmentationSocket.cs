@@ -30,11 +30,11 @@ namespace Selvinex.SMP
                 if (data.Length >= 3 && data[0] == 2)
                     return true;
 
-                return data[1] == 0x84 ? (data[0] >= data.Length && data.Length == limit) :
+                return data[1] == (byte)SmpCmdCode.FRAG_START ? (data[0] >= data.Length && data.Length == limit) :
 
-                    (data[1] == 0x85 ? (data[0] >= (data.Length - 1) && data.Length == limit) :
+                    (data[1] == (byte)SmpCmdCode.FRAG_MIDDLE ? (data[0] >= (data.Length - 1) && data.Length == limit) :
 
-                    (data[1] == 0x86 ? (data[0] <= (data.Length - 2)) : (data[0] <= (data.Length - 1))));
+                    (data[1] == (byte)SmpCmdCode.FRAG_END ? (data[0] <= (data.Length - 2)) : (data[0] <= (data.Length - 1))));
             }
 
             return false;

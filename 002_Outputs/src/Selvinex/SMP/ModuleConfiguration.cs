@@ -119,11 +119,9 @@ namespace Selvinex.SMP
 		/// <returns><b>true</b> if a parameter with the specified code was found; otherwise <b>false</b>.</returns>
 		public bool TryGetParameterByCode(SmpAdiParamCode code, out ModuleParameter parameter)
 		{
-			ModuleParameter param = parameters.Find(i => i.Descriptor.Code == code);
+			parameter = parameters.Find(i => i.Descriptor.Code == code);
 
-			parameter = param;
-
-			return param != null;
+			return parameter != null;
 		}
 
 		/// <summary>
@@ -252,9 +250,9 @@ namespace Selvinex.SMP
 
 					if (fields.Length >= 2 && UInt16.TryParse(fields[0], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out parameterCode))
 					{
-						if (parameterCode != 32117 &&
-							parameterCode != 32056 &&
-							parameterCode != 32057)
+						if (parameterCode != (ushort)SmpAdiParamCode.UnitSystem &&
+							parameterCode != (ushort)SmpAdiParamCode.Ratio0 &&
+							parameterCode != (ushort)SmpAdiParamCode.Ratio1)
 						{
 							lines.Add(fields);
 						}
@@ -324,7 +322,7 @@ namespace Selvinex.SMP
 						{
 							if (parameter.Descriptor.Code == SmpAdiParamCode.SerialOptionConnect && fields[1].Contains(g.S.A.cc(-1577293666)))
 							{
-								parameter.NumericValue = (double)UInt32.MaxValue;
+								parameter.NumericValue = UInt32.MaxValue;
 							}
 							else if (parameter.Descriptor.Type == SmpDataType.DT_UINT64 || parameter.Descriptor.Type == SmpDataType.DT_INT64)
 							{
@@ -415,8 +413,8 @@ namespace Selvinex.SMP
 		{
 			// Optionally encrypt a block of data
 			// that is always or conditionally part of generated file.
-			ushort encTag = 0x0A0D;
-			byte[] encrypted = BitConverter.GetBytes(encTag);
+			ushort lineBreak = 0x0A0D;
+			byte[] body = BitConverter.GetBytes(lineBreak);
 
 			// Select correct hardware version marking
 			// for encrypted firmware/vendor block.
@@ -427,7 +425,7 @@ namespace Selvinex.SMP
 				// Hardware versions 110-119 and 130-139 are marked 10 lower.
 				ushort hwVersion = (Utils.IsInRange(hardware, 110, 119) || Utils.IsInRange(hardware, 130, 139)) ? (ushort)(hardware - 10) : hardware;
 
-				byte[] paddingBlock = Bytes.Combine(
+				byte[] key = Bytes.Combine(
 					BitConverter.GetBytes(swType),
 					BitConverter.GetBytes(FORMAT_VERSION),
 					BitConverter.GetBytes(hwVersion),
@@ -437,26 +435,26 @@ namespace Selvinex.SMP
 
 				if (serial == 0)
 				{
-					paddingBlock = Bytes.Combine(
-						paddingBlock,
+					key = Bytes.Combine(
+						key,
 						BitConverter.GetBytes(swType),
 						BitConverter.GetBytes(FORMAT_VERSION));
 				}
 				else
 				{
-					paddingBlock = Bytes.Combine(paddingBlock, BitConverter.GetBytes(serial));
+					key = Bytes.Combine(key, BitConverter.GetBytes(serial));
 				}
 
 				// Pad password up to 16 bytes with zeros.
-				byte[] paddingBytes = new byte[16];
-				Strings.ToNullTerminated(password, paddingBytes);
+				byte[] passwordBlock = new byte[Aes16.DATA_LENGTH];
+				Strings.ToNullTerminated(password, passwordBlock);
 
 				// Generate separate header for encrypted block.
-				encrypted = Bytes.Combine(
-					encrypted,
-					Encoding.ASCII.GetBytes(String.Format("0x{0}=MCM", ((ushort)32218).ToString("X4"))),
-					(new Aes16(paddingBlock)).Encrypt(paddingBytes),
-					BitConverter.GetBytes(encTag));
+				body = Bytes.Combine(
+					body,
+					Encoding.ASCII.GetBytes(String.Format("0x{0}=MCM", ((ushort)SmpAdiParamCode.User).ToString("X4"))),
+					(new Aes16(key)).Encrypt(passwordBlock),
+					BitConverter.GetBytes(lineBreak));
 			}
 
 			foreach (ModuleParameter parameter in parameters)
@@ -492,10 +490,10 @@ namespace Selvinex.SMP
 						value = parameter.TextValue;
 					}
 
-					encrypted = Bytes.Combine(
-						encrypted,
+					body = Bytes.Combine(
+						body,
 						Encoding.ASCII.GetBytes(String.Format("0x{0}={1} ; {2}", ((ushort)parameter.Descriptor.Code).ToString("X4"), value, parameter.Descriptor.Nickname)),
-						BitConverter.GetBytes(encTag));
+						BitConverter.GetBytes(lineBreak));
 				}
 			}
 
@@ -511,10 +509,10 @@ namespace Selvinex.SMP
 			};
 
 			// Recalc checksum
-			Array.ForEach(encrypted, i => header.Checksum += i);
+			Array.ForEach(body, i => header.Checksum += i);
 
 			// Save the file.
-			File.WriteAllBytes(file, Bytes.Combine(Bytes.FromStructure(header), encrypted));
+			File.WriteAllBytes(file, Bytes.Combine(Bytes.FromStructure(header), body));
 		}
 
 		/// <summary>

@@ -121,7 +121,7 @@ namespace Selvinex.SMP
             if (response is ErrorNotification)
                 if (command != SmpCmdCode.CMD_FAST_STOP &&
                     (command != SmpCmdCode.CMD_HWTEST || data.Length != 2 ||
-                    BitConverter.ToUInt16(data, 0) != 0xFFFF))
+                    BitConverter.ToUInt16(data, 0) != (ushort)SmpTestCode.TEST_END))
                         throw new ErrorInfo(Localizer.GetString(
                             ModuleConnectionErrorCode.ErrorResponse,
                             Address, command,
@@ -145,12 +145,12 @@ namespace Selvinex.SMP
         /// </summary>
         /// <param name="command">The command selector.</param>
         /// <param name="data">An array of optional command arguments.</param>
-        /// <param name="check">The required length of the returned data.</param>
+        /// <param name="length">The required length of the returned data.</param>
         /// <returns>An array of data received from the module.</returns>
-        public byte[] ExecuteCommand(SmpCmdCode command, byte[] data, byte check)
+        public byte[] ExecuteCommand(SmpCmdCode command, byte[] data, byte length)
         {
             var response = ExecuteCommand(command, data);
-            if (response.Length != check)
+            if (response.Length != length)
                 throw new ErrorInfo(Localizer.GetString(
                     ModuleConnectionErrorCode.WrongLength,
                     Address, command, response.Length));
@@ -162,11 +162,11 @@ namespace Selvinex.SMP
         /// the returned data.
         /// </summary>
         /// <param name="command">The command selector.</param>
-        /// <param name="check">The required length of the returned data.</param>
+        /// <param name="length">The required length of the returned data.</param>
         /// <returns>An array of data received from the module.</returns>
-        public byte[] ExecuteCommand(SmpCmdCode command, byte check)
+        public byte[] ExecuteCommand(SmpCmdCode command, byte length)
         {
-            return ExecuteCommand(command, new byte[0], check);
+            return ExecuteCommand(command, new byte[0], length);
         }
 
         /// <summary>
@@ -175,18 +175,18 @@ namespace Selvinex.SMP
         /// </summary>
         /// <param name="code">The hardware test code.</param>
         /// <param name="data">An array of optional command arguments.</param>
-        /// <param name="check">The required length of the returned data.</param>
+        /// <param name="length">The required length of the returned data.</param>
         /// <returns>An array of data received from the module.</returns>
-        public byte[] ExecuteTest(SmpTestCode code, byte[] data, byte check)
+        public byte[] ExecuteTest(SmpTestCode code, byte[] data, byte length)
         {
             var response = ExecuteCommand(SmpCmdCode.CMD_HWTEST, Bytes.Combine(
-                BitConverter.GetBytes((ushort)code), data), (byte)(check + 2));
+                BitConverter.GetBytes((ushort)code), data), (byte)(length + 2));
             if ((SmpTestCode)response[response.Length - 2] != code)
                 throw new ErrorInfo(Localizer.GetString(
                     ModuleConnectionErrorCode.WrongCode, Address,
                     SmpCmdCode.CMD_HWTEST,
                     (SmpTestCode)response[response.Length - 2]));
-            return Bytes.Extract(response, check);
+            return Bytes.Extract(response, length);
         }
 
         /// <summary>
@@ -194,11 +194,11 @@ namespace Selvinex.SMP
         /// of the returned data.
         /// </summary>
         /// <param name="code">The hardware test code.</param>
-        /// <param name="check">The required length of the returned data.</param>
+        /// <param name="length">The required length of the returned data.</param>
         /// <returns>An array of data received from the module.</returns>
-        public byte[] ExecuteTest(SmpTestCode code, byte check)
+        public byte[] ExecuteTest(SmpTestCode code, byte length)
         {
-            return ExecuteTest(code, new byte[0], check);
+            return ExecuteTest(code, new byte[0], length);
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Selvinex.SMP
         public void ExecuteTest(SmpTestCode code)
         {
             if (code == SmpTestCode.TEST_END)
-                ExecuteCommand((SmpCmdCode)0xF1, BitConverter.GetBytes(
+                ExecuteCommand(SmpCmdCode.CMD_HWTEST, BitConverter.GetBytes(
                     (ushort)code));
             else
                 ExecuteTest(code, 2);
@@ -278,8 +278,7 @@ namespace Selvinex.SMP
         /// <param name="error">Receives the last error information.</param>
         public void GetState(out SmpStateFlags state, out SmpErrorCode error)
         {
-            const SmpCmdCode command = SmpCmdCode.GET_STATE;
-            var response = ExecuteCommand(command, new byte[5], 2);
+            var response = ExecuteCommand(SmpCmdCode.GET_STATE, new byte[5], 2);
             state = (SmpStateFlags)response[0];
             error = (SmpErrorCode)response[1];
         }

@@ -44,10 +44,9 @@ namespace Selvinex.SMP
 					return Descriptor.Irrelevance.All(i => 
 						{
 							ModuleParameter parameter;
-							ModuleConfiguration configuration = Configuration;
 							SmpAdiParamCode reference = (SmpAdiParamCode)i.Reference;
 
-							if (configuration.TryGetParameterByCode(reference, out parameter))
+							if (Configuration.TryGetParameterByCode(reference, out parameter))
 							{
 								if (parameter.IsNumeric && parameter.IsValid)
 								{
@@ -618,9 +617,9 @@ namespace Selvinex.SMP
 				else if (Descriptor.Format == SmpParamDisplayFormat.OtpAssembly)
 				{
 					string[] values = value.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-					int integer = Byte.Parse(values[0]) << 8;
+					int week = Byte.Parse(values[0]) << 8;
 					int year = UInt16.Parse(values[1]) - 2000;
-					NumericValue = integer | Byte.Parse(year.ToString());
+					NumericValue = week | Byte.Parse(year.ToString());
 				}
 				else
 				{
@@ -680,12 +679,12 @@ namespace Selvinex.SMP
 				}
 				else if (Descriptor.Format == SmpParamDisplayFormat.MAC)
 				{
-                    var item = PhysicalAddress.Parse(value.Replace(":", String.Empty));
+                    var address = PhysicalAddress.Parse(value.Replace(":", String.Empty));
                     
                     Data = new byte[8];
                     for (int i = 0; i < 6; i++)
                     {
-                        Data[7 - i] = item.GetAddressBytes()[i];
+                        Data[7 - i] = address.GetAddressBytes()[i];
                     }
 				}
 				else

@@ -4,12 +4,12 @@ namespace Selvinex.SMP
 {
     public class ParameterDescriptor
     {
-        public ParameterDescriptor(SmpAdiParamCode code, string nickname, string description, string summary, SmpDataType type, SmpUserType read, SmpUserType write, SmpParamGroup group, double lowerBoundary, double upperBoundary, SmpParamDisplayFormat format, SmpParamRuntimeType runtime, SmpParamUnitFormat lowerUnit, SmpParamUnitFormat upperUnit, bool isAssignable, SmpParamBlacklist hiding, bool isReset, bool isReadOnlyFlash, bool isReadOnlyOtp, bool isExternal, Selvinex.Common.NamedValue<double>[] values, Selvinex.Common.NumericalCondition[] irrelevancies)
+        public ParameterDescriptor(SmpAdiParamCode code, string nickname, string english, string german, SmpDataType type, SmpUserType read, SmpUserType write, SmpParamGroup group, double lowerBoundary, double upperBoundary, SmpParamDisplayFormat format, SmpParamRuntimeType runtime, SmpParamUnitFormat floatingUnit, SmpParamUnitFormat integerUnit, bool isGearDependent, SmpParamBlacklist blacklist, bool isReset, bool isReadOnlyFlash, bool isReadOnlyOtp, bool isExternal, Selvinex.Common.NamedValue<double>[] values, Selvinex.Common.NumericalCondition[] irrelevancies)
         {
             Code = code;
             Nickname = nickname;
-            English = description;
-            German = summary;
+            English = english;
+            German = german;
             Type = type;
             Read = read;
             Write = write;
@@ -18,10 +18,10 @@ namespace Selvinex.SMP
             Maximum = upperBoundary;
             Format = format;
             Runtime = runtime;
-            Floating = lowerUnit;
-            Integer = upperUnit;
-            Gear = isAssignable;
-            Blacklist = hiding;
+            Floating = floatingUnit;
+            Integer = integerUnit;
+            Gear = isGearDependent;
+            Blacklist = blacklist;
             Reboot = isReset;
             Powerless = isReadOnlyFlash;
             Profibus = isReadOnlyOtp;

@@ -68,7 +68,7 @@ namespace Selvinex.SMP
 				if (InfoView.ParseBoardType(summary.FirmwareIdentifier) != InfoViewBoardType.Pta)
 					throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.NotSupported, address, summary.FirmwareIdentifier));
 
-				if (socket.Query(request = new RequestMessage(address, SmpCmdCode.GET_CONFIG, new byte[] { 254 }), out response))
+				if (socket.Query(request = new RequestMessage(address, SmpCmdCode.GET_CONFIG, new byte[] { (byte)SmpParamList.SECT_CONFIG }), out response))
 				{
 					if (response is ErrorNotification)
 						throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, request.Address, request.Command, (response as ErrorNotification).Error));
@@ -124,7 +124,7 @@ namespace Selvinex.SMP
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.NoResponse, Address, command));
 
 			if (response is ErrorNotification && command != SmpCmdCode.CMD_FAST_STOP)
-				if (command != SmpCmdCode.CMD_HWTEST || request.Length != 2 || System.BitConverter.ToUInt16(request, 0) != 0xFFFF)
+				if (command != SmpCmdCode.CMD_HWTEST || request.Length != 2 || System.BitConverter.ToUInt16(request, 0) != (ushort)SmpTestCode.TEST_END)
 					throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, Address, command, (response as ErrorNotification).Error));
 			return response.Data;
 		}
@@ -144,12 +144,12 @@ namespace Selvinex.SMP
 		/// </summary>
 		/// <param name="command">Protocol request command</param>
 		/// <param name="request">Protocol request data</param>
-		/// <param name="response">Expected response data length</param>
+		/// <param name="length">Expected response data length</param>
 		/// <returns>Module response</returns>
-		public byte[] Execute(SmpCmdCode command, byte[] request, byte response)
+		public byte[] Execute(SmpCmdCode command, byte[] request, byte length)
 		{
 			byte[] data = Execute(command, request);
-			if (data.Length != response)
+			if (data.Length != length)
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.WrongLength, Address, command, data.Length));
 			return data;
 		}
@@ -158,11 +158,11 @@ namespace Selvinex.SMP
 		/// Performs a protocol module query
 		/// </summary>
 		/// <param name="command">Protocol request command</param>
-		/// <param name="response">Expected response data length</param>
+		/// <param name="length">Expected response data length</param>
 		/// <returns>Module response</returns>
-		public byte[] Execute(SmpCmdCode command, byte response)
+		public byte[] Execute(SmpCmdCode command, byte length)
 		{
-			return Execute(command, new byte[] { }, response);
+			return Execute(command, new byte[] { }, length);
 		}
 
 
@@ -172,8 +172,7 @@ namespace Selvinex.SMP
 		/// <param name="duration">Waiting duration in milliseconds</param>
 		public void Await(int duration)
 		{
-			DateTime start = DateTime.Now;
-			DateTime end = start.AddMilliseconds(duration);
+			DateTime end = DateTime.Now.AddMilliseconds(duration);
 			do
 			{
 				ResponseMessage response;
@@ -196,16 +195,14 @@ namespace Selvinex.SMP
 		/// <param name="duration">Ping duration in milliseconds</param>
 		public void Ping(int duration)
 		{
-			DateTime start = DateTime.Now;
-			DateTime end = start.AddMilliseconds(duration);
+			DateTime end = DateTime.Now.AddMilliseconds(duration);
 
 			do
 			{
 				Socket.Send(new RequestMessage(Address, SmpCmdCode.UNKNOWN_COMMAND_00));
-				DateTime tick = DateTime.Now;
-				DateTime tack = tick.AddMilliseconds(200);
+				DateTime replyDeadline = DateTime.Now.AddMilliseconds(200);
 
-				while (end > DateTime.Now && tack > DateTime.Now)
+				while (end > DateTime.Now && replyDeadline > DateTime.Now)
 				{
 					ResponseMessage response;
 					if (Socket.Receive(out response))

@@ -10,7 +10,7 @@ namespace Selvinex.SMP
         private readonly Queue<RequestMessage> outgoing = new Queue<RequestMessage>();
         private readonly List<ProtocolPipeQueryData> pending = new List<ProtocolPipeQueryData>();
         private bool search;
-        private byte counter = (byte)0xFF;
+        private byte counter = 0xFF;
 
         public class SocketErrorEvent : TimeEvent
         {
@@ -135,7 +135,7 @@ namespace Selvinex.SMP
 
             if (response is ErrorNotification)
                 if (request.Command != SmpCmdCode.CMD_FAST_STOP)
-                    if (request.Command != SmpCmdCode.CMD_HWTEST || request.Data.Length != 2 || BitConverter.ToUInt16(request.Data, 0) != 0xFFFF)
+                    if (request.Command != SmpCmdCode.CMD_HWTEST || request.Data.Length != 2 || BitConverter.ToUInt16(request.Data, 0) != (ushort)SmpTestCode.TEST_END)
                         throw new ErrorInfo(ProtocolPipeErrorCode.ErrorResponse.GetString(request.Address, request.Command, (response as ErrorNotification).Error));
 
             return response;

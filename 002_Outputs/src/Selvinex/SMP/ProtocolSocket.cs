@@ -543,9 +543,9 @@ namespace Selvinex.SMP
             {
                 while (true)
                 {
-                    Action<ProtocolSocket.SearchEvent> splitAction = onSearch;
-                    var newValue = (Action<ProtocolSocket.SearchEvent>)Delegate.Combine(splitAction, value);
-                    if (splitAction == Interlocked.CompareExchange(ref onSearch, newValue, splitAction))
+                    Action<ProtocolSocket.SearchEvent> searchAction = onSearch;
+                    var newValue = (Action<ProtocolSocket.SearchEvent>)Delegate.Combine(searchAction, value);
+                    if (searchAction == Interlocked.CompareExchange(ref onSearch, newValue, searchAction))
                         break;
                 }
             }
@@ -553,9 +553,9 @@ namespace Selvinex.SMP
             {
                 while (true)
                 {
-                    Action<ProtocolSocket.SearchEvent> splitAction = onSearch;
-                    var newValue = (Action<ProtocolSocket.SearchEvent>)Delegate.Remove(splitAction, value);
-                    if (splitAction == Interlocked.CompareExchange(ref onSearch, newValue, splitAction))
+                    Action<ProtocolSocket.SearchEvent> searchAction = onSearch;
+                    var newValue = (Action<ProtocolSocket.SearchEvent>)Delegate.Remove(searchAction, value);
+                    if (searchAction == Interlocked.CompareExchange(ref onSearch, newValue, searchAction))
                         break;
                 }
             }

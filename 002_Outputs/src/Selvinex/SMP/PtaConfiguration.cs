@@ -279,8 +279,7 @@ namespace Selvinex.SMP
                 config.Extended.MasterSlaveMotor.Dummy = 0;
             }
 
-            byte[] bytes = config.ToBytes();
-            DataCrc16 = Bytes.Crc16(bytes, 0, DATA_LENGTH - 4);
+            DataCrc16 = Bytes.Crc16(config.ToBytes(), 0, DATA_LENGTH - 4);
             Crc16 = Bytes.Crc16(ToBytes(), 0, DATA_LENGTH - 2);
         }
 

@@ -65,9 +65,9 @@ namespace Selvinex.SMP
 		public void GetState(out float position, out float velocity, out float current, out SmpStateFlags state, out SmpErrorCode error)
 		{
 			byte[] answer = Execute(SmpCmdCode.GET_STATE, new byte[5] { 0, 0, 0, 0, 0x07 }, 14);
-			position = (Configuration.IntegerUnits) ? (int)System.BitConverter.ToInt32(answer, 0) : System.BitConverter.ToSingle(answer, 0);
-			velocity = (Configuration.IntegerUnits) ? (int)System.BitConverter.ToInt32(answer, 4) : System.BitConverter.ToSingle(answer, 4);
-			current = (Configuration.IntegerUnits) ? (int)System.BitConverter.ToInt32(answer, 8) : System.BitConverter.ToSingle(answer, 8);
+			position = (Configuration.IntegerUnits) ? System.BitConverter.ToInt32(answer, 0) : System.BitConverter.ToSingle(answer, 0);
+			velocity = (Configuration.IntegerUnits) ? System.BitConverter.ToInt32(answer, 4) : System.BitConverter.ToSingle(answer, 4);
+			current = (Configuration.IntegerUnits) ? System.BitConverter.ToInt32(answer, 8) : System.BitConverter.ToSingle(answer, 8);
 			state = (SmpStateFlags)(answer[12]);
 			error = (SmpErrorCode)(answer[13]);
 		}
@@ -82,8 +82,8 @@ namespace Selvinex.SMP
 		{
 			configuration.AdjustChecksums(Summary.FirmwareVersion);
 
-			byte[] answer = Execute(SmpCmdCode.SET_CONFIG, Bytes.Combine(new byte[][] { new byte[] { 254 }, configuration.ToBytes() }), 3);
-			if (answer[answer.Length - 1] != 254)
+			byte[] answer = Execute(SmpCmdCode.SET_CONFIG, Bytes.Combine(new byte[][] { new byte[] { (byte)SmpParamList.SECT_CONFIG }, configuration.ToBytes() }), 3);
+			if (answer[answer.Length - 1] != (byte)SmpParamList.SECT_CONFIG)
 				throw new ErrorInfo(Localizer.GetString(ProtocolModuleErrorCode.ErrorResponse, Address, SmpParamList.SECT_CONFIG, (SmpParamList)answer[answer.Length - 1]));
 
 			Configuration = configuration;
@@ -94,7 +94,7 @@ namespace Selvinex.SMP
 		/// </summary>
 		public void RefreshConfiguration()
 		{
-			Configuration = PtaConfiguration.Create(Execute(SmpCmdCode.GET_CONFIG, new byte[] { 254 }, (byte)(PtaConfiguration.DATA_LENGTH + 1)), 1);
+			Configuration = PtaConfiguration.Create(Execute(SmpCmdCode.GET_CONFIG, new byte[] { (byte)SmpParamList.SECT_CONFIG }, (byte)(PtaConfiguration.DATA_LENGTH + 1)), 1);
 		}
 		#endregion
 
@@ -115,8 +115,8 @@ namespace Selvinex.SMP
 		public void GetRawCurrent(out short a, out short b)
 		{
 			byte[] answer = HardwareTest(SmpTestCode.TEST_RAWCURRENT, 4);
-			a = (short)System.BitConverter.ToInt16(answer, 0);
-			b = (short)System.BitConverter.ToInt16(answer, 2);
+			a = System.BitConverter.ToInt16(answer, 0);
+			b = System.BitConverter.ToInt16(answer, 2);
 		}
 
 		/// <summary>

@@ -49,7 +49,7 @@ namespace Selvinex.SMP {
 					// ...or when using legacy firmware, the error notification is also fine.
 					|| ((
 						this.Command == SmpCmdCode.CMD_FAST_STOP ||
-						(this.Command == SmpCmdCode.CMD_HWTEST && this.Data.Length == 2 && BitConverter.ToUInt16(this.Data, 0) == 0xFFFF)
+						(this.Command == SmpCmdCode.CMD_HWTEST && this.Data.Length == 2 && BitConverter.ToUInt16(this.Data, 0) == (ushort)SmpTestCode.TEST_END)
 					) && response.Command == SmpCmdCode.CMD_ERROR && response is ErrorNotification));
 		}
 	}

@@ -14,15 +14,14 @@ namespace Selvinex.SMP {
 			: base(port) {}
 
 		protected override void QueryCommand(RequestMessage request, out ResponseMessage response) {
-			DateTime timecheck = DateTime.Now, timeout = timecheck.AddMilliseconds(Math.Max(request.Processing, 2000));
+			DateTime timeout = DateTime.Now.AddMilliseconds(Math.Max(request.Processing, 2000));
 
 			for (int attempt = 0; attempt < 5 && timeout > DateTime.Now; attempt++) {
 				Send(request);
 				if (attempt > 0)
 					this.OnRequestRepeat(new RequestRepeatEvent(this, request, attempt));
 
-				timecheck = DateTime.Now;
-				DateTime delay = timecheck.AddMilliseconds(Math.Max(request.Processing, (Port as SerialPort).TransferTime(302)) + Math.Pow(attempt, 3) + 100);
+				DateTime delay = DateTime.Now.AddMilliseconds(Math.Max(request.Processing, (Port as SerialPort).TransferTime(302)) + Math.Pow(attempt, 3) + 100);
 
 				while (delay > DateTime.Now && timeout > DateTime.Now) {
 					if (Receive(out response))

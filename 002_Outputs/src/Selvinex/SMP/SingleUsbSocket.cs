@@ -126,7 +126,7 @@ namespace Selvinex.SMP
 						data = new byte[MAX_PACKET];
 
 						data[0] = (byte)(request.Data.Length + 1);
-						data[1] = 132;
+						data[1] = (byte)SmpCmdCode.FRAG_START;
 						data[2] = (byte)request.Command;
 						Buffer.BlockCopy(request.Data, offset, data, 3, data.Length - 3);
 						offset += data.Length - 3;
@@ -136,7 +136,7 @@ namespace Selvinex.SMP
 						data = new byte[MAX_PACKET];
 
 						data[0] = (byte)(request.Data.Length - offset);
-						data[1] = 133;
+						data[1] = (byte)SmpCmdCode.FRAG_MIDDLE;
 						Buffer.BlockCopy(request.Data, offset, data, 2, data.Length - 2);
 						offset += data.Length - 2;
 					}
@@ -145,7 +145,7 @@ namespace Selvinex.SMP
 						data = new byte[request.Data.Length - offset + 2];
 
 						data[0] = (byte)(request.Data.Length - offset);
-						data[1] = 134;
+						data[1] = (byte)SmpCmdCode.FRAG_END;
 						Buffer.BlockCopy(request.Data, offset, data, 2, request.Data.Length - offset);
 						offset = request.Data.Length;
 					}
@@ -195,13 +195,13 @@ namespace Selvinex.SMP
 				if (ValidFragment(input, MAX_PACKET))
 				{
 					// Start of fragmentation
-					if (input[1] == 132)
+					if (input[1] == (byte)SmpCmdCode.FRAG_START)
 					{
 						FlushFragmentation();
 						packets.Add(input);
 					}
 					// Continued fragmentation
-					else if (input[1] == 133)
+					else if (input[1] == (byte)SmpCmdCode.FRAG_MIDDLE)
 					{
 						if (packets.Count > 0 && packets[packets.Count - 1][0] - input[0] == packets[packets.Count - 1].Length - 2)
 						{
@@ -215,7 +215,7 @@ namespace Selvinex.SMP
 						}
 					}
 					// End of fragmentation
-					else if (input[1] == 134)
+					else if (input[1] == (byte)SmpCmdCode.FRAG_END)
 					{
 						if (packets.Count > 0 && packets[packets.Count - 1][0] - input[0] == packets[packets.Count - 1].Length - 2)
 						{
@@ -398,14 +398,14 @@ namespace Selvinex.SMP
 				{
 					byte[] request = new byte[4];
 					request[0] = (byte)(request.Length - 1);
-					request[1] = 130;
-					Buffer.BlockCopy(BitConverter.GetBytes((ushort)32136), 0, request, 2, 2);
+					request[1] = (byte)SmpCmdCode.GET_CONFIG_EXT;
+					Buffer.BlockCopy(BitConverter.GetBytes((ushort)SmpAdiParamCode.Id), 0, request, 2, 2);
 					(Port as SingleUsbPort).Send(request);
 
 					byte[] check = new byte[5];
 					check[0] = (byte)check.Length;
 					Buffer.BlockCopy(request, 1, check, 1, 3);
-					check[4] = 1;
+					check[4] = (byte)SmpDataType.DT_UINT8;
 					DateTime timeout = DateTime.Now.AddMilliseconds(200);
 					while (timeout > DateTime.Now)
 					{

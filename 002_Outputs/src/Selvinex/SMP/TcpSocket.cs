@@ -66,13 +66,13 @@ namespace Selvinex.SMP
 			if ((this.Port as TcpPort).Receive(buffer.Length, out byte[] stream))
 			{
 				Buffer.BlockCopy(stream, 0, buffer, 0, stream.Length);
-				int packet = stream.Length, offset;
+				int length = stream.Length, offset;
 				ProtocolMessage message;
 
-				while (Smp.DeserializeMessage(buffer, 0, packet, out offset, out message))
+				while (Smp.DeserializeMessage(buffer, 0, length, out offset, out message))
 				{
 					offset += message.Data.Length + 6;
-					Buffer.BlockCopy(buffer, offset, buffer, 0, packet -= offset);
+					Buffer.BlockCopy(buffer, offset, buffer, 0, length -= offset);
 
 					if (message is ResponseMessage && !result.Contains(message.Address))
 					{

@@ -13,7 +13,7 @@ namespace Selvinex.SMP
     #region  Class: UnitSystem
 
     /// <summary>
-    /// Representing parameter[C12002], in terms of conversion between physical
+    /// Represents the UnitSystem parameter (0x7D75), in terms of conversion between physical
     /// units and integer units.
     /// </summary>
     public class UnitSystem : ModuleParameter
@@ -53,7 +53,7 @@ namespace Selvinex.SMP
         {
             get
             {
-                return this.IsValid && (int)this.Type > 5;
+                return this.IsValid && this.Type > SmpUnitType.UNIT_INTERN;
             }
         }
 
@@ -221,8 +221,8 @@ namespace Selvinex.SMP
             {
                 double newValue = parameter.NumericValue;
 
-                SmpParamUnitFormat formatBefore = ((int)before <= 5) ? parameter.Descriptor.Floating : parameter.Descriptor.Integer;
-                SmpParamUnitFormat formatAfter = ((int)after <= 5) ? parameter.Descriptor.Floating : parameter.Descriptor.Integer;
+                SmpParamUnitFormat formatBefore = (before <= SmpUnitType.UNIT_INTERN) ? parameter.Descriptor.Floating : parameter.Descriptor.Integer;
+                SmpParamUnitFormat formatAfter = (after <= SmpUnitType.UNIT_INTERN) ? parameter.Descriptor.Floating : parameter.Descriptor.Integer;
 
                 if ((formatBefore == SmpParamUnitFormat.Range && formatAfter == SmpParamUnitFormat.Range) ||
                     (formatBefore == SmpParamUnitFormat.Velocity && formatAfter == SmpParamUnitFormat.Velocity) ||
@@ -313,7 +313,7 @@ namespace Selvinex.SMP
                     newValue /= 1E+6;
                 }
 
-                pending.Add(new KeyValuePair<ModuleParameter, byte[]>(parameter, ((int)after > 5) ? BitConverter.GetBytes(Convert.ToInt32(newValue)) : BitConverter.GetBytes(Convert.ToSingle(newValue))));
+                pending.Add(new KeyValuePair<ModuleParameter, byte[]>(parameter, (after > SmpUnitType.UNIT_INTERN) ? BitConverter.GetBytes(Convert.ToInt32(newValue)) : BitConverter.GetBytes(Convert.ToSingle(newValue))));
             }
 
             foreach (KeyValuePair<ModuleParameter, byte[]> item in pending)
