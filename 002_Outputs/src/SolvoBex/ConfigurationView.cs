@@ -429,7 +429,7 @@ namespace SolvoBex {
                         text.Focus();
                     }
                 } else {
-                    if ((int)item.Parameter.Descriptor.Write > 4) {
+                    if (item.Parameter.Descriptor.Write > SmpUserType.USER_ROOT) {
                         // readonly:
                         SelvinexDialog.ShowOkWarning(
                             Localizer.GetString(ConfigurationViewCaption.ReadOnly),

@@ -36,8 +36,8 @@ namespace SolvoBex {
 
 		private void ListItemChecked(object sender, ItemCheckedEventArgs e) {
 			OptionItem item = e.Item.Tag as OptionItem;
-			if (item.Enabled != e.Item.Checked) {
-				item.Enabled = e.Item.Checked;
+			if (item.Checked != e.Item.Checked) {
+				item.Checked = e.Item.Checked;
 				OnCheckedChanged(new CheckedChangedEvent(this, item));
 			}
 		}
@@ -53,7 +53,7 @@ namespace SolvoBex {
 			}
 
 			public override string ToString() {
-				return Strings.WordSequence(base.ToString(), Item.Group, Item.Name, Item.Enabled);
+				return Strings.WordSequence(base.ToString(), Item.Group, Item.Name, Item.Checked);
 			}
 		}
 
@@ -73,7 +73,7 @@ namespace SolvoBex {
 			foreach (OptionItem item in items) {
 				ListViewItem newItem = new ListViewItem();
 				newItem.Group = list.GetGroup(Localizer.GetString(item.Group), true);
-				newItem.Checked = item.Enabled;
+				newItem.Checked = item.Checked;
 				newItem.Tag = item;
 				list.Items.Add(newItem);
 			}

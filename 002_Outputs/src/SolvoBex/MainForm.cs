@@ -396,35 +396,35 @@ namespace SolvoBex
 		{
 			if (events.Count > 0)
 			{
-				Queue<TimeEvent> list = new Queue<TimeEvent>();
+				Queue<TimeEvent> pending = new Queue<TimeEvent>();
 				lock (events)
 				{
-					while (events.Count > 0) list.Enqueue(events.Dequeue());
+					while (events.Count > 0) pending.Enqueue(events.Dequeue());
 				}
-				while (list.Count > 0)
+				while (pending.Count > 0)
 				{
-					TimeEvent value = list.Dequeue();
-					if (value is ConfigurationView.CheckedChangedEvent)
+					TimeEvent timeEvent = pending.Dequeue();
+					if (timeEvent is ConfigurationView.CheckedChangedEvent)
 					{
 						RefreshButtons();
 					}
-					else if (value is ConfigurationView.SelectedChangedEvent)
+					else if (timeEvent is ConfigurationView.SelectedChangedEvent)
 					{
-						selvinexButtonEdit.Tag = (value as ConfigurationView.SelectedChangedEvent).Item;
-						selvinexButtonRestore.Tag = (value as ConfigurationView.SelectedChangedEvent).Item;
+						selvinexButtonEdit.Tag = (timeEvent as ConfigurationView.SelectedChangedEvent).Item;
+						selvinexButtonRestore.Tag = (timeEvent as ConfigurationView.SelectedChangedEvent).Item;
 						RefreshButtons();
 					}
-					else if (value is ConfigurationView.ParameterChangedEvent)
+					else if (timeEvent is ConfigurationView.ParameterChangedEvent)
 					{
 						RefreshButtons();
 					}
-					else if (value is FilterView.CheckedChangedEvent)
+					else if (timeEvent is FilterView.CheckedChangedEvent)
 					{
-						if ((value as FilterView.CheckedChangedEvent).Item.Name.Equals(MainFormCaption.FilterOptionAllGroups))
+						if ((timeEvent as FilterView.CheckedChangedEvent).Item.Name.Equals(MainFormCaption.FilterOptionAllGroups))
 						{
 							foreach (OptionItem item in filter)
 							{
-								if (item.Group.Equals(MainFormCaption.FilterGroupGroup)) filterView.CheckItem(item, (value as FilterView.CheckedChangedEvent).Item.Enabled);
+								if (item.Group.Equals(MainFormCaption.FilterGroupGroup)) filterView.CheckItem(item, (timeEvent as FilterView.CheckedChangedEvent).Item.Checked);
 							}
 						}
 						RefreshConfigurationView();
@@ -469,13 +469,11 @@ namespace SolvoBex
 							Byte value;
 							if (data[1].IndexOf("[", StringComparison.InvariantCultureIgnoreCase) >= 0 && Byte.TryParse(data[1].Substring(data[1].IndexOf("0x") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
 							{
-								SmpErrorCode error = (SmpErrorCode)value;
-								reason = error.ToString();
+								reason = ((SmpErrorCode)value).ToString();
 							}
 							else if (data.Length > 2 && data[2].IndexOf("[", StringComparison.InvariantCultureIgnoreCase) >= 0 && Byte.TryParse(data[2].Substring(data[2].IndexOf("0x") + 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
 							{
-								SmpErrorCode error = (SmpErrorCode)value;
-								reason = error.ToString();
+								reason = ((SmpErrorCode)value).ToString();
 							}
 							else if (!item.IsValid && !item.IsIrrelevant) reason = data[1].Trim();
 						}
@@ -633,7 +631,7 @@ namespace SolvoBex
 					bool allow = true;
 					if (filter.Exists((OptionItem i) =>
 					{
-						if (i.Enabled) return false;
+						if (i.Checked) return false;
 						if (item.Parameter.Descriptor.Group.Equals(i.Name)) return true;
 						if (i.Name.Equals(MainFormCaption.FilterOptionEditable) && item.Type == ParameterItemType.Editable) return true;
 						if (i.Name.Equals(MainFormCaption.FilterOptionNonEditable) && item.Type != ParameterItemType.Editable) return true;

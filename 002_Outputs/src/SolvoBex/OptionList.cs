@@ -10,16 +10,16 @@ namespace SolvoBex
 {
     class OptionItem
     {
-        public OptionItem(Enum name, Enum group, bool enabled)
+        public OptionItem(Enum name, Enum group, bool isChecked)
         {
             Name = name;
             Group = group;
-            Enabled = enabled;
+            Checked = isChecked;
         }
 
         public Enum Name { get; private set; }
         public Enum Group { get; private set; }
-        public bool Enabled { get; set; }
+        public bool Checked { get; set; }
     }
 
     class OptionList : SelvinexGrid
@@ -35,7 +35,7 @@ namespace SolvoBex
             g.DrawFrame(new Rectangle(bounds.X + 2, bounds.Y + bounds.Height / 2 - 5, 10, 10), new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkGray, Enabled), DashStyle.Solid);
 
             OptionItem option = (e.Item.Tag as OptionItem);
-            if (option.Enabled)
+            if (option.Checked)
                 g.FillFrame(new Rectangle(bounds.X + 4, bounds.Y + bounds.Height / 2 - 3, 6, 6), new SelvinexColor(SelvinexColorBrandDye.PrimaryDarkBlue, Enabled));
 
             g.DrawText(option.Name.GetString(), SelvinexColor.TextColor(Enabled), ContentAlignment.MiddleLeft, new Rectangle(bounds.X + 16, bounds.Y, Width - 37, bounds.Height));

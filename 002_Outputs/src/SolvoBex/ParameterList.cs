@@ -57,17 +57,17 @@ namespace SolvoBex
 
             Rectangle bounds = new Rectangle(e.Bounds.X + 2, e.Bounds.Y, e.Bounds.Width - 7, e.Bounds.Height - 1);
 
-            ParameterItem parameter = (e.Item.Tag as ParameterItem);
-            if (parameter.Type > ParameterItemType.ReadOnly)
+            ParameterItem item = (e.Item.Tag as ParameterItem);
+            if (item.Type > ParameterItemType.ReadOnly)
             {
                 g.DrawFrame(new Rectangle(bounds.X + 2, bounds.Y + bounds.Height / 2 - 5, 10, 10), new SelvinexColor(SelvinexColorBrandDye.SecondaryDarkGray, Enabled));
-                if (parameter.Selected)
+                if (item.Selected)
                     g.FillFrame(new Rectangle(bounds.X + 4, bounds.Y + bounds.Height / 2 - 3, 6, 6), new SelvinexColor(SelvinexColorBrandDye.PrimaryDarkBlue, Enabled));
             }
             bounds.X += 16;
             bounds.Width -= 16;
 
-            if (parameter.Type > ParameterItemType.ReadOnly && parameter.Changed)
+            if (item.Type > ParameterItemType.ReadOnly && item.Changed)
             {
                 g.FillFrame(bounds, new SelvinexColor(SelvinexColorBrandDye.LayoutCyan50), 2f);
             }
@@ -83,10 +83,10 @@ namespace SolvoBex
             g.DrawText(GetCellText(0, e.Item.Index), color, ContentAlignment.MiddleLeft, new Rectangle(bounds.X + left, bounds.Y, Columns[0].Width - 21, bounds.Height));
             left += Columns[0].Width - 16;
 
-            g.DrawText(GetCellText(1, e.Item.Index), parameter.Type == ParameterItemType.Editable ? color : new SelvinexColor(SelvinexColorBrandDye.SecondaryGray), ContentAlignment.MiddleLeft, new Rectangle(bounds.X + left, bounds.Y, Columns[1].Width - 5, bounds.Height));
+            g.DrawText(GetCellText(1, e.Item.Index), item.Type == ParameterItemType.Editable ? color : new SelvinexColor(SelvinexColorBrandDye.SecondaryGray), ContentAlignment.MiddleLeft, new Rectangle(bounds.X + left, bounds.Y, Columns[1].Width - 5, bounds.Height));
             left += Columns[1].Width;
 
-            g.DrawText(GetCellText(2, e.Item.Index), parameter.Parameter.IsValid || parameter.Parameter.IsIrrelevant ? color : new SelvinexColor(SelvinexColorBrandDye.SecondaryMaroon), ContentAlignment.MiddleLeft, new Rectangle(bounds.X + left, bounds.Y, Columns[2].Width - 5, bounds.Height));
+            g.DrawText(GetCellText(2, e.Item.Index), item.Parameter.IsValid || item.Parameter.IsIrrelevant ? color : new SelvinexColor(SelvinexColorBrandDye.SecondaryMaroon), ContentAlignment.MiddleLeft, new Rectangle(bounds.X + left, bounds.Y, Columns[2].Width - 5, bounds.Height));
             left += Columns[2].Width;
 
             g.DrawText(GetCellText(3, e.Item.Index), new SelvinexColor(SelvinexColorBrandDye.SecondaryMaroon), ContentAlignment.MiddleLeft, new Rectangle(bounds.X + left, bounds.Y, Columns[3].Width - 5, bounds.Height));
@@ -95,7 +95,7 @@ namespace SolvoBex
             {
                 bounds.X += Columns[0].Width + Columns[1].Width - 16;
                 bounds.Width = Columns[2].Width;
-                g.DrawFrame(bounds, parameter.Type == ParameterItemType.Editable ? color : new SelvinexColor(SelvinexColorBrandDye.SecondaryGray), DashStyle.Dash, 2f);
+                g.DrawFrame(bounds, item.Type == ParameterItemType.Editable ? color : new SelvinexColor(SelvinexColorBrandDye.SecondaryGray), DashStyle.Dash, 2f);
             }
         }
 
