@@ -211,7 +211,7 @@ namespace ModuleStub
                     return user.ToArray();
 
                 case GET_CONFIG:
-                    KeyValuePair<ushort, int> read;
+                    KeyValuePair<ushort, int> entry;
                     if (!legacyProtocol)
                         return new byte[] { INFO_UNKNOWN_COMMAND };
                     if (data.Length == 0)
@@ -222,11 +222,11 @@ namespace ModuleStub
                         block.AddRange(configuration);
                         return block.ToArray();
                     }
-                    if (data.Length != 1 || !legacy.TryGetValue(data[0], out read))
+                    if (data.Length != 1 || !legacy.TryGetValue(data[0], out entry))
                         return new byte[] { INFO_UNKNOWN_PARAMETER };
-                    var value = new byte[read.Value + 1];
+                    var value = new byte[entry.Value + 1];
                     value[0] = data[0];
-                    Array.Copy(table[read.Key].Value, 0, value, 1, read.Value);
+                    Array.Copy(table[entry.Key].Value, 0, value, 1, entry.Value);
                     return value;
 
                 case SET_CONFIG:

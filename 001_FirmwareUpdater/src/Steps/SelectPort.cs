@@ -89,8 +89,7 @@ namespace FirmwareUpdater.Steps
         {
             wpfComboBoxPort.HintEmpty = Localizer.GetString(LocalizerCaption.HintSearching);
             wpfComboBoxPort.Items.Clear();
-            WizardPageTask task = Task = new SelectPortTask(this);
-            task.Launch();
+            (Task = new SelectPortTask(this)).Launch();
         }
     }
 

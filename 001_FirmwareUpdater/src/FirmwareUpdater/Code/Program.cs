@@ -48,8 +48,7 @@ namespace FirmwareUpdater
                 if (e.StackTrace != null) { summary.Insert(0, e.StackTrace); }
                 summary.Insert(0, String.Format("{0}: {1}", e.GetType().FullName, e.Message));
 
-                Exception ie = e.InnerException;
-                e = ie;
+                e = e.InnerException;
             }
             while (e != null);
 

@@ -75,8 +75,7 @@ namespace FirmwareUpdater.Steps
                 this.wpfIndicator.StartSlowFlashing(WpfIndicatorColor.Cyan);
                 this.wpfTextBlockTask.Text = string.Empty;
                 base.OnStepReset();
-                WizardPageTask i = this.Task = new BackupConfigurationTask(this, this.File);
-                i.Launch();
+                (this.Task = new BackupConfigurationTask(this, this.File)).Launch();
             }
         }
     }

@@ -11,7 +11,7 @@ namespace FirmwareUpdater.Steps
     {
         public override WizardPage PreviousPage
         {
-            get { return this.FindPage<SelectFirmware>().Upgrade ? this.FindPage<BackupConfiguration>() as WizardPage : this.FindPage<SelectFirmware>() as WizardPage; }
+            get { return this.FindPage<SelectFirmware>().Upgrade ? this.FindPage<BackupConfiguration>() as WizardPage : this.FindPage<SelectFirmware>(); }
         }
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace FirmwareUpdater.Steps
         /// </summary>
         public override WizardPage NextPage
         {
-            get { return this.FindPage<SelectPort>().Port is SingleUsbPort ? this.FindPage<ManualRestart>() as WizardPage : this.FindPage<AdjustConfiguration>() as WizardPage; }
+            get { return this.FindPage<SelectPort>().Port is SingleUsbPort ? this.FindPage<ManualRestart>() as WizardPage : this.FindPage<AdjustConfiguration>(); }
         }
 
         public FlashFirmware()
@@ -70,8 +70,7 @@ namespace FirmwareUpdater.Steps
                 this.wpfTextQueue.Clear();
                 this.wpfIndicator.StartSlowFlashing(WpfIndicatorColor.Cyan);
                 base.OnStepReset();
-                WizardPageTask i = this.Task = new FlashFirmwareTask(this);
-                i.Launch();
+                (this.Task = new FlashFirmwareTask(this)).Launch();
             }
         }
     }

@@ -14,7 +14,7 @@ namespace FirmwareUpdater.Steps
     {
         public override WizardPage NextPage
         {
-            get { return this.FindPage<SelectFirmware>().Upgrade ? this.FindPage<RestoreConfiguration>() as WizardPage : this.FindPage<Done>() as WizardPage; }
+            get { return this.FindPage<SelectFirmware>().Upgrade ? this.FindPage<RestoreConfiguration>() as WizardPage : this.FindPage<Done>(); }
         }
 
         /// <summary>
@@ -42,8 +42,7 @@ namespace FirmwareUpdater.Steps
             if (e is DeviceWatcher.ChangeEvent && (e as DeviceWatcher.ChangeEvent).Code == DeviceWatcherEventCode.DeviceArrival &&
                 (e as DeviceWatcher.ChangeEvent).Device.Equals((this.FindPage<SelectPort>().Port as SingleUsbPort).Path, StringComparison.InvariantCultureIgnoreCase) && !HasRunningTask)
             {
-                WizardPageTask i = this.Task = new ManualRestartTask(this);
-                i.Launch();
+                (this.Task = new ManualRestartTask(this)).Launch();
             }
 
             if (e is TaskThread.FinishEvent)

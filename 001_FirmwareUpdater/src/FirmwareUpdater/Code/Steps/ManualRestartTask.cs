@@ -24,10 +24,10 @@ namespace FirmwareUpdater.Steps
 
                 for (int x = 0; x < 6; x++)
                 {
-                    this.port.Send(new Byte[] { 0x01, 0x82 });
-                    DateTime time = DateTime.Now.AddMilliseconds(500);
+                    this.port.Send(new Byte[] { 0x01, (byte)SmpCmdCode.GET_CONFIG_EXT });
+                    DateTime deadline = DateTime.Now.AddMilliseconds(500);
 
-                    while (time > DateTime.Now)
+                    while (deadline > DateTime.Now)
                     {
                         Thread.Sleep(10);
                         Byte[] message = null;

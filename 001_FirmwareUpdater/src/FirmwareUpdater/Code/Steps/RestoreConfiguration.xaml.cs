@@ -74,8 +74,7 @@ namespace FirmwareUpdater.Steps
                 this.wpfIndicator.StartSlowFlashing(WpfIndicatorColor.Cyan);
                 this.wpfTextBlockTask.Text = string.Empty;
                 base.OnStepReset();
-                WizardPageTask i = this.Task = new RestoreConfigurationTask(this, dialog.FileName);
-                i.Launch();
+                (this.Task = new RestoreConfigurationTask(this, dialog.FileName)).Launch();
             }
         }
     }

@@ -84,19 +84,19 @@ namespace FirmwareUpdater.Steps
         {
             if (e.Index >= 0)
             {
-                TargetDevice i = this.wpfComboBox.SelectedItem as TargetDevice;
+                TargetDevice device = this.wpfComboBox.SelectedItem as TargetDevice;
                 this.wpfTextBlockModuleInfo.TextFontColor = WpfTextBlockFontColor.Black;
-                this.wpfTextBlockModuleInfo.Text = i.Description;
+                this.wpfTextBlockModuleInfo.Text = device.Description;
 
-                if (i.Issue != String.Empty)
+                if (device.Issue != String.Empty)
                 {
-                    this.wpfTextBlockIssue.Text = i.Issue;
+                    this.wpfTextBlockIssue.Text = device.Issue;
                     this.dockPanelIssue.Visibility = Visibility.Visible;
                     OnStepReset();
                 }
                 else
                 {
-                    this.Device = i;
+                    this.Device = device;
                     this.dockPanelIssue.Visibility = Visibility.Collapsed;
                     base.OnStepCompletion();
                 }
@@ -110,8 +110,7 @@ namespace FirmwareUpdater.Steps
             this.wpfTextBlockModuleInfo.Text = String.Empty;
             this.dockPanelIssue.Visibility = Visibility.Collapsed;
             OnStepReset();
-            WizardPageTask i = this.Task = new SelectModuleTask(this);
-            i.Launch();
+            (this.Task = new SelectModuleTask(this)).Launch();
         }
     }
 }

@@ -75,9 +75,9 @@ namespace FirmwareUpdater.Steps
 
                             module.FirmwareIdentifier = ident.ToString();
                             ParameterData parameter = module.GetParameterData(SmpAdiParamCode.ModuleType);
-                            module.ModulName = (parameter as ParameterData).Type == SmpDataType.DT_STRING ?
-                                               Encoding.ASCII.GetString((parameter as ParameterData).Value).Trim() :
-                                               new String('?', (parameter as ParameterData).Value.Length);
+                            module.ModulName = parameter.Type == SmpDataType.DT_STRING ?
+                                               Encoding.ASCII.GetString(parameter.Value).Trim() :
+                                               new String('?', parameter.Value.Length);
 
                             module.SerialNumber = BitConverter.ToUInt32(module.GetParameterData(SmpAdiParamCode.SerialDevice).Value, 0);
                             module.FirmwareVersion = BitConverter.ToUInt16(module.GetParameterData(SmpAdiParamCode.SwVersionMain).Value, 0);
