@@ -23,10 +23,10 @@ namespace Selvinex.SMP.Parametrization
         protected KeyParameter(SmpDataType type, SmpAdiParamCode code, SmpUserType read, SmpUserType write, Enum group, Enum[] items)
             : base(type, code, read, write, group)
         {
-            List<KeyParameterValueKey> keys = new List<KeyParameterValueKey>();
+            List<KeyParameterValueKey> valueKeys = new List<KeyParameterValueKey>();
             foreach (Enum i in items)
-                keys.Add(new KeyParameterValueKey(Convert.ToDecimal(i), Localizer.GetString(i)));
-            this.Keys = keys.ToArray();
+                valueKeys.Add(new KeyParameterValueKey(Convert.ToDecimal(i), Localizer.GetString(i)));
+            this.Keys = valueKeys.ToArray();
         }
 
         #endregion Constructors
