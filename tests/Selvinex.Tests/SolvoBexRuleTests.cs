@@ -46,6 +46,16 @@ namespace Selvinex.Tests
         }
 
         [Fact]
+        public void StartOptionsAreTheArgumentsThatBeginWithADash()
+        {
+            // test.sh starts the runner with "-parallel none -noappdomain".
+            var options = new AppSettings();
+            Assert.True(options.LoadFromArguments());
+            Assert.Equal(string.Empty, options["noappdomain"]);
+            Assert.Null(options["none"]);
+        }
+
+        [Fact]
         public void SavedValuesOfEveryTypeLoadBackWithTheChecksumOfTheFile()
         {
             var configuration = new ModuleConfiguration(Specification());

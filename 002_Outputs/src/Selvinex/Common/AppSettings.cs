@@ -173,7 +173,7 @@ namespace Selvinex.Common
 			bool retVal = false;
 			foreach (string str in Environment.GetCommandLineArgs())
 			{
-				if (str.StartsWith(@" "))
+				if (str.StartsWith(@"-"))
 				{
 					string[] parts = str.Substring(1).Split(new char[] { ':' }, 2);
 					if (parts.Length > 0)
